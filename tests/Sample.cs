@@ -1,11 +1,10 @@
 using System;
 using System.IO;
-using DalteRia;
 using Xunit;
 
 namespace DalteRia.Tests
 {
-	/// <summary>Points the runtime at examples/Sample and starts the sample program.</summary>
+	/// <summary>Starts the sample program on a fresh copy of examples/Sample.</summary>
 	static class Sample
 	{
 		public static string Dir
@@ -19,12 +18,31 @@ namespace DalteRia.Tests
 			}
 		}
 
+		public static string Copy()
+		{
+			string to = Path.Combine(Path.GetTempPath(), "dalteria-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(to);
+			foreach (string f in Directory.GetFiles(Dir))
+				if (!f.EndsWith(".db"))
+					File.Copy(f, Path.Combine(to, Path.GetFileName(f)));
+			return to;
+		}
+
 		public static Application Start(LanguageCode language = LanguageCode.Neutral)
 		{
-			Environment.SetEnvironmentVariable("DALTERIA_REPOSITORY", Dir);
+			Application.Reset(null);
+			Environment.SetEnvironmentVariable("DALTERIA_REPOSITORY", Copy());
 			Application app = Application.Create();
 			Assert.Equal(0, app.Init("DEMO", "ORDERS", "SAMPLE", "demo", "", language, 0));
 			return app;
+		}
+
+		/// <summary>The CUSTOMERS card read from the database.</summary>
+		public static CardInstance Customers(Application app)
+		{
+			CardInstance cinst = app.Cards["CUSTOMERS"].CardInstances.Add();
+			Assert.Equal(0, cinst.ReadFromDb(false));
+			return cinst;
 		}
 	}
 }
