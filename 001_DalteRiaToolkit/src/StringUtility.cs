@@ -31,7 +31,8 @@ namespace DalteRia.Toolkit
 			SK_NON_ALNUM_AFTER = 0x0040,
 			SK_NOT_IN_COMMENT = 0x0080,
 			SK_EQUAL_AFTER = 0x0100,
-			SK_NON_ALNUM_BEFORE = 0x0200
+			SK_NON_ALNUM_BEFORE = 0x0200,
+			OutsideString = SK_NOT_IN_SIMPLE_QUOTE | SK_NOT_IN_DOUBLE_QUOTE
 		};
 
 		/// <summary>

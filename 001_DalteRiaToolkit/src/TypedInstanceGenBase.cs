@@ -4,7 +4,6 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
-using DalteRia.Toolkit.SchemaGen;
 using DalteRia.Toolkit.Web;
 
 namespace DalteRia.Toolkit

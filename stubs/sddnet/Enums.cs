@@ -19,7 +19,7 @@ namespace DalteRia
 
 	public enum FieldType
 	{
-		String = 0, Char = String, Character = String, CharacterType = String, StringType = String,
+		String = 0, Char = String, Character = String, CharacterType = String,
 		char_type = String, FIELD_ALPHA = String, sdFTString = String,
 		UpperString = 1, CHAR = UpperString,
 		Memo = 2, ExtString = Memo, PPFT_THICK_STRING = Memo, WP_ANSI = Memo, sdFldText = Memo,
@@ -43,7 +43,7 @@ namespace DalteRia
 		FT_LONG, FT_FLOAT, FT_MONEY, FT_COMBODATE, FT_SUMMABLE, FT_SUBGROUP, FT_DBVALUE, FT_HIDDENDEP,
 		FT_NINSTRINGOPAQUE, FT_NINSTAMTOPAQUE, FT_ACK, FT_UNICODEDBVALUE, FT_ORACLECLOB, Real, Float,
 		RickText, FieldMask, FIELD_NUMERIC_MULTIPLE_CHOICE, FIELD_NUMERIC, MultiListRadio,
-		DateTimesecType, ModifDateTimeType, PhoneType, AutoDateType, AutoDateTimeType,
+		DateTimesecType, ModifDateTimeType, StringType, PhoneType, AutoDateType, AutoDateTimeType,
 		AutoDateTimesecType, ModifUserType, ActionCounterType, AutoCounterType, MoneyType, QuantityType,
 		PercentageType, IdoDate, LogicalDate, UnicodeChar, TimeStamp, COBOLDateTime, DataSetName,
 		SignedBinary, BinaryUInt8, UnsignedAsciiFloat, SignedCOBOLFloat, UnsignedCOBOLFloat, Varchar,

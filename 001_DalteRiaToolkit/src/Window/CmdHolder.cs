@@ -97,7 +97,7 @@ namespace DalteRia.Toolkit.Window
 		/// <summary>
 		/// Associate the command with the specified triggers
 		/// </summary>
-		public void AddTrigger( IApplication app, string strCmdName, object[] arrTrigger )
+		public void AddTrigger( IApplication app, string strCmdName, params object[] arrTrigger )
 		{
 			Cmd cmd = FindCommand(strCmdName);
 

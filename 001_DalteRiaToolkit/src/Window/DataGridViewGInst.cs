@@ -6,8 +6,8 @@ using System.ComponentModel.Design;
 using System.Xml;
 using System.Collections.Generic;
 
-using CrdGrpControlUtil;
-using ControlUtil;
+using static DalteRia.Toolkit.CrdGrpControlUtil;
+using static DalteRia.Toolkit.ControlUtil;
 
 namespace DalteRia.Toolkit.Window
 {

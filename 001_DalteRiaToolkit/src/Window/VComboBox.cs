@@ -1614,7 +1614,7 @@ namespace DalteRia.Toolkit.Window
 				}
 				catch( Exception e ) 
 				{
-					Application.OnThreadException( e );
+					System.Windows.Forms.Application.OnThreadException( e );
 				}
 				return mm.Result;
 			}
