@@ -6,8 +6,8 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Web.UI.Design;
 using System.Drawing.Design;
-using ControlUtil;
-using FldControlUtil;
+using static DalteRia.Toolkit.ControlUtil;
+using static DalteRia.Toolkit.FldControlUtil;
 
 namespace DalteRia.Toolkit.Web
 {

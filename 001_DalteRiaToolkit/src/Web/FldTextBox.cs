@@ -7,8 +7,8 @@ using System.ComponentModel.Design;
 using System.ComponentModel.Design.Serialization;
 using System.Web.UI.Design;
 using System.Drawing.Design;
-using ControlUtil;
-using FldControlUtil;
+using static DalteRia.Toolkit.ControlUtil;
+using static DalteRia.Toolkit.FldControlUtil;
 
 namespace DalteRia.Toolkit.Web
 {

@@ -1,0 +1,108 @@
+/*
+ * The pop-up menu the ContextMenuItem entries describe: a hidden table, a row per visible item,
+ * shown by a ContextMenuLink and hidden when the mouse leaves it. An item runs its script, or posts
+ * back and raises ItemClick with its command name.
+ */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace DalteRia.Toolkit.Web
+{
+	/// <summary>The items of a ContextMenu.</summary>
+	public class ContextMenuItemCollection : IEnumerable
+	{
+		readonly List<ContextMenuItem> m_items = new List<ContextMenuItem>();
+
+		public int Count { get { return m_items.Count; } }
+		public ContextMenuItem this[int i] { get { return m_items[i]; } }
+		public void Add(ContextMenuItem item) { m_items.Add(item); }
+		public void AddAt(int i, ContextMenuItem item) { m_items.Insert(i, item); }
+		public void RemoveAt(int i) { m_items.RemoveAt(i); }
+		public void Clear() { m_items.Clear(); }
+		public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
+	}
+
+	[ParseChildren(true), PersistChildren(false), Designer(typeof(Design.ContextMenuDesign))]
+	public class ContextMenu : WebControl, INamingContainer, IPostBackEventHandler
+	{
+		readonly ContextMenuItemCollection m_items = new ContextMenuItemCollection();
+
+		public ContextMenu() : base(HtmlTextWriterTag.Div)
+		{
+			RolloverColor = Color.LightSteelBlue;
+		}
+
+		[PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public ContextMenuItemCollection Items { get { return m_items; } }
+
+		public Color RolloverColor { get; set; }
+
+		/// <summary>Raised on the postback of an item without a script; the sender is the item.</summary>
+		public event CommandEventHandler ItemClick;
+
+		protected override void CreateChildControls()
+		{
+			Controls.Clear();
+			var panel = new Panel();
+			panel.Style["position"] = "absolute";
+			panel.Style["display"] = "none";
+			panel.Attributes["onmouseleave"] = "this.style.display='none';";
+			var table = new Table { CellPadding = 2, CellSpacing = 0 };
+			foreach (ContextMenuItem item in m_items)
+			{
+				if (!item.Visible)
+					continue;
+				var row = new TableRow();
+				var cell = new TableCell { Text = item.Text, ToolTip = item.Tooltip };
+				string script = !string.IsNullOrEmpty(item.JavaScriptCommand) ? item.JavaScriptCommand
+					: Page == null ? "" : Page.ClientScript.GetPostBackEventReference(this, item.Id ?? item.Text);
+				row.Attributes["onclick"] = script;
+				row.Attributes["onmouseover"] = "this.style.backgroundColor='" + ColorTranslator.ToHtml(RolloverColor) + "';";
+				row.Attributes["onmouseout"] = "this.style.backgroundColor='';";
+				row.Cells.Add(cell);
+				table.Rows.Add(row);
+			}
+			panel.Controls.Add(table);
+			Controls.Add(panel);
+		}
+
+		protected override void Render(HtmlTextWriter writer)
+		{
+			EnsureChildControls();
+			base.Render(writer);
+		}
+
+		public void RaisePostBackEvent(string eventArgument)
+		{
+			foreach (ContextMenuItem item in m_items)
+				if ((item.Id ?? item.Text) == eventArgument && ItemClick != null)
+					ItemClick(item, new CommandEventArgs(item.CommandName, eventArgument));
+		}
+	}
+
+	/// <summary>An image that opens the named ContextMenu where it is clicked.</summary>
+	public class ContextMenuLink : WebControl
+	{
+		public ContextMenuLink() : base(HtmlTextWriterTag.Img) { }
+
+		public string ImageUrl { get; set; }
+
+		/// <summary>The ID of the ContextMenu to open.</summary>
+		public string ContextMenuToOpen { get; set; }
+
+		protected override void AddAttributesToRender(HtmlTextWriter writer)
+		{
+			base.AddAttributesToRender(writer);
+			writer.AddAttribute(HtmlTextWriterAttribute.Src, ResolveUrl(ImageUrl ?? ""));
+			Control menu = NamingContainer == null ? null : WebUtil.FindControlUsingID(Page != null ? Page.Controls : NamingContainer.Controls, ContextMenuToOpen);
+			string id = menu == null ? ContextMenuToOpen : menu.ClientID;
+			writer.AddAttribute(HtmlTextWriterAttribute.Onclick,
+				"var m=document.getElementById('" + id + "').firstChild;m.style.left=event.clientX+'px';m.style.top=event.clientY+'px';m.style.display='block';return false;");
+		}
+	}
+}
