@@ -6,7 +6,6 @@ using DalteRia.Toolkit;
 namespace DalteRia.VSNetWizard
 {
 	//相关常量定义。
-	using DEF = CommDef;
 
 	/// <summary>
 	/// 字段生成器（用于ASP.NET编程模式）。

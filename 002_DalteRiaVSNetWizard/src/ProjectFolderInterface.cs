@@ -10,7 +10,7 @@ namespace DalteRia.VSNetWizard {
 	using System.IO;
 	using System.Collections;
 
-	using DalteRia.Toolkit.TypedInstanceGenBase;
+	using static DalteRia.Toolkit.TypedInstanceGenBase;
 	using EnvDTE;
 	using EnvDTE80;
 	using VSLangProj;

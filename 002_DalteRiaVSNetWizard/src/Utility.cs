@@ -14,6 +14,7 @@ using System.Data;
 using System.IO;
 using System.Reflection;
 using System.Resources;
+using System.Security.AccessControl;
 using System.Xml;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -1337,6 +1338,15 @@ namespace DalteRia.VSNetWizard
 			TypedInstOnly = 1,
 			TypedInstAndWSAdapter = 2,
 		}
+
+		/// <summary>Language of the generated code (the Windows generators' GetLanguage).</summary>
+		public enum GenCodeLangMode { eVisualBasic = 0, eCSharp = 1 }
+
+		/// <summary>Where a card group's children go (the form tree's FormOptionE).</summary>
+		public enum ChildAlign { eVertical = 0, eHorizontal = 1, eEachInTab = 2, eAllInTab = 3 }
+
+		/// <summary>Size of a card group's toolbar (the form tree's toolbar slot).</summary>
+		public enum ToolbarSize { eSmall = 0, eLarge = 2 }
 
         /// <summary>
         /// Policy for existing files used by CreateTextFile and CopyFile; a missing file is always

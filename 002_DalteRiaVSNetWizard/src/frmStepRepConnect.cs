@@ -20,6 +20,7 @@ namespace DalteRia.VSNetWizard
 	
 	using EnvDTE;
 	using EnvDTE80;
+	using Application = DalteRia.Application;
 
 	internal class frmStepRepConnect : frmStepBase
 	{

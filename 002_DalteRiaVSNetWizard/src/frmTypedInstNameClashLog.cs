@@ -7,7 +7,7 @@ namespace DalteRia.VSNetWizard {
 	using System;
 	using System.Windows.Forms;
 
-	using DalteRia.Toolkit.TypedInstanceGenBase;
+	using static DalteRia.Toolkit.TypedInstanceGenBase;
 	
 	public partial class frmTypedInstNameClashLog : System.Windows.Forms.Form, ILog {
 		#region ctor
@@ -55,16 +55,16 @@ namespace DalteRia.VSNetWizard {
 				case ClashObjectType.BaseMethod:
 					strRet = "base method";
 					break;
-				case ClashObjectType.BaseConstructor:
+				case ClashObjectType.BaseCtor:
 					strRet = "base constructor";
 					break;
 				case ClashObjectType.BaseEvent:
 					strRet = "base event";
 					break;
-				case ClashObjectType.TypedInstanceGroupProp:
+				case ClashObjectType.Group:
 					strRet = "group instance property";
 					break;
-				case ClashObjectType.TypedInstanceFieldProp:
+				case ClashObjectType.Field:
 					strRet = "fiedl property";
 					break;
 			}

@@ -52,7 +52,8 @@ namespace DalteRia
 
 	public enum CtlType
 	{
-		Text = 0, PPCT_TEXT_BOX = Text, sdCtlText = Text, sdCtlSimpleText = Text,
+		Text = 0, PPCT_TEXT_BOX = Text, sdCtlText = Text,
+		SimpleText = 15, sdCtlSimpleText = SimpleText,
 		LongText = 1, sdCtlLongText = LongText,
 		Dropdown = 2, PPCT_COMBO_BOX = Dropdown, CT_DPDL = Dropdown, PP_CTL_DROPDOWNLIST = Dropdown,
 		sdCtlDropdown = Dropdown, sdCtlDropDownList = Dropdown,
@@ -94,7 +95,7 @@ namespace DalteRia
 		IsPassword = 2, FIELD_IS_PASSWORD = IsPassword,
 		PrimaryKey = 4,
 		Selectable = 8,
-		AutoUpdateDate = 16,
+		AutoUpdateDate = 2048,
 	}
 
 	public enum FldEvent

@@ -882,7 +882,7 @@ namespace DalteRia.VSNetWizard.ASPNet
 				strCardName,
 				"");
 
-			if (this.m_genTypedInstParam.m_eGenType != Utility.TypedInstGenTypeE.None)
+			if (this.m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.None)
 				GenGroupTypedInstance (strPrjName, strGroupName);
 
 			Utility.UpdateInfoResxFile (m_vsApp, strPrjName, m_app, true);
@@ -1002,7 +1002,7 @@ namespace DalteRia.VSNetWizard.ASPNet
 			this.InitProjectRef (project);
 			Utility.CreateSessionFolder (Utility.GetProjectDirectoryName (project));
 
-			if (this.m_genTypedInstParam.m_eGenType != Utility.TypedInstGenTypeE.None)
+			if (this.m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.None)
 			{
 				Utility.AddAssemblyAttribute (project, "DalteRia.AssemblyIncludeTypes", this.CodeBehindExtension);
 			}
@@ -1112,7 +1112,7 @@ namespace DalteRia.VSNetWizard.ASPNet
                 GenerateChildEditorPage(project, cardInst.RootGroupInstance, strSBCardName, strSBRootGroupName, true);
 			}
 
-			if (this.m_genTypedInstParam.m_eGenType != Utility.TypedInstGenTypeE.None)
+			if (this.m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.None)
 			{
 				GenCardTypedInstance (strPrjName, strCardName);
 				if (strSBCardName != null && strSBCardName != string.Empty)

@@ -26,7 +26,7 @@ namespace DalteRia.VSNetWizard.Web
 		/// <summary>
 		/// Main execute point
 		/// </summary>
-		public void Execute(Object vsApp, int hwndOwner, ref Object[] ContextParams, ref Object[] CustomParams, ref wizardResult retval)
+		public void Execute(Object vsApp, IntPtr hwndOwner, ref Object[] ContextParams, ref Object[] CustomParams, ref wizardResult retval)
 		{
 		
 		

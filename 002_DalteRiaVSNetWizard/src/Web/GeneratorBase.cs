@@ -327,7 +327,7 @@ namespace DalteRia.VSNetWizard.Web
                 Utility.CopyDirectory(m_strHTMLTemplateDir, Path.GetDirectoryName(strPrjFullName));
 
             // generate typed instances
-            if (m_genTypedInstParam.m_eGenType != WomtGenType.sdWomtGenNone)
+            if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.None)
             {
                 GenCardTypedInstanceV(strPrjName, strCardName);
                 // Add ListView Page
@@ -353,7 +353,7 @@ namespace DalteRia.VSNetWizard.Web
                 GenListViewPagev(strPrjName, strCardName, strSBCardName);
 
             // generate typed instances
-            if (m_genTypedInstParam.m_eGenType != WomtGenType.sdWomtGenNone)
+            if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.None)
             {
                 GenCardTypedInstanceV(strPrjName, strCardName);
                 // Add ListView Page
@@ -388,7 +388,7 @@ namespace DalteRia.VSNetWizard.Web
                 InternalGeneratev(strPrjName, strCardName);
 
 				// generate typed instances
-				if (m_genTypedInstParam.m_eGenType != WomtGenType.sdWomtGenNone)
+				if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.None)
 					GenGroupTypedInstanceV(strPrjName, strGroupName);
 			}
 			finally
@@ -553,7 +553,7 @@ namespace DalteRia.VSNetWizard.Web
 
             // The assembly attribute is added only when typed classes will be generated, and it
             // takes the subclass's code file extension.
-            if (m_genTypedInstParam.m_eGenType != WomtGenType.sdWomtGenNone)
+            if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.None)
                 Utility.AddAssemblyAttribute(project, "DalteRia.AssemblyIncludeTypes",
                     CodeFileExtension);
         }

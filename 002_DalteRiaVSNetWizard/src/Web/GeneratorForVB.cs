@@ -3,7 +3,6 @@ namespace DalteRia.VSNetWizard.Web
 	using System.Collections;
 	using System.IO;
 	using System.Windows.Forms;
-	using sdstudiotk;
 	using EnvDTE;
 	using System.Web.UI.Design;
 

@@ -319,7 +319,7 @@ namespace DalteRia.VSNetWizard.Web
 						m_frmStep1.SaveTempFolderV();
 
 						// Generate typed instance config file if needed
-						if (m_frmStep4.GenTypedInstance != Utility.GenTypedInstTypeE.NoTypedInst)
+						if (m_frmStep4.GenTypedInstance != Utility.GenTypedInstTypeE.None)
 						{
 							// Written only when typed instances were requested; the last argument
 							// is true only for the option that adds the web service adapter, and

@@ -152,14 +152,14 @@ namespace DalteRia.VSNetWizard.Web
 			string strPrg = string.Empty;
 			string strSys = string.Empty;
 
-			RPP.Application rppApp = null;
+			DalteRia.Application rppApp = null;
 			try
 			{
 				// Reuses a running repository application object, or creates one, before the
 				// dialog opens.
-				rppApp = RPP.Application.GetApplication();
+				rppApp = DalteRia.Application.GetApplication();
 				if (rppApp == null)
-					rppApp = RPP.Application.Create();
+					rppApp = DalteRia.Application.Create();
 
 				// All five values come back by ref; the window handle makes the main form the
 				// dialog's owner.

@@ -5,8 +5,6 @@ using System.Windows;
 using EnvDTE;
 using EnvDTE80;
 using VSLangProj;
-using DalteRia.VSNetWizard.Product;
-using sddtk;
 using Debug = System.Diagnostics.Debug;
 
 namespace DalteRia.VSNetWizard.Windows
@@ -91,7 +89,7 @@ namespace DalteRia.VSNetWizard.Windows
 			bool bResult = true;
 			Project oPrj = GetProject(strProjectname);
 
-			if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstParam.GenTypedInstType.eNone)
+			if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.None)
 				Utility.AddAssemblyAttribute(oPrj, "DalteRia.AssemblyIncludeTypes", 
 					(GetLanguage() == (int)Utility.GenCodeLangMode.eVisualBasic ? ".vb" : ".cs"));
 
@@ -213,7 +211,7 @@ namespace DalteRia.VSNetWizard.Windows
 					Card oCard = ((CardGroup)((object[])oRootNode.Tag)[0]).Card;
 					strCardName = oCard.Name;
 					
-					if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstParam.GenTypedInstType.eNone)
+					if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.None)
 					{
 						if (m_genTypedInstParam.m_strNamespace != string.Empty)
 							strClassWrapName = m_genTypedInstParam.m_strNamespace + "." +
@@ -273,7 +271,7 @@ namespace DalteRia.VSNetWizard.Windows
 						FORM_WIDTH + ", " + (iHeight + 64 + 24 /* in height of register*/) + ")");
 
 					// Generate typed instance classes
-					if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstParam.GenTypedInstType.eNone)
+					if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.None)
 						GenCardTypedInstance(strProjectName, strCardName);
 						
 					if (m_lblStatus != null)
@@ -348,7 +346,7 @@ namespace DalteRia.VSNetWizard.Windows
 						FORM_WIDTH + ", " + (iHeight + 24) + ")");
 
 					// Generate typed instance classes
-					if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstParam.GenTypedInstType.eNone)
+					if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.None)
 						GenGroupTypedInstance(strProjectName, ((Group)((object[])oNode.Tag)[0]).Name);
 				}
 			}

@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Windows.Forms;
 using EnvDTE;
 using DalteRia;
-using DalteRia.GenPartViewModel;
 using DalteRia.Toolkit;
 using DalteRia.VSNetWizard.Windows;
 
@@ -642,14 +641,14 @@ namespace DalteRia.VSNetWizard.Windows
                 string strAppCfgFile = "./" + strFormName + ".cfg";
                 strText = "\t\t\tapp = DalteRia.Application.Create();\r\n" +
                           "\t\t\tapp.Init(\"" + m_oDalteRia.SystemName + "\", \"" + m_oDalteRia.ProgramName + "\", \"" + m_oDalteRia.ConnectionName + "\", \"" + m_oDalteRia.UserName + "\", \"\", DalteRia.LanguageCode." + m_oDalteRia.LanguageCode.ToString() + ", 0);";
-                if(m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.NoGen)
+                if(m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.None)
                 {
                     strText += "\r\n" + "\t\t\tapp.TypedInstance.RegisterAll(true);";
                 }
 
                 strText = strText + "\r\n" +
                           "\t\t\tInitV(app, \"" + strAppCfgFile + "\", \"" + strFormName + "\", \"" + strCardName + "\", null, null);";
-                if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.NoGen)
+                if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.None)
                 {
                     strText = strText + "\r\n" +
                               "\t\t\tm_cinst" + strCardName + " = CardFramework.CardInstance as " + strClassWrapName + ";";
@@ -661,7 +660,7 @@ namespace DalteRia.VSNetWizard.Windows
             else
             {
                 string strClassWrapLocalVar = "";
-                if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.NoGen)
+                if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.None)
                 {
                     strClassWrapLocalVar = "m_cinst" + strCardName + ".gi" + m_oDalteRia.Cards.Find(strCardName).ChildCardGroups[0].Name;
                 }
@@ -676,7 +675,7 @@ namespace DalteRia.VSNetWizard.Windows
                     new object[2] { "      Father editor", "       Name of the card attached to the child editor"}
                     );
                 strText = "\t\t\tbase.AttachChildEditor(ctlFather);";
-                if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.NoGen)
+                if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.None)
                 {
                     strText +=
                             "\r\n" + "\t\t\tm_cinst" + strCardName + " = CardInstance as " + strClassWrapName + ";";
@@ -779,7 +778,7 @@ namespace DalteRia.VSNetWizard.Windows
                     strText);
 
             }
-            if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.NoGen)
+            if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.None)
             {
                 //" cinstXXX variable declaration
                 this.AddVariable(strProjectName, strFormName, "m_cinst" + strCardName, strClassWrapName, vsCMAccess.vsCMAccessPrivate, strCardName + " card instance", false, null);
@@ -978,7 +977,7 @@ namespace DalteRia.VSNetWizard.Windows
 
         protected override void AddMainSBForm(string strProjectName, string strCardName, string strSBFormName, string strSBCardName, string strChildFormName, string strClassWrapName)
         {
-            if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.NoGen)
+            if (m_genTypedInstParam.m_eGenType != Utility.GenTypedInstTypeE.None)
             {
                 //" TargetDelegDetail.DelegDetail.cs
                 this.GenCardTypedInstance(strProjectName, strSBCardName);

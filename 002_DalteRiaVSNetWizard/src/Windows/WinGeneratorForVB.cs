@@ -5,7 +5,6 @@ using System.IO;
 using EnvDTE;
 using VSLangProj;
 using DalteRia;
-using DalteRia.Framework.Window;
 using DalteRia.Toolkit;
 
 using CardDefinition = DalteRia.CardDefinition;
@@ -491,7 +490,7 @@ namespace DalteRia.VSNetWizard.Windows
             startOfBody.Insert("\tEnd Sub\r\n");
         }
 
-		public override void AddLineToFunction(string strProjectName, string strFormName, string strFuncName, string strLine, int iLinePos)
+		public override void AddLineToFunction(string strProjectName, string strFormName, string strFuncName, string strLine, int iLinePos = -1)
 		{
 			Project prj = GetProject(strProjectName);
 			ProjectItem projItemForm = prj.ProjectItems.Item(strFormName + ".vb");

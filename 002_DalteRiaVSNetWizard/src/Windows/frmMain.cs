@@ -578,7 +578,7 @@ namespace DalteRia.VSNetWizard.Windows
 					//make sure that there is no clash between the current class and 
 					//the generated one.
 					if (m_frmTypedInst.GenTypedInstance 
-						!= Utility.GenTypedInstTypeE.NoTypedInst)
+						!= Utility.GenTypedInstTypeE.None)
 					{
 						alFormNames = new ArrayList(2);
 						alFormNames.Add( cboCards.Text);
@@ -743,10 +743,10 @@ namespace DalteRia.VSNetWizard.Windows
 				}
 
 				if (bGenerationOk && (m_frmTypedInst.GenTypedInstance 
-					!= Utility.GenTypedInstTypeE.NoTypedInst))
+					!= Utility.GenTypedInstTypeE.None))
 				{
 					
-					Utility.GenerateTypedInstanceConfigFile(
+					Utility.GenTypedInstanceConfigFile(
 						Utility.GetProject(m_vsApp, m_strProjectName),
 						m_app.SystemName,
 						m_app.ProgramName,
