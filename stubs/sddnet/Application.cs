@@ -112,28 +112,53 @@ namespace DalteRia
 		public event DbAfterDelLineEventHandler DbAfterDelLine;
 		public event DbBeforeUpdCardEventHandler DbBeforeUpdCard;
 
-		public static Application Create() { return s_app = new Application(); }
+		public static Application Create()
+		{
+			Reset(null);
+			return s_app = new Application();
+		}
 
-		public static Application GetApplication() { return s_app ?? Create(); }
+		/// <summary>The application of this process, or null before Create.</summary>
+		public static Application GetApplication() { return s_app; }
 
-		/// <summary>The application a designer works on: the one started in this process.</summary>
-		public static Application GetApplicationForDesign(IServiceProvider provider) { return GetApplication(); }
+		/// <summary>
+		/// The application a designer works on: the started one, else the repository's first program
+		/// definition started on its first connection; null when the repository has none.
+		/// </summary>
+		public static Application GetApplicationForDesign(IServiceProvider provider)
+		{
+			if (s_app != null && s_app.m_started)
+				return s_app;
+			string def = Directory.Exists(RepositoryDir) ? Directory.GetFiles(RepositoryDir, "*.*.xml").OrderBy(f => f).FirstOrDefault() : null;
+			string conn = def == null ? null : Directory.GetFiles(RepositoryDir, "*.sql").Concat(Directory.GetFiles(RepositoryDir, "*.db")).OrderBy(f => f).FirstOrDefault();
+			if (conn == null)
+				return null;
+			string[] name = Path.GetFileName(def).Split('.');
+			Application app = s_app ?? Create();
+			return app.Init(name[0], name[1], Path.GetFileNameWithoutExtension(conn), Environment.UserName, "", LanguageCode.Neutral, 0) == 0 ? app : null;
+		}
 
-		/// <summary>Ends the program and forgets the application.</summary>
+		/// <summary>Ends the program: the model and the data connection go, the application stays.</summary>
 		public static void Reset(object reserved)
 		{
-			if (s_app == null)
-				return;
 			Application app = s_app;
-			s_app = null;
-			if (app.m_started)
-			{
-				app.m_started = false;
-				if (app.ProgEnd != null)
-					app.ProgEnd(app, new ApplicationEventArgs(app));
-			}
-			if (app.DataConnection != null)
-				app.DataConnection.Close();
+			if (app == null || !app.m_started)
+				return;
+			app.m_started = false;
+			if (app.ProgEnd != null)
+				app.ProgEnd(app, new ApplicationEventArgs(app));
+			app.Clear();
+		}
+
+		void Clear()
+		{
+			Groups.Clear();
+			Cards.Clear();
+			Modules.Clear();
+			m_atoms.Clear();
+			if (DataConnection != null)
+				DataConnection.Close();
+			DataConnection = null;
 		}
 
 		public static string RepositoryDir
@@ -149,13 +174,13 @@ namespace DalteRia
 			string file = FindFile(system + "." + program + ".xml");
 			if (file == null)
 				return 1;
+			Clear();
 			XElement root = XDocument.Load(file).Root;
 			SystemName = (string)root.Attribute("system") ?? system;
 			ProgramName = (string)root.Attribute("name") ?? program;
 			ConnectionName = connection;
 			UserName = user;
 			LanguageCode = language;
-			m_atoms.Clear();
 			foreach (XElement x in root.Elements("atom"))
 			{
 				var atom = new Atom();

@@ -21,16 +21,11 @@ namespace DalteRia
 
 		public T this[int i] { get { return m_items[i]; } set { m_items[i] = value; } }
 
+		/// <summary>The item of that name, or null.</summary>
 		public T this[string name]
 		{
-			get
-			{
-				T item = Find(name);
-				if (item == null)
-					throw new ArgumentException("Unknown name: " + name);
-				return item;
-			}
-			set { m_items[m_items.IndexOf(this[name])] = value; }
+			get { return Find(name); }
+			set { m_items[m_items.IndexOf(Find(name))] = value; }
 		}
 
 		public T Find(string name)
@@ -43,6 +38,8 @@ namespace DalteRia
 		internal void Add(T item) { m_items.Add(item); }
 
 		internal void Remove(T item) { m_items.Remove(item); }
+
+		internal void Clear() { m_items.Clear(); }
 	}
 
 	public class Groups : NamedList<Group>
