@@ -62,7 +62,13 @@ namespace VsHost
 		/// </summary>
 		EnvDTE.wizardResult LaunchWizard(string template, object[] contextParams)
 		{
-			string name = (string)contextParams[1], dir = (string)contextParams[2];
+			CreateProject(template, (string)contextParams[1], (string)contextParams[2]);
+			return EnvDTE.wizardResult.wizardResultSuccess;
+		}
+
+		/// <summary>A new project in dir from the template folder, added to the solution.</summary>
+		public HostProject CreateProject(string template, string name, string dir)
+		{
 			Directory.CreateDirectory(dir);
 			string ext = ".csproj";
 			foreach (string f in Directory.GetFiles(template, "*", SearchOption.AllDirectories))
@@ -77,8 +83,7 @@ namespace VsHost
 				Directory.CreateDirectory(Path.GetDirectoryName(to));
 				File.WriteAllText(to, File.ReadAllText(f).Replace("$safeprojectname$", name));
 			}
-			OpenProject(Path.Combine(dir, name + ext));
-			return EnvDTE.wizardResult.wizardResultSuccess;
+			return OpenProject(Path.Combine(dir, name + ext));
 		}
 	}
 

@@ -1,6 +1,7 @@
 // Stand-in for the DalteRia runtime (sddnet): the enums, with every spelling the callers use.
 // Spellings of one meaning are aliases of one value; spellings that meet in one switch of the
-// callers keep values of their own.
+// callers keep values of their own. The web-service generators know the field kinds only under
+// their storage spellings (a choice or a yes/no field stores a string), which are aliased here.
 namespace DalteRia
 {
 	public enum AtomType
@@ -20,22 +21,21 @@ namespace DalteRia
 	public enum FieldType
 	{
 		String = 0, Char = String, Character = String, CharacterType = String,
-		char_type = String, FIELD_ALPHA = String, sdFTString = String,
+		char_type = String, FIELD_ALPHA = String, sdFTString = String, Choice = String,
 		UpperString = 1, CHAR = UpperString,
-		Memo = 2, ExtString = Memo, PPFT_THICK_STRING = Memo, WP_ANSI = Memo, sdFldText = Memo,
+		Memo = 2, ExtString = Memo, PPFT_THICK_STRING = Memo, WP_ANSI = Memo, sdFldText = Memo, StringType = Memo,
 		Integer = 3, Int = Integer, int_type = Integer, SignedInt = Integer, NumericIntType = Integer,
 		FT_INTEGER = Integer, sdFTInteger = Integer,
 		Decimal = 4, decimal_type = Decimal, NumericDecimalType = Decimal, FT_DECIMAL = Decimal,
 		Double = Decimal, FieldTypeDouble = Decimal, FieldTypeNumeric = Decimal, SignedAsciiFloat = Decimal,
-		Date = 5, FIELD_DATE = Date, DATE = Date, date = Date, SqlDate = Date, FT_DATE = Date,
-		Time = 6, FIELD_TIME = Time, OTIME = Time, time = Time, FT_TIME = Time,
+		Date = 5, FIELD_DATE = Date, DATE = Date, date = Date, SqlDate = Date, FT_DATE = Date, DateTimesecType = Date,
+		Time = 6, FIELD_TIME = Time, OTIME = Time, time = Time, FT_TIME = Time, AutoDateTimeType = Time,
 		DateTime = 7, ODATIME = DateTime, timestamp = DateTime, DateTimeType = DateTime,
 		FT_TIMESTAMP = DateTime, ProgressDatetime = DateTime,
 		Boolean = 8, PPFT_BOOL = Boolean, FIELD_BOOLEAN = Boolean, BOOLEAN = Boolean, YesNoType = Boolean,
-		bit_type = Boolean,
-		Choice = 9,
+		bit_type = Boolean, UnicodeChar = Boolean,
 		MultipleChoice = 10, PPFT_CHAR_SET = MultipleChoice, FIELD_ALPHA_MULTIPLE_CHOICE = MultipleChoice,
-		CommaSepString = MultipleChoice, MultiListView = MultipleChoice,
+		CommaSepString = MultipleChoice, MultiListView = MultipleChoice, DataSetName = MultipleChoice, PhoneType = MultipleChoice,
 
 		// Spellings with no field kind of their own in the sample.
 		badmm = 100, real_type, smallint_type, tinyint_type, money, bigint_type, varchar, nchar_type,
@@ -43,9 +43,9 @@ namespace DalteRia
 		FT_LONG, FT_FLOAT, FT_MONEY, FT_COMBODATE, FT_SUMMABLE, FT_SUBGROUP, FT_DBVALUE, FT_HIDDENDEP,
 		FT_NINSTRINGOPAQUE, FT_NINSTAMTOPAQUE, FT_ACK, FT_UNICODEDBVALUE, FT_ORACLECLOB, Real, Float,
 		RickText, FieldMask, FIELD_NUMERIC_MULTIPLE_CHOICE, FIELD_NUMERIC, MultiListRadio,
-		DateTimesecType, ModifDateTimeType, StringType, PhoneType, AutoDateType, AutoDateTimeType,
+		ModifDateTimeType, AutoDateType,
 		AutoDateTimesecType, ModifUserType, ActionCounterType, AutoCounterType, MoneyType, QuantityType,
-		PercentageType, IdoDate, LogicalDate, UnicodeChar, TimeStamp, COBOLDateTime, DataSetName,
+		PercentageType, IdoDate, LogicalDate, TimeStamp, COBOLDateTime,
 		SignedBinary, BinaryUInt8, UnsignedAsciiFloat, SignedCOBOLFloat, UnsignedCOBOLFloat, Varchar,
 		NVarchar, FileName, sdFldCollection, sdFldCollectionRef, sdFldRow, sdFldRowRef,
 	}

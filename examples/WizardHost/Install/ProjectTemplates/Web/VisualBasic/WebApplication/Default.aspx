@@ -1,0 +1,2 @@
+<%@ Page Language="VB" %>
+<html><body></body></html>
