@@ -32,7 +32,7 @@ namespace DalteRia.Tests
 			FormDriver driver = Wizards.Run("typedinst", lang, "item", dir, Steps(true));
 			Assert.True(driver.Done);
 			string ti = Path.Combine(dir, "TypedInstances");
-			foreach (string f in new[] { "I_CCCustomers", "CCCustomers", "I_CCProducts", "CCProducts", "I_GCLogInfo", "GCLogInfo" })
+			foreach (string f in new[] { "I_CCCUSTOMERS", "CCCUSTOMERS", "I_CCPRODUCTS", "CCPRODUCTS", "I_GCLOGINFO", "GCLOGINFO" })
 				Assert.True(File.Exists(Path.Combine(ti, f + ext)), f);
 			Assert.Contains("SAMPLE", File.ReadAllText(Path.Combine(ti, "TypedConfig.xml")));
 			string info = Directory.GetFiles(dir, "AssemblyInfo" + ext, SearchOption.AllDirectories).Single();
@@ -49,7 +49,7 @@ namespace DalteRia.Tests
 			Wizards.Run("typedinst", lang, kind, dir, Steps(false, "Store"));
 			string ext = lang == "cs" ? ".cs" : ".vb";
 			Assert.True(File.Exists(Path.Combine(dir, "Store" + ext + "proj")));
-			Assert.True(File.Exists(Path.Combine(dir, folder, "I_CCCustomers" + ext)));
+			Assert.True(File.Exists(Path.Combine(dir, folder, "I_CCCUSTOMERS" + ext)));
 			Assert.Contains("Store", File.ReadAllText(Path.Combine(dir, folder, "TypedConfig.xml")));
 		}
 	}

@@ -13,7 +13,7 @@ namespace DalteRia.Tests
 			Application app = Sample.Start();
 			Group grp = app.Groups["PRODUCT"];
 			string code = new WebServicesGenForCS().GenerateGroupClass(grp, 4, "", "");
-			Assert.Contains("public class WSProduct", code);
+			Assert.Contains("public class WSPRODUCT", code);
 			foreach (Field fld in grp.Fields)
 				Assert.Contains(" " + fld.Name + " {", code);
 		}

@@ -556,8 +556,10 @@ namespace DalteRia.Toolkit
 
         void CleanObsoleteTypeFiles(Application app, IProjectFolder projFolder, string strFileExt, string strCrdClassPrefix, string strGrpClassPrefix)
         {
-            string    strCardExt  = this.BuildCardFileName(strCrdClassPrefix, null, strFileExt).ToUpper();
-            string    strGroupExt = this.BuildGroupFileName(strGrpClassPrefix, null, strFileExt).ToUpper();
+            // Generated files are named I_<prefix><name><ext>: the name lies between the two.
+            string    strCardPrefix  = this.BuildCardFileName(TYPED_CARD_INST_PREFIX + strCrdClassPrefix, null, "").ToUpper();
+            string    strGroupPrefix = this.BuildGroupFileName(TYPED_GROUP_INST_PREFIX + strGrpClassPrefix, null, "").ToUpper();
+            string    strExt      = strFileExt.ToUpper();
             string[]  arrFiles    = projFolder.GetFileList();
 
             string strFileNameUpper;
@@ -565,11 +567,11 @@ namespace DalteRia.Toolkit
             {
                 strFileNameUpper = strPath.ToUpper();
 
-                if (strFileNameUpper.EndsWith(strCardExt))
+                if (strFileNameUpper.StartsWith(strCardPrefix) && strFileNameUpper.EndsWith(strExt))
                 {
                     if (IsSignaturePresent(projFolder, strPath))
                     {
-                        strFileNameUpper = strFileNameUpper.Substring(0, strFileNameUpper.LastIndexOf(strCardExt));
+                        strFileNameUpper = strFileNameUpper.Substring(strCardPrefix.Length, strFileNameUpper.Length - strCardPrefix.Length - strExt.Length);
                         // If it's an authoritative card file remaining and does not have a matching 
                         // document/card in Rep++, delete it.
                         if (app.Cards[strFileNameUpper] == null)
@@ -578,11 +580,11 @@ namespace DalteRia.Toolkit
                         }
                     }
                 }
-                else if (strFileNameUpper.EndsWith(strGroupExt))
+                else if (strFileNameUpper.StartsWith(strGroupPrefix) && strFileNameUpper.EndsWith(strExt))
                 {
                     if (IsSignaturePresent(projFolder, strPath))
                     {
-                        strFileNameUpper = strFileNameUpper.Substring(0, strFileNameUpper.LastIndexOf(strGroupExt));
+                        strFileNameUpper = strFileNameUpper.Substring(strGroupPrefix.Length, strFileNameUpper.Length - strGroupPrefix.Length - strExt.Length);
                         // If it's an authoritative group file remaining and does not have a matching 
                         // group/group in Rep++, delete it.
                         if (app.Groups[strFileNameUpper] == null)
