@@ -20,7 +20,7 @@ namespace DalteRia.Tests
 			Sample.Start();
 			string dir = Wizards.NewProject("cs");
 			Wizards.Run("typedinst", "cs", "item", dir, new[] { Click("butNext") }.Concat(Wizards.Connect())
-				.Concat(new[] { Check("chkLstCards", "CUSTOMERS"), Click("butNext"), Click("butNext"), Click("butCancelFinish") }).ToArray());
+				.Concat(new[] { Check("chkLstCards", "CUSTOMERS"), Click("butNext"), Click("butNext"), Finish() }).ToArray());
 			return Path.Combine(dir, "TypedInstances");
 		}
 

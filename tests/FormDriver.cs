@@ -106,6 +106,23 @@ namespace DalteRia.Tests
 			};
 		}
 
+		/// <summary>Finish: the last page's button, once it reads Finish.</summary>
+		public static Func<bool> Finish()
+		{
+			return () => { var b = Find<Button>("butCancelFinish"); if (b == null || b.Text != "&Finish") return false; b.PerformClick(); return true; };
+		}
+
+		public static Func<bool> Select(string name, string item)
+		{
+			return () => { var c = Find<ComboBox>(name); if (c == null || !c.Items.Contains(item)) return false; c.SelectedItem = item; return true; };
+		}
+
 		public static Func<bool> Do(Func<bool> action) { return action; }
+
+		/// <summary>Asserts that Next is refused on the page that shows the named control.</summary>
+		public static Func<bool> NextRefusedWith(string control)
+		{
+			return () => { if (Find<Control>(control) == null) return false; Xunit.Assert.False(Find<Button>("butNext").Enabled); return true; };
+		}
 	}
 }

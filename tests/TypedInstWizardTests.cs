@@ -18,7 +18,7 @@ namespace DalteRia.Tests
 				.Concat(Wizards.Connect())
 				.Concat(new[] { Check("chkLstCards", "CUSTOMERS", "PRODUCTS"), Check("chkLstGroups", "LOGINFO"), Click("butNext"),
 					ns == null ? Do(() => true) : Set("txtNamespace", ns),
-					Click("butNext"), Do(() => { Assert.True(!checkRefusal || refused); return true; }), Click("butCancelFinish") }).ToArray();
+					Click("butNext"), Do(() => { Assert.True(!checkRefusal || refused); return true; }), Finish() }).ToArray();
 		}
 
 		[Theory]

@@ -16,10 +16,11 @@ namespace DalteRia.Tests
 		}
 
 		/// <summary>An existing project made from the host's class-library template.</summary>
-		public static string NewProject(string lang, string name = "Shop")
+		public static string NewProject(string lang, string name = "Shop", string template = null)
 		{
 			string dir = NewFolder(name);
-			new HostDte().CreateProject(Path.Combine(WizardHost.Program.InstallDir, "ProjectTemplates", lang == "vb" ? "VisualBasic" : "CSharp", "ClassLibrary"), name, dir);
+			template = template ?? Path.Combine(lang == "vb" ? "VisualBasic" : "CSharp", "ClassLibrary");
+			new HostDte().CreateProject(Path.Combine(WizardHost.Program.InstallDir, "ProjectTemplates", template.Replace('\\', Path.DirectorySeparatorChar)), name, dir);
 			return dir;
 		}
 

@@ -61,6 +61,9 @@ namespace WizardHost
 				RunTemplateWizard(dte, Create("DalteRia.VSNetWizard.TypedInst.Connect"), "TypedInstances", language, kind, folder,
 					kind == "web" ? "WebApplication" : "ClassLibrary");
 				break;
+			case "web":
+				RunWebWizard(dte, lang, kind, folder);
+				break;
 			case "addin-update":
 			case "addin-sync":
 				RunAddIn(dte, OpenProject(dte, folder), entry == "addin-sync" ? "SyncAllTypedInstances" : "UpdateTypedInstances");
@@ -111,6 +114,24 @@ namespace WizardHost
 				wizard.ProjectFinishedGenerating(dte.CreateProject(dir, replacements["$safeprojectname$"], folder));
 			}
 			wizard.RunFinished();
+		}
+
+		/// <summary>
+		/// The web wizard, as a .vsz runs it: for a new application the local web server's root is
+		/// the runtime's HTML folder, as an installation sets it up; for an item, the folder's project.
+		/// </summary>
+		static void RunWebWizard(HostDte dte, string lang, string kind, string folder)
+		{
+			string html = new DalteRia.Application().Tool.GetDir(DalteRia.DirType.sdTemplateHTMLDir);
+			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\InetStp"))
+				key.SetValue("PathWWWRoot", Path.GetDirectoryName(html));
+			bool item = kind == "item";
+			string name = item ? OpenProject(dte, folder).Name : Path.GetFileName(folder);
+			object[] context = item ? new object[] { "{0F90E1D1-4999-11D1-B6D1-00A0C90F2744}", name, null, folder, "", "" }
+				: new object[] { "{0F90E1D0-4999-11D1-B6D1-00A0C90F2744}", name, folder, "", false, "", false };
+			object[] custom = { "LANGUAGE = " + (lang == "vb" ? "VB" : "CS"), "TYPE = " + (item ? "ITEM" : "APPLICATION") };
+			var result = EnvDTE.wizardResult.wizardResultSuccess;
+			new DalteRia.VSNetWizard.Web.Connect().Execute(dte, IntPtr.Zero, ref context, ref custom, ref result);
 		}
 
 		/// <summary>The add-in: connected, the project's TypedInstances folder selected, the command queried then run.</summary>

@@ -69,6 +69,7 @@ namespace VsHost
 		/// <summary>A new project in dir from the template folder, added to the solution.</summary>
 		public HostProject CreateProject(string template, string name, string dir)
 		{
+			dir = LocalPath(dir);
 			Directory.CreateDirectory(dir);
 			string ext = ".csproj";
 			foreach (string f in Directory.GetFiles(template, "*", SearchOption.AllDirectories))
@@ -84,6 +85,20 @@ namespace VsHost
 				File.WriteAllText(to, File.ReadAllText(f).Replace("$safeprojectname$", name));
 			}
 			return OpenProject(Path.Combine(dir, name + ext));
+		}
+	}
+
+	partial class HostDte
+	{
+		const string LocalHost = "http://localhost/";
+
+		/// <summary>A local web address as the folder under the web server's root (IIS's PathWWWRoot) that serves it.</summary>
+		public static string LocalPath(string dir)
+		{
+			if (!dir.StartsWith(LocalHost, StringComparison.OrdinalIgnoreCase))
+				return dir;
+			using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\InetStp"))
+				return Path.Combine((string)key.GetValue("PathWWWRoot"), dir.Substring(LocalHost.Length).Replace('/', Path.DirectorySeparatorChar));
 		}
 	}
 

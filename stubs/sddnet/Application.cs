@@ -322,10 +322,10 @@ namespace DalteRia.Sys.Basic
 			return sql.Substring(0, end) + " " + where + tail;
 		}
 
-		/// <summary>The runtime's folders, under the repository.</summary>
+		/// <summary>The runtime's folders, under the repository, ending with a separator: the HTML one is html/.</summary>
 		public string GetDir(DirType type)
 		{
-			return Path.Combine(Application.RepositoryDir, "html", "templates");
+			return Path.Combine(Application.RepositoryDir, "html") + Path.DirectorySeparatorChar;
 		}
 	}
 

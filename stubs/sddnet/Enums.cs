@@ -13,9 +13,10 @@ namespace DalteRia
 		Aggregate = 4, PPA_AGGREGATE = Aggregate,
 	}
 
+	/// <summary>In the order of the wizards' language lists, whose indices are cast to it.</summary>
 	public enum LanguageCode
 	{
-		Neutral = 0, English = 1, sdLCenus = English, French = 2, German = 3, Spanish = 4, Italian = 5,
+		Neutral = 0, French = 1, English = 2, sdLCenus = English, Spanish = 3, German = 4, Italian = 5,
 	}
 
 	public enum FieldType

@@ -385,9 +385,10 @@ namespace DalteRia
 
 		internal Cards(Application app) : base(c => c.Name) { m_app = app; }
 
+		/// <summary>A card made at run time, in the program's first module.</summary>
 		public Card Add(string name)
 		{
-			var crd = new Card(m_app, name);
+			var crd = new Card(m_app, name) { Module = m_app.Modules.FirstOrDefault() };
 			Add(crd);
 			return crd;
 		}
