@@ -17,6 +17,8 @@ namespace DalteRia.Tests
 		readonly Queue<Func<bool>> m_steps;
 		public readonly List<string> Messages = new List<string>();
 		readonly DateTime m_deadline = DateTime.Now.AddSeconds(60);
+		Form m_top;
+		DateTime m_shown;
 
 		/// <summary>What stopped the drive: a step's exception, or the time running out.</summary>
 		public Exception Error { get; private set; }
@@ -28,7 +30,8 @@ namespace DalteRia.Tests
 			m_timer.Start();
 		}
 
-		public bool Done { get { return m_steps.Count == 0; } }
+		/// <summary>True when every step ran (the last one may be a click whose form has closed since).</summary>
+		public bool Done { get { return m_steps.Count == 0 || (m_steps.Count == 1 && m_steps.Peek()()); } }
 
 		void Tick()
 		{
@@ -41,7 +44,7 @@ namespace DalteRia.Tests
 				Stop(e);
 			}
 			if (DateTime.Now > m_deadline && Error == null)
-				Stop(new TimeoutException("Steps left: " + m_steps.Count));
+				Stop(new TimeoutException("Steps left: " + m_steps.Count + "; buttons: " + (Top == null ? "" : string.Join(", ", AllButtons(Top)))));
 		}
 
 		/// <summary>Closes every form, so that the wizard returns and the test fails with the error.</summary>
@@ -64,11 +67,29 @@ namespace DalteRia.Tests
 				if (btn != null) btn.PerformClick(); else box.Close();
 				return;
 			}
-			if (m_steps.Count > 0 && m_steps.Peek()())
+			// A form is driven once it has been shown for a moment, its Load handlers done.
+			Form top = Top;
+			if (top != m_top)
+			{
+				m_top = top;
+				m_shown = DateTime.Now;
+			}
+			if (top != null && DateTime.Now - m_shown > TimeSpan.FromMilliseconds(200) && m_steps.Count > 0 && m_steps.Peek()())
 				m_steps.Dequeue();
 		}
 
 		public void Dispose() { m_timer.Dispose(); }
+
+		static IEnumerable<string> AllButtons(Control c)
+		{
+			foreach (Control x in c.Controls)
+			{
+				if ((x is Button || x.Name.StartsWith("pnlStep")) && x.Visible)
+					yield return x.Name + (x.Enabled ? "" : "(disabled)");
+				foreach (string s in AllButtons(x))
+					yield return s;
+			}
+		}
 
 		static Form Top { get { return System.Windows.Forms.Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible); } }
 
@@ -85,7 +106,7 @@ namespace DalteRia.Tests
 
 		public static Func<bool> Click(string name)
 		{
-			return () => { var b = Find<Button>(name); if (b == null || !b.Enabled) return false; b.PerformClick(); return true; };
+			return Press(() => { var b = Find<Button>(name); return b != null && b.Enabled ? b : null; });
 		}
 
 		public static Func<bool> Check(string list, params string[] items)
@@ -107,9 +128,29 @@ namespace DalteRia.Tests
 		}
 
 		/// <summary>Finish: the last page's button, once it reads Finish.</summary>
-		public static Func<bool> Finish()
+		public static Func<bool> Finish(string name = "butCancelFinish")
 		{
-			return () => { var b = Find<Button>("butCancelFinish"); if (b == null || b.Text != "&Finish") return false; b.PerformClick(); return true; };
+			return Press(() => { var b = Find<Button>(name); return b != null && b.Enabled && b.Text == "&Finish" ? b : null; });
+		}
+
+		/// <summary>
+		/// Clicks the button once it is there, from the message loop rather than the timer, so that a
+		/// dialog the click opens is driven too; the step ends when the click has been handled.
+		/// </summary>
+		static Func<bool> Press(Func<Button> find)
+		{
+			bool queued = false, done = false;
+			return () =>
+			{
+				if (queued)
+					return done;
+				Button b = find();
+				if (b == null)
+					return false;
+				queued = true;
+				b.BeginInvoke((Action)(() => { done = true; b.PerformClick(); }));
+				return false;
+			};
 		}
 
 		public static Func<bool> Select(string name, string item)
@@ -119,10 +160,16 @@ namespace DalteRia.Tests
 
 		public static Func<bool> Do(Func<bool> action) { return action; }
 
+		/// <summary>Checks a radio button, as a click does.</summary>
+		public static Func<bool> Choose(string name)
+		{
+			return () => { var r = Find<RadioButton>(name); if (r == null || !r.Enabled) return false; r.Checked = true; return true; };
+		}
+
 		/// <summary>Asserts that Next is refused on the page that shows the named control.</summary>
 		public static Func<bool> NextRefusedWith(string control)
 		{
-			return () => { if (Find<Control>(control) == null) return false; Xunit.Assert.False(Find<Button>("butNext").Enabled); return true; };
+			return () => { if (Find<Control>(control) == null) return false; Xunit.Assert.False((Find<Button>("butNext") ?? Find<Button>("cmdNext")).Enabled); return true; };
 		}
 	}
 }

@@ -53,6 +53,11 @@ namespace WizardHost
 		{
 			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(InstallKey))
 				key.SetValue("", InstallDir);
+			// The installation's public DLLs, which the wizards add to the projects they make.
+			string bin = Path.Combine(InstallDir, "bin", "sdwin32", "V20", "public");
+			Directory.CreateDirectory(bin);
+			foreach (string dll in new[] { "sddnet", "sdfwwebcsnet", "DalteRia.Toolkit.V1", "DalteRia.Framework.Window.V2" })
+				File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dll + ".dll"), Path.Combine(bin, dll + ".dll"), true);
 			var dte = new HostDte { TemplateDir = Path.Combine(InstallDir, "ProjectTemplates") };
 			string language = lang == "vb" ? "VisualBasic" : "CSharp";
 			switch (entry)
@@ -60,6 +65,9 @@ namespace WizardHost
 			case "typedinst":
 				RunTemplateWizard(dte, Create("DalteRia.VSNetWizard.TypedInst.Connect"), "TypedInstances", language, kind, folder,
 					kind == "web" ? "WebApplication" : "ClassLibrary");
+				break;
+			case "windows":
+				RunTemplateWizard(dte, new DalteRia.VSNetWizard.Windows.Connect(), "WindowsForm", language, kind, folder, "WindowsApplication");
 				break;
 			case "web":
 				RunWebWizard(dte, lang, kind, folder);

@@ -235,11 +235,32 @@ namespace VsHost
 					Add(f, false);
 		}
 
+		static readonly string[] Dependents = { "Designer.cs", "Designer.vb", "resx", "aspx.cs", "aspx.vb" };
+
+		/// <summary>True when the file depends on the other, as A.Designer.cs, A.resx or A.aspx.cs do on A.cs or A.aspx.</summary>
+		static bool DependsOn(string dep, string owner)
+		{
+			string baseName = System.IO.Path.GetFileNameWithoutExtension(owner);
+			return dep != owner && dep.StartsWith(baseName + ".") && Dependents.Contains(dep.Substring(baseName.Length + 1))
+				&& !Dependents.Any(d => owner.EndsWith("." + d));
+		}
+
+		/// <summary>The item of a path; a dependent file goes under the item it depends on.</summary>
 		HostProjectItem Add(string path, bool folder)
 		{
 			HostProjectItem item = m_items.FirstOrDefault(i => i.Path == path);
-			if (item == null)
-				m_items.Add(item = new HostProjectItem(m_project, this, path, folder));
+			if (item != null)
+				return item;
+			string name = System.IO.Path.GetFileName(path);
+			HostProjectItem owner = folder ? null : m_items.FirstOrDefault(i => !i.IsFolder && DependsOn(name, i.Name));
+			if (owner != null)
+				return owner.ProjectItems.Add(path, false);
+			m_items.Add(item = new HostProjectItem(m_project, this, path, folder));
+			foreach (HostProjectItem dep in m_items.Where(i => !i.IsFolder && DependsOn(i.Name, name)).ToList())
+			{
+				m_items.Remove(dep);
+				item.ProjectItems.m_items.Add(dep);
+			}
 			return item;
 		}
 
@@ -362,6 +383,10 @@ namespace VsHost
 		EnvDTE.DTE EnvDTE.ProjectItem.DTE { get { return m_project.DTE; } }
 		EnvDTE.Properties EnvDTE.ProjectItem.Properties { get { return new HostProperties(m_project, this); } }
 		void EnvDTE.ProjectItem.Delete() { Delete(); }
+		EnvDTE.FileCodeModel EnvDTE.ProjectItem.FileCodeModel { get { return IsFolder ? null : new HostFileCodeModel(Path); } }
+		EnvDTE.Document EnvDTE.ProjectItem.Document { get { return new HostDocument(Path); } }
+		EnvDTE.Window EnvDTE.ProjectItem.Open(string ViewKind) { return null; }
+		void EnvDTE.ProjectItem.Save(string FileName) { }
 		void EnvDTE.ProjectItem.Remove() { m_collection.Remove(this); }
 	}
 
@@ -502,6 +527,7 @@ namespace VsHost
 		VSLangProj.References VSLangProj.VSProject.References { get { return References; } }
 		VSLangProj.Imports VSLangProj.VSProject.Imports { get { return Imports; } }
 		EnvDTE.Project VSLangProj.VSProject.Project { get { return m_project; } }
+		void VSLangProj.VSProject.Refresh() { }
 	}
 
 	public partial class HostReferences : VSLangProj.References

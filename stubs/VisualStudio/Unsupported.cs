@@ -180,18 +180,14 @@ namespace VsHost
 	{
 		bool EnvDTE.ProjectItem.SaveAs(string NewFileName) { throw new NotSupportedException(); }
 		bool EnvDTE.ProjectItem.get_IsOpen(string ViewKind) { throw new NotSupportedException(); }
-		EnvDTE.Window EnvDTE.ProjectItem.Open(string ViewKind) { throw new NotSupportedException(); }
 		void EnvDTE.ProjectItem.ExpandView() { throw new NotSupportedException(); }
 		object EnvDTE.ProjectItem.get_Extender(string ExtenderName) { throw new NotSupportedException(); }
-		void EnvDTE.ProjectItem.Save(string FileName) { throw new NotSupportedException(); }
 		bool EnvDTE.ProjectItem.IsDirty { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
 		object EnvDTE.ProjectItem.Object { get { throw new NotSupportedException(); } }
 		object EnvDTE.ProjectItem.ExtenderNames { get { throw new NotSupportedException(); } }
 		string EnvDTE.ProjectItem.ExtenderCATID { get { throw new NotSupportedException(); } }
 		bool EnvDTE.ProjectItem.Saved { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
 		EnvDTE.ConfigurationManager EnvDTE.ProjectItem.ConfigurationManager { get { throw new NotSupportedException(); } }
-		EnvDTE.FileCodeModel EnvDTE.ProjectItem.FileCodeModel { get { throw new NotSupportedException(); } }
-		EnvDTE.Document EnvDTE.ProjectItem.Document { get { throw new NotSupportedException(); } }
 	}
 
 	partial class HostProperties
@@ -270,7 +266,6 @@ namespace VsHost
 	{
 		EnvDTE.ProjectItem VSLangProj.VSProject.CreateWebReferencesFolder() { throw new NotSupportedException(); }
 		EnvDTE.ProjectItem VSLangProj.VSProject.AddWebReference(string bstrUrl) { throw new NotSupportedException(); }
-		void VSLangProj.VSProject.Refresh() { throw new NotSupportedException(); }
 		void VSLangProj.VSProject.CopyProject(string bstrDestFolder, string bstrDestUNCPath, VSLangProj.prjCopyProjectOption copyProjectOption, string bstrUsername, string bstrPassword) { throw new NotSupportedException(); }
 		void VSLangProj.VSProject.Exec(VSLangProj.prjExecCommand command, int bSuppressUI, object varIn, out object pVarOut) { pVarOut = default; throw new NotSupportedException(); }
 		void VSLangProj.VSProject.GenerateKeyPairFiles(string strPublicPrivateFile, string strPublicOnlyFile) { throw new NotSupportedException(); }
@@ -322,6 +317,283 @@ namespace VsHost
 		EnvDTE.DTE VSLangProj.Imports.DTE { get { throw new NotSupportedException(); } }
 		object VSLangProj.Imports.Parent { get { throw new NotSupportedException(); } }
 		EnvDTE.Project VSLangProj.Imports.ContainingProject { get { throw new NotSupportedException(); } }
+	}
+
+	partial class HostEditPoint
+	{
+		bool EnvDTE.EditPoint.EqualTo(EnvDTE.TextPoint Point) { throw new NotSupportedException(); }
+		bool EnvDTE.EditPoint.LessThan(EnvDTE.TextPoint Point) { throw new NotSupportedException(); }
+		bool EnvDTE.EditPoint.GreaterThan(EnvDTE.TextPoint Point) { throw new NotSupportedException(); }
+		bool EnvDTE.EditPoint.TryToShow(EnvDTE.vsPaneShowHow How, object PointOrCount) { throw new NotSupportedException(); }
+		EnvDTE.CodeElement EnvDTE.EditPoint.get_CodeElement(EnvDTE.vsCMElement Scope) { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.CharLeft(int Count) { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.CharRight(int Count) { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.EndOfDocument() { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.StartOfDocument() { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.WordLeft(int Count) { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.WordRight(int Count) { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.MoveToPoint(EnvDTE.TextPoint Point) { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.MoveToAbsoluteOffset(int Offset) { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.SetBookmark() { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.ClearBookmark() { throw new NotSupportedException(); }
+		bool EnvDTE.EditPoint.NextBookmark() { throw new NotSupportedException(); }
+		bool EnvDTE.EditPoint.PreviousBookmark() { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.PadToColumn(int Column) { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.InsertFromFile(string File) { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.Copy(object PointOrCount, bool Append) { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.Cut(object PointOrCount, bool Append) { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.Paste() { throw new NotSupportedException(); }
+		bool EnvDTE.EditPoint.ReadOnly(object PointOrCount) { throw new NotSupportedException(); }
+		bool EnvDTE.EditPoint.FindPattern(string Pattern, int vsFindOptionsValue, ref EnvDTE.EditPoint EndPoint, ref EnvDTE.TextRanges Tags) { throw new NotSupportedException(); }
+		bool EnvDTE.EditPoint.ReplacePattern(EnvDTE.TextPoint Point, string Pattern, string Replace, int vsFindOptionsValue, ref EnvDTE.TextRanges Tags) { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.Indent(EnvDTE.TextPoint Point, int Count) { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.Unindent(EnvDTE.TextPoint Point, int Count) { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.SmartFormat(EnvDTE.TextPoint Point) { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.OutlineSection(object PointOrCount) { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.ReplaceText(object PointOrCount, string Text, int Flags) { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.ChangeCase(object PointOrCount, EnvDTE.vsCaseOptions How) { throw new NotSupportedException(); }
+		void EnvDTE.EditPoint.DeleteWhitespace(EnvDTE.vsWhitespaceOptions Direction) { throw new NotSupportedException(); }
+		EnvDTE.DTE EnvDTE.EditPoint.DTE { get { throw new NotSupportedException(); } }
+		EnvDTE.TextDocument EnvDTE.EditPoint.Parent { get { throw new NotSupportedException(); } }
+		int EnvDTE.EditPoint.AbsoluteCharOffset { get { throw new NotSupportedException(); } }
+		int EnvDTE.EditPoint.DisplayColumn { get { throw new NotSupportedException(); } }
+		bool EnvDTE.EditPoint.AtEndOfDocument { get { throw new NotSupportedException(); } }
+		bool EnvDTE.EditPoint.AtStartOfDocument { get { throw new NotSupportedException(); } }
+		bool EnvDTE.EditPoint.AtEndOfLine { get { throw new NotSupportedException(); } }
+		bool EnvDTE.EditPoint.AtStartOfLine { get { throw new NotSupportedException(); } }
+		int EnvDTE.EditPoint.LineLength { get { throw new NotSupportedException(); } }
+		bool EnvDTE.TextPoint.EqualTo(EnvDTE.TextPoint Point) { throw new NotSupportedException(); }
+		bool EnvDTE.TextPoint.LessThan(EnvDTE.TextPoint Point) { throw new NotSupportedException(); }
+		bool EnvDTE.TextPoint.GreaterThan(EnvDTE.TextPoint Point) { throw new NotSupportedException(); }
+		bool EnvDTE.TextPoint.TryToShow(EnvDTE.vsPaneShowHow How, object PointOrCount) { throw new NotSupportedException(); }
+		EnvDTE.CodeElement EnvDTE.TextPoint.get_CodeElement(EnvDTE.vsCMElement Scope) { throw new NotSupportedException(); }
+		EnvDTE.DTE EnvDTE.TextPoint.DTE { get { throw new NotSupportedException(); } }
+		EnvDTE.TextDocument EnvDTE.TextPoint.Parent { get { throw new NotSupportedException(); } }
+		int EnvDTE.TextPoint.DisplayColumn { get { throw new NotSupportedException(); } }
+		bool EnvDTE.TextPoint.AtEndOfDocument { get { throw new NotSupportedException(); } }
+		bool EnvDTE.TextPoint.AtStartOfDocument { get { throw new NotSupportedException(); } }
+		bool EnvDTE.TextPoint.AtEndOfLine { get { throw new NotSupportedException(); } }
+		bool EnvDTE.TextPoint.AtStartOfLine { get { throw new NotSupportedException(); } }
+		int EnvDTE.TextPoint.LineLength { get { throw new NotSupportedException(); } }
+	}
+
+	partial class HostDocument
+	{
+		void EnvDTE.Document.Activate() { throw new NotSupportedException(); }
+		EnvDTE.Window EnvDTE.Document.NewWindow() { throw new NotSupportedException(); }
+		bool EnvDTE.Document.Redo() { throw new NotSupportedException(); }
+		bool EnvDTE.Document.Undo() { throw new NotSupportedException(); }
+		object EnvDTE.Document.Object(string ModelKind) { throw new NotSupportedException(); }
+		object EnvDTE.Document.get_Extender(string ExtenderName) { throw new NotSupportedException(); }
+		void EnvDTE.Document.PrintOut() { throw new NotSupportedException(); }
+		void EnvDTE.Document.ClearBookmarks() { throw new NotSupportedException(); }
+		bool EnvDTE.Document.MarkText(string Pattern, int Flags) { throw new NotSupportedException(); }
+		bool EnvDTE.Document.ReplaceText(string FindText, string ReplaceText, int Flags) { throw new NotSupportedException(); }
+		EnvDTE.DTE EnvDTE.Document.DTE { get { throw new NotSupportedException(); } }
+		string EnvDTE.Document.Kind { get { throw new NotSupportedException(); } }
+		EnvDTE.Documents EnvDTE.Document.Collection { get { throw new NotSupportedException(); } }
+		EnvDTE.Window EnvDTE.Document.ActiveWindow { get { throw new NotSupportedException(); } }
+		string EnvDTE.Document.Path { get { throw new NotSupportedException(); } }
+		bool EnvDTE.Document.ReadOnly { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		bool EnvDTE.Document.Saved { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		EnvDTE.Windows EnvDTE.Document.Windows { get { throw new NotSupportedException(); } }
+		EnvDTE.ProjectItem EnvDTE.Document.ProjectItem { get { throw new NotSupportedException(); } }
+		object EnvDTE.Document.Selection { get { throw new NotSupportedException(); } }
+		object EnvDTE.Document.ExtenderNames { get { throw new NotSupportedException(); } }
+		string EnvDTE.Document.ExtenderCATID { get { throw new NotSupportedException(); } }
+		int EnvDTE.Document.IndentSize { get { throw new NotSupportedException(); } }
+		string EnvDTE.Document.Language { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		int EnvDTE.Document.TabSize { get { throw new NotSupportedException(); } }
+		string EnvDTE.Document.Type { get { throw new NotSupportedException(); } }
+	}
+
+	partial class HostFileCodeModel
+	{
+		EnvDTE.CodeElement EnvDTE.FileCodeModel.CodeElementFromPoint(EnvDTE.TextPoint Point, EnvDTE.vsCMElement Scope) { throw new NotSupportedException(); }
+		EnvDTE.CodeNamespace EnvDTE.FileCodeModel.AddNamespace(string Name, object Position) { throw new NotSupportedException(); }
+		EnvDTE.CodeClass EnvDTE.FileCodeModel.AddClass(string Name, object Position, object Bases, object ImplementedInterfaces, EnvDTE.vsCMAccess Access) { throw new NotSupportedException(); }
+		EnvDTE.CodeInterface EnvDTE.FileCodeModel.AddInterface(string Name, object Position, object Bases, EnvDTE.vsCMAccess Access) { throw new NotSupportedException(); }
+		EnvDTE.CodeFunction EnvDTE.FileCodeModel.AddFunction(string Name, EnvDTE.vsCMFunction Kind, object Type, object Position, EnvDTE.vsCMAccess Access) { throw new NotSupportedException(); }
+		EnvDTE.CodeVariable EnvDTE.FileCodeModel.AddVariable(string Name, object Type, object Position, EnvDTE.vsCMAccess Access) { throw new NotSupportedException(); }
+		EnvDTE.CodeAttribute EnvDTE.FileCodeModel.AddAttribute(string Name, string Value, object Position) { throw new NotSupportedException(); }
+		EnvDTE.CodeStruct EnvDTE.FileCodeModel.AddStruct(string Name, object Position, object Bases, object ImplementedInterfaces, EnvDTE.vsCMAccess Access) { throw new NotSupportedException(); }
+		EnvDTE.CodeEnum EnvDTE.FileCodeModel.AddEnum(string Name, object Position, object Bases, EnvDTE.vsCMAccess Access) { throw new NotSupportedException(); }
+		EnvDTE.CodeDelegate EnvDTE.FileCodeModel.AddDelegate(string Name, object Type, object Position, EnvDTE.vsCMAccess Access) { throw new NotSupportedException(); }
+		void EnvDTE.FileCodeModel.Remove(object Element) { throw new NotSupportedException(); }
+		EnvDTE.DTE EnvDTE.FileCodeModel.DTE { get { throw new NotSupportedException(); } }
+		EnvDTE.ProjectItem EnvDTE.FileCodeModel.Parent { get { throw new NotSupportedException(); } }
+		string EnvDTE.FileCodeModel.Language { get { throw new NotSupportedException(); } }
+	}
+
+	partial class HostCodeElements
+	{
+		void EnvDTE.CodeElements.Reserved1(object Element) { throw new NotSupportedException(); }
+		bool EnvDTE.CodeElements.CreateUniqueID(string Prefix, ref string NewName) { throw new NotSupportedException(); }
+		EnvDTE.DTE EnvDTE.CodeElements.DTE { get { throw new NotSupportedException(); } }
+		object EnvDTE.CodeElements.Parent { get { throw new NotSupportedException(); } }
+	}
+
+	partial class HostCodeNamespace
+	{
+		object EnvDTE.CodeNamespace.get_Extender(string ExtenderName) { throw new NotSupportedException(); }
+		EnvDTE.TextPoint EnvDTE.CodeNamespace.GetStartPoint(EnvDTE.vsCMPart Part) { throw new NotSupportedException(); }
+		EnvDTE.TextPoint EnvDTE.CodeNamespace.GetEndPoint(EnvDTE.vsCMPart Part) { throw new NotSupportedException(); }
+		EnvDTE.CodeNamespace EnvDTE.CodeNamespace.AddNamespace(string Name, object Position) { throw new NotSupportedException(); }
+		EnvDTE.CodeClass EnvDTE.CodeNamespace.AddClass(string Name, object Position, object Bases, object ImplementedInterfaces, EnvDTE.vsCMAccess Access) { throw new NotSupportedException(); }
+		EnvDTE.CodeInterface EnvDTE.CodeNamespace.AddInterface(string Name, object Position, object Bases, EnvDTE.vsCMAccess Access) { throw new NotSupportedException(); }
+		EnvDTE.CodeStruct EnvDTE.CodeNamespace.AddStruct(string Name, object Position, object Bases, object ImplementedInterfaces, EnvDTE.vsCMAccess Access) { throw new NotSupportedException(); }
+		EnvDTE.CodeEnum EnvDTE.CodeNamespace.AddEnum(string Name, object Position, object Bases, EnvDTE.vsCMAccess Access) { throw new NotSupportedException(); }
+		EnvDTE.CodeDelegate EnvDTE.CodeNamespace.AddDelegate(string Name, object Type, object Position, EnvDTE.vsCMAccess Access) { throw new NotSupportedException(); }
+		void EnvDTE.CodeNamespace.Remove(object Element) { throw new NotSupportedException(); }
+		EnvDTE.DTE EnvDTE.CodeNamespace.DTE { get { throw new NotSupportedException(); } }
+		EnvDTE.CodeElements EnvDTE.CodeNamespace.Collection { get { throw new NotSupportedException(); } }
+		EnvDTE.ProjectItem EnvDTE.CodeNamespace.ProjectItem { get { throw new NotSupportedException(); } }
+		bool EnvDTE.CodeNamespace.IsCodeType { get { throw new NotSupportedException(); } }
+		EnvDTE.vsCMInfoLocation EnvDTE.CodeNamespace.InfoLocation { get { throw new NotSupportedException(); } }
+		string EnvDTE.CodeNamespace.Language { get { throw new NotSupportedException(); } }
+		object EnvDTE.CodeNamespace.ExtenderNames { get { throw new NotSupportedException(); } }
+		string EnvDTE.CodeNamespace.ExtenderCATID { get { throw new NotSupportedException(); } }
+		object EnvDTE.CodeNamespace.Parent { get { throw new NotSupportedException(); } }
+		string EnvDTE.CodeNamespace.DocComment { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		string EnvDTE.CodeNamespace.Comment { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		object EnvDTE.CodeElement.get_Extender(string ExtenderName) { throw new NotSupportedException(); }
+		EnvDTE.TextPoint EnvDTE.CodeElement.GetStartPoint(EnvDTE.vsCMPart Part) { throw new NotSupportedException(); }
+		EnvDTE.TextPoint EnvDTE.CodeElement.GetEndPoint(EnvDTE.vsCMPart Part) { throw new NotSupportedException(); }
+		EnvDTE.DTE EnvDTE.CodeElement.DTE { get { throw new NotSupportedException(); } }
+		EnvDTE.CodeElements EnvDTE.CodeElement.Collection { get { throw new NotSupportedException(); } }
+		EnvDTE.ProjectItem EnvDTE.CodeElement.ProjectItem { get { throw new NotSupportedException(); } }
+		bool EnvDTE.CodeElement.IsCodeType { get { throw new NotSupportedException(); } }
+		EnvDTE.vsCMInfoLocation EnvDTE.CodeElement.InfoLocation { get { throw new NotSupportedException(); } }
+		string EnvDTE.CodeElement.Language { get { throw new NotSupportedException(); } }
+		object EnvDTE.CodeElement.ExtenderNames { get { throw new NotSupportedException(); } }
+		string EnvDTE.CodeElement.ExtenderCATID { get { throw new NotSupportedException(); } }
+	}
+
+	partial class HostCodeClass
+	{
+		object EnvDTE.CodeClass.get_Extender(string ExtenderName) { throw new NotSupportedException(); }
+		EnvDTE.TextPoint EnvDTE.CodeClass.GetStartPoint(EnvDTE.vsCMPart Part) { throw new NotSupportedException(); }
+		EnvDTE.TextPoint EnvDTE.CodeClass.GetEndPoint(EnvDTE.vsCMPart Part) { throw new NotSupportedException(); }
+		EnvDTE.CodeElement EnvDTE.CodeClass.AddBase(object Base, object Position) { throw new NotSupportedException(); }
+		EnvDTE.CodeAttribute EnvDTE.CodeClass.AddAttribute(string Name, string Value, object Position) { throw new NotSupportedException(); }
+		void EnvDTE.CodeClass.RemoveBase(object Element) { throw new NotSupportedException(); }
+		void EnvDTE.CodeClass.RemoveMember(object Element) { throw new NotSupportedException(); }
+		bool EnvDTE.CodeClass.get_IsDerivedFrom(string FullName) { throw new NotSupportedException(); }
+		EnvDTE.CodeInterface EnvDTE.CodeClass.AddImplementedInterface(object Base, object Position) { throw new NotSupportedException(); }
+		EnvDTE.CodeFunction EnvDTE.CodeClass.AddFunction(string Name, EnvDTE.vsCMFunction Kind, object Type, object Position, EnvDTE.vsCMAccess Access, object Location) { throw new NotSupportedException(); }
+		EnvDTE.CodeProperty EnvDTE.CodeClass.AddProperty(string GetterName, string PutterName, object Type, object Position, EnvDTE.vsCMAccess Access, object Location) { throw new NotSupportedException(); }
+		EnvDTE.CodeClass EnvDTE.CodeClass.AddClass(string Name, object Position, object Bases, object ImplementedInterfaces, EnvDTE.vsCMAccess Access) { throw new NotSupportedException(); }
+		EnvDTE.CodeStruct EnvDTE.CodeClass.AddStruct(string Name, object Position, object Bases, object ImplementedInterfaces, EnvDTE.vsCMAccess Access) { throw new NotSupportedException(); }
+		EnvDTE.CodeEnum EnvDTE.CodeClass.AddEnum(string Name, object Position, object Bases, EnvDTE.vsCMAccess Access) { throw new NotSupportedException(); }
+		EnvDTE.CodeDelegate EnvDTE.CodeClass.AddDelegate(string Name, object Type, object Position, EnvDTE.vsCMAccess Access) { throw new NotSupportedException(); }
+		void EnvDTE.CodeClass.RemoveInterface(object Element) { throw new NotSupportedException(); }
+		EnvDTE.DTE EnvDTE.CodeClass.DTE { get { throw new NotSupportedException(); } }
+		EnvDTE.CodeElements EnvDTE.CodeClass.Collection { get { throw new NotSupportedException(); } }
+		EnvDTE.ProjectItem EnvDTE.CodeClass.ProjectItem { get { throw new NotSupportedException(); } }
+		bool EnvDTE.CodeClass.IsCodeType { get { throw new NotSupportedException(); } }
+		EnvDTE.vsCMInfoLocation EnvDTE.CodeClass.InfoLocation { get { throw new NotSupportedException(); } }
+		string EnvDTE.CodeClass.Language { get { throw new NotSupportedException(); } }
+		object EnvDTE.CodeClass.ExtenderNames { get { throw new NotSupportedException(); } }
+		string EnvDTE.CodeClass.ExtenderCATID { get { throw new NotSupportedException(); } }
+		object EnvDTE.CodeClass.Parent { get { throw new NotSupportedException(); } }
+		EnvDTE.CodeNamespace EnvDTE.CodeClass.Namespace { get { throw new NotSupportedException(); } }
+		EnvDTE.CodeElements EnvDTE.CodeClass.Bases { get { throw new NotSupportedException(); } }
+		EnvDTE.vsCMAccess EnvDTE.CodeClass.Access { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		EnvDTE.CodeElements EnvDTE.CodeClass.Attributes { get { throw new NotSupportedException(); } }
+		string EnvDTE.CodeClass.DocComment { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		string EnvDTE.CodeClass.Comment { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		EnvDTE.CodeElements EnvDTE.CodeClass.DerivedTypes { get { throw new NotSupportedException(); } }
+		EnvDTE.CodeElements EnvDTE.CodeClass.ImplementedInterfaces { get { throw new NotSupportedException(); } }
+		bool EnvDTE.CodeClass.IsAbstract { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		object EnvDTE.CodeElement.get_Extender(string ExtenderName) { throw new NotSupportedException(); }
+		EnvDTE.TextPoint EnvDTE.CodeElement.GetStartPoint(EnvDTE.vsCMPart Part) { throw new NotSupportedException(); }
+		EnvDTE.TextPoint EnvDTE.CodeElement.GetEndPoint(EnvDTE.vsCMPart Part) { throw new NotSupportedException(); }
+		EnvDTE.DTE EnvDTE.CodeElement.DTE { get { throw new NotSupportedException(); } }
+		EnvDTE.CodeElements EnvDTE.CodeElement.Collection { get { throw new NotSupportedException(); } }
+		EnvDTE.ProjectItem EnvDTE.CodeElement.ProjectItem { get { throw new NotSupportedException(); } }
+		bool EnvDTE.CodeElement.IsCodeType { get { throw new NotSupportedException(); } }
+		EnvDTE.vsCMInfoLocation EnvDTE.CodeElement.InfoLocation { get { throw new NotSupportedException(); } }
+		string EnvDTE.CodeElement.Language { get { throw new NotSupportedException(); } }
+		object EnvDTE.CodeElement.ExtenderNames { get { throw new NotSupportedException(); } }
+		string EnvDTE.CodeElement.ExtenderCATID { get { throw new NotSupportedException(); } }
+	}
+
+	partial class HostCodeFunction
+	{
+		object EnvDTE.CodeFunction.get_Extender(string ExtenderName) { throw new NotSupportedException(); }
+		EnvDTE.TextPoint EnvDTE.CodeFunction.GetStartPoint(EnvDTE.vsCMPart Part) { throw new NotSupportedException(); }
+		EnvDTE.TextPoint EnvDTE.CodeFunction.GetEndPoint(EnvDTE.vsCMPart Part) { throw new NotSupportedException(); }
+		string EnvDTE.CodeFunction.get_Prototype(int Flags) { throw new NotSupportedException(); }
+		EnvDTE.CodeParameter EnvDTE.CodeFunction.AddParameter(string Name, object Type, object Position) { throw new NotSupportedException(); }
+		EnvDTE.CodeAttribute EnvDTE.CodeFunction.AddAttribute(string Name, string Value, object Position) { throw new NotSupportedException(); }
+		void EnvDTE.CodeFunction.RemoveParameter(object Element) { throw new NotSupportedException(); }
+		EnvDTE.DTE EnvDTE.CodeFunction.DTE { get { throw new NotSupportedException(); } }
+		EnvDTE.CodeElements EnvDTE.CodeFunction.Collection { get { throw new NotSupportedException(); } }
+		EnvDTE.ProjectItem EnvDTE.CodeFunction.ProjectItem { get { throw new NotSupportedException(); } }
+		bool EnvDTE.CodeFunction.IsCodeType { get { throw new NotSupportedException(); } }
+		EnvDTE.vsCMInfoLocation EnvDTE.CodeFunction.InfoLocation { get { throw new NotSupportedException(); } }
+		string EnvDTE.CodeFunction.Language { get { throw new NotSupportedException(); } }
+		object EnvDTE.CodeFunction.ExtenderNames { get { throw new NotSupportedException(); } }
+		string EnvDTE.CodeFunction.ExtenderCATID { get { throw new NotSupportedException(); } }
+		object EnvDTE.CodeFunction.Parent { get { throw new NotSupportedException(); } }
+		EnvDTE.vsCMFunction EnvDTE.CodeFunction.FunctionKind { get { throw new NotSupportedException(); } }
+		EnvDTE.CodeTypeRef EnvDTE.CodeFunction.Type { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		EnvDTE.CodeElements EnvDTE.CodeFunction.Parameters { get { throw new NotSupportedException(); } }
+		EnvDTE.vsCMAccess EnvDTE.CodeFunction.Access { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		bool EnvDTE.CodeFunction.IsOverloaded { get { throw new NotSupportedException(); } }
+		bool EnvDTE.CodeFunction.IsShared { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		bool EnvDTE.CodeFunction.MustImplement { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		EnvDTE.CodeElements EnvDTE.CodeFunction.Overloads { get { throw new NotSupportedException(); } }
+		EnvDTE.CodeElements EnvDTE.CodeFunction.Attributes { get { throw new NotSupportedException(); } }
+		string EnvDTE.CodeFunction.DocComment { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		string EnvDTE.CodeFunction.Comment { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		bool EnvDTE.CodeFunction.CanOverride { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		object EnvDTE.CodeElement.get_Extender(string ExtenderName) { throw new NotSupportedException(); }
+		EnvDTE.TextPoint EnvDTE.CodeElement.GetStartPoint(EnvDTE.vsCMPart Part) { throw new NotSupportedException(); }
+		EnvDTE.TextPoint EnvDTE.CodeElement.GetEndPoint(EnvDTE.vsCMPart Part) { throw new NotSupportedException(); }
+		EnvDTE.DTE EnvDTE.CodeElement.DTE { get { throw new NotSupportedException(); } }
+		EnvDTE.CodeElements EnvDTE.CodeElement.Collection { get { throw new NotSupportedException(); } }
+		EnvDTE.ProjectItem EnvDTE.CodeElement.ProjectItem { get { throw new NotSupportedException(); } }
+		bool EnvDTE.CodeElement.IsCodeType { get { throw new NotSupportedException(); } }
+		EnvDTE.vsCMInfoLocation EnvDTE.CodeElement.InfoLocation { get { throw new NotSupportedException(); } }
+		string EnvDTE.CodeElement.Language { get { throw new NotSupportedException(); } }
+		object EnvDTE.CodeElement.ExtenderNames { get { throw new NotSupportedException(); } }
+		string EnvDTE.CodeElement.ExtenderCATID { get { throw new NotSupportedException(); } }
+	}
+
+	partial class HostCodeVariable
+	{
+		object EnvDTE.CodeVariable.get_Extender(string ExtenderName) { throw new NotSupportedException(); }
+		EnvDTE.TextPoint EnvDTE.CodeVariable.GetStartPoint(EnvDTE.vsCMPart Part) { throw new NotSupportedException(); }
+		EnvDTE.TextPoint EnvDTE.CodeVariable.GetEndPoint(EnvDTE.vsCMPart Part) { throw new NotSupportedException(); }
+		string EnvDTE.CodeVariable.get_Prototype(int Flags) { throw new NotSupportedException(); }
+		EnvDTE.CodeAttribute EnvDTE.CodeVariable.AddAttribute(string Name, string Value, object Position) { throw new NotSupportedException(); }
+		EnvDTE.DTE EnvDTE.CodeVariable.DTE { get { throw new NotSupportedException(); } }
+		EnvDTE.CodeElements EnvDTE.CodeVariable.Collection { get { throw new NotSupportedException(); } }
+		EnvDTE.ProjectItem EnvDTE.CodeVariable.ProjectItem { get { throw new NotSupportedException(); } }
+		bool EnvDTE.CodeVariable.IsCodeType { get { throw new NotSupportedException(); } }
+		EnvDTE.vsCMInfoLocation EnvDTE.CodeVariable.InfoLocation { get { throw new NotSupportedException(); } }
+		string EnvDTE.CodeVariable.Language { get { throw new NotSupportedException(); } }
+		object EnvDTE.CodeVariable.ExtenderNames { get { throw new NotSupportedException(); } }
+		string EnvDTE.CodeVariable.ExtenderCATID { get { throw new NotSupportedException(); } }
+		object EnvDTE.CodeVariable.Parent { get { throw new NotSupportedException(); } }
+		EnvDTE.CodeTypeRef EnvDTE.CodeVariable.Type { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		EnvDTE.vsCMAccess EnvDTE.CodeVariable.Access { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		EnvDTE.CodeElements EnvDTE.CodeVariable.Attributes { get { throw new NotSupportedException(); } }
+		string EnvDTE.CodeVariable.DocComment { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		string EnvDTE.CodeVariable.Comment { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		bool EnvDTE.CodeVariable.IsShared { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+		object EnvDTE.CodeElement.get_Extender(string ExtenderName) { throw new NotSupportedException(); }
+		EnvDTE.TextPoint EnvDTE.CodeElement.GetStartPoint(EnvDTE.vsCMPart Part) { throw new NotSupportedException(); }
+		EnvDTE.TextPoint EnvDTE.CodeElement.GetEndPoint(EnvDTE.vsCMPart Part) { throw new NotSupportedException(); }
+		EnvDTE.DTE EnvDTE.CodeElement.DTE { get { throw new NotSupportedException(); } }
+		EnvDTE.CodeElements EnvDTE.CodeElement.Collection { get { throw new NotSupportedException(); } }
+		EnvDTE.ProjectItem EnvDTE.CodeElement.ProjectItem { get { throw new NotSupportedException(); } }
+		bool EnvDTE.CodeElement.IsCodeType { get { throw new NotSupportedException(); } }
+		EnvDTE.vsCMInfoLocation EnvDTE.CodeElement.InfoLocation { get { throw new NotSupportedException(); } }
+		string EnvDTE.CodeElement.Language { get { throw new NotSupportedException(); } }
+		object EnvDTE.CodeElement.ExtenderNames { get { throw new NotSupportedException(); } }
+		string EnvDTE.CodeElement.ExtenderCATID { get { throw new NotSupportedException(); } }
 	}
 
 }

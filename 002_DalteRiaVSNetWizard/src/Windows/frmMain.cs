@@ -581,10 +581,16 @@ namespace DalteRia.VSNetWizard.Windows
 						!= Utility.GenTypedInstTypeE.None)
 					{
 						alFormNames = new ArrayList(2);
+						alInstNames = new ArrayList();
+						// A group form has no card: its one typed instance is the group's.
+						if (optGroupForm.Checked)
+						{
+							alInstNames.Add(cboCards.Text);
+						}
+						else
+						{
 						alFormNames.Add( cboCards.Text);
 						alFormNames.Add( cboSBCards.Text);
-
-						alInstNames = new ArrayList();
 
 						string[] sCardInst = Utility.GetGroupNameList(m_app.Cards[cboCards.Text]);
 						alInstNames.AddRange(sCardInst);
@@ -596,6 +602,7 @@ namespace DalteRia.VSNetWizard.Windows
 							{
 								alInstNames.Add(sName);
 							}
+						}
 						}
 
 						if (!Utility.CheckForTypedInstNameClash(
