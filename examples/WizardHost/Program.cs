@@ -70,7 +70,8 @@ namespace WizardHost
 				RunTemplateWizard(dte, new DalteRia.VSNetWizard.Windows.Connect(), "WindowsForm", language, kind, folder, "WindowsApplication");
 				break;
 			case "web":
-				RunWebWizard(dte, lang, kind, folder);
+			case "aspnet":
+				RunWebWizard(dte, entry, lang, kind, folder);
 				break;
 			case "addin-update":
 			case "addin-sync":
@@ -125,10 +126,10 @@ namespace WizardHost
 		}
 
 		/// <summary>
-		/// The web wizard, as a .vsz runs it: for a new application the local web server's root is
+		/// The web or ASP.NET wizard, as a .vsz runs it: for a new application the local web server's root is
 		/// the runtime's HTML folder, as an installation sets it up; for an item, the folder's project.
 		/// </summary>
-		static void RunWebWizard(HostDte dte, string lang, string kind, string folder)
+		static void RunWebWizard(HostDte dte, string entry, string lang, string kind, string folder)
 		{
 			string html = new DalteRia.Application().Tool.GetDir(DalteRia.DirType.sdTemplateHTMLDir);
 			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\InetStp"))
@@ -139,7 +140,8 @@ namespace WizardHost
 				: new object[] { "{0F90E1D0-4999-11D1-B6D1-00A0C90F2744}", name, folder, "", false, "", false };
 			object[] custom = { "LANGUAGE = " + (lang == "vb" ? "VB" : "CS"), "TYPE = " + (item ? "ITEM" : "APPLICATION") };
 			var result = EnvDTE.wizardResult.wizardResultSuccess;
-			new DalteRia.VSNetWizard.Web.Connect().Execute(dte, IntPtr.Zero, ref context, ref custom, ref result);
+			EnvDTE.IDTWizard wizard = entry == "web" ? (EnvDTE.IDTWizard)new DalteRia.VSNetWizard.Web.Connect() : new DalteRia.VSNetWizard.ASPNet.Connect();
+			wizard.Execute(dte, IntPtr.Zero, ref context, ref custom, ref result);
 		}
 
 		/// <summary>The add-in: connected, the project's TypedInstances folder selected, the command queried then run.</summary>

@@ -808,7 +808,7 @@ namespace DalteRia.VSNetWizard.ASPNet
 		private string GetNamespace (string strPrjName)
 		{
 			string strProjectDir = Utility.GetProjectDirectoryName (this.m_vsApp, strPrjName);
-			strProjectDir = Path.GetFileName (strProjectDir);
+			strProjectDir = Path.GetFileName (strProjectDir.TrimEnd (Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar));
 			
 			string strNamespace = strProjectDir;
 			return strNamespace;
@@ -1130,6 +1130,7 @@ namespace DalteRia.VSNetWizard.ASPNet
 			string strCardName,
 			string strSBCardName)
 		{
+			this.CreateProject (ref strPrjName, ref strPrjFullName);
 			this.GenerateCardItem (
 				strPrjName,
 				strCardName,
