@@ -545,7 +545,7 @@ namespace DalteRia.Toolkit
                     strRootNameSpace    = GetInfo(root, "RootNameSpace");
                     strCardBaseClass    = GetInfo(root, "CardBaseClass");
                     strGroupBaseClass   = GetInfo(root, "GroupBaseClass");
-                    bGenWS              = (GetInfo(root, "GenerateWSStruct") != "false");
+                    bGenWS              = (string.Compare(GetInfo(root, "GenerateWSStruct"), "false", true) != 0);
                 }
             }
             else

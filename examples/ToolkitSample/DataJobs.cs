@@ -1,0 +1,125 @@
+/*
+ * The data helpers and generators (jobs D1-D10), each joined on the sample as an application
+ * would and giving text to show.
+ */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using DalteRia;
+using DalteRia.Toolkit;
+using DalteRia.Toolkit.Web;
+
+namespace ToolkitSample
+{
+	/// <summary>A plain folder as the generators' project folder.</summary>
+	public class PlainFolder : TypedInstanceGenBase.IProjectFolder
+	{
+		readonly string m_dir;
+
+		public PlainFolder(string dir) { m_dir = dir; Directory.CreateDirectory(dir); }
+
+		string Path(string name) { return System.IO.Path.Combine(m_dir, name); }
+
+		public StreamWriter CreateFile(string name) { return new StreamWriter(Path(name), false, Encoding.UTF8); }
+		public StreamReader OpenForReading(string name) { return new StreamReader(Path(name), Encoding.UTF8); }
+		public StreamWriter OpenForWriting(string name) { return new StreamWriter(Path(name), false, Encoding.UTF8); }
+		public void DeleteFile(string name) { File.Delete(Path(name)); }
+		public bool IsFileExistInFolder(string name) { return File.Exists(Path(name)); }
+		public bool IsFileExistInProject(string name) { return File.Exists(Path(name)); }
+		public string[] GetFileList() { return Directory.GetFiles(m_dir).Select(System.IO.Path.GetFileName).ToArray(); }
+	}
+
+	/// <summary>The name clashes the generators report, as text.</summary>
+	public class TextLog : TypedInstanceGenBase.ILog
+	{
+		public readonly StringBuilder Text = new StringBuilder();
+
+		public void LogClashBetweenGrpAndCrdName(Card crd, Group grp, string name) { Text.AppendLine("Card " + crd.Name + " and group " + grp.Name + " both give " + name); }
+
+		public void LogClashError(string name, TypedInstanceGenBase.ClashObjectType baseType, TypedInstanceGenBase.ClashObjectType propType)
+		{
+			Text.AppendLine(name + ": " + propType + " clashes with a base " + baseType);
+		}
+	}
+
+	public static class DataJobs
+	{
+		public static readonly Dictionary<string, Func<DalteRia.Application, string>> All = new Dictionary<string, Func<DalteRia.Application, string>>
+		{
+			{ "D1 Typed instances (C#)", app => TypedInstances(app, System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ToolkitSample", "TypedInstances"), false) },
+			{ "D1 Typed instances (VB)", app => TypedInstances(app, System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ToolkitSample", "TypedInstancesVB"), true) },
+			{ "D2 Web-service adapters", app => WebServiceAdapters(app, false) + WebServiceAdapters(app, true) },
+			{ "D3 Report", app => File.ReadAllText(Report(app)) },
+			{ "D8 Group instance as a DataTable", app => DataTable(app) },
+			{ "D9 Keys and records", app => Keys(app) },
+			{ "D10 Keyword search", app => KeywordSearch("SELECT 'end' FROM T <!-- end --> WHERE X = 1 END") },
+		};
+
+		/// <summary>D1: TypedConfig.xml written, then every card's and group's typed instances regenerated into the folder.</summary>
+		public static string TypedInstances(DalteRia.Application app, string dir, bool vb)
+		{
+			var folder = new PlainFolder(dir);
+			TypedInstanceGenBase.SaveConfigInfo(folder, app.SystemName, app.ProgramName, app.ConnectionName, app.UserName, app.LanguageCode,
+				"CC", "GC", "gi", "fld", "Sample", "", "DalteRia.TypedCardInstanceBase", "DalteRia.TypedGroupInstanceBase", false);
+			var log = new TextLog();
+			TypedInstanceGenBase gen = vb ? (TypedInstanceGenBase)new TypedInstanceGenForVB() : new TypedInstanceGenForCS();
+			gen.RegenerateTypedInstance(app, log, folder, true);
+			return log.Text + string.Join(Environment.NewLine, folder.GetFileList().OrderBy(f => f));
+		}
+
+		/// <summary>D2: the web-service adapter classes and their save/load methods for the CUSTOMERS card.</summary>
+		public static string WebServiceAdapters(DalteRia.Application app, bool vb)
+		{
+			WebServicesGenBase gen = vb ? (WebServicesGenBase)new WebServicesGenForVB() : new WebServicesGenForCS();
+			Card card = app.Cards["CUSTOMERS"];
+			return gen.GenerateCardClass(card, 4, "", "", "GC") + gen.GenerateCardSerializationFunctions("Sample", card, 4);
+		}
+
+		/// <summary>D3: the HTML report of the CUSTOMERS card instance with its child lines; the path of the page.</summary>
+		public static string Report(DalteRia.Application app)
+		{
+			CardInstance cinst = app.Cards["CUSTOMERS"].CardInstances.Add();
+			cinst.ReadFromDb(false);
+			const string xsl = "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'>"
+				+ "<xsl:template match='/'><html><body><h1>Customers</h1><table>"
+				+ "<xsl:for-each select='//CUSTOMER/LINES/LINE'><tr><td><xsl:value-of select='NAME'/></td>"
+				+ "<td><xsl:value-of select='STATUS/@DESCRIPTION'/></td><td><xsl:value-of select='count(ORDERS/LINES/LINE)'/></td></tr></xsl:for-each>"
+				+ "</table></body></html></xsl:template></xsl:stylesheet>";
+			return new GenXSLReport().GenerateHTMLReport(cinst, xsl, true);
+		}
+
+		/// <summary>D8: the customers as a DataTable, one row a line.</summary>
+		public static string DataTable(DalteRia.Application app)
+		{
+			CardInstance cinst = app.Cards["CUSTOMERS"].CardInstances.Add();
+			cinst.ReadFromDb(false);
+			var table = new DataTableGInst(cinst.RootGroupInstance);
+			var sb = new StringBuilder();
+			sb.AppendLine(string.Join("\t", table.Columns.Cast<System.Data.DataColumn>().Select(c => c.Caption)));
+			foreach (System.Data.DataRow row in table.Rows)
+				sb.AppendLine(string.Join("\t", row.ItemArray));
+			return sb.ToString();
+		}
+
+		/// <summary>D9: the key WHERE clause of the order lines, and customer 2 read by its key.</summary>
+		public static string Keys(DalteRia.Application app)
+		{
+			CardInstance cinst = app.Cards["CUSTOMERS"].CardInstances.Add();
+			Util.ReadItemUsingPK(cinst, new[] { "2" }, false);
+			Group grp = app.Groups["CUSTOMER"];
+			return Util.BuildPKWhereClause(app.Cards["CUSTOMERS"].FindCardGroup("ORDLINE"), true) + Environment.NewLine
+				+ string.Join(",", Util.BuildPrimaryKey(grp, false)) + " " + app.Field("CUSTOMER", "NAME").Value;
+		}
+
+		/// <summary>D10: where END stands outside quotes and comments.</summary>
+		public static string KeywordSearch(string text)
+		{
+			int pos;
+			StringUtility.StrFindKeyword(text, 0, out pos, "END", StringUtility.SearchTypeE.SK_IGNORE_CASE | StringUtility.SearchTypeE.SK_NOT_IN_SIMPLE_QUOTE
+				| StringUtility.SearchTypeE.SK_NOT_IN_COMMENT | StringUtility.SearchTypeE.SK_NON_ALNUM_BEFORE);
+			return text + Environment.NewLine + new string(' ', Math.Max(pos, 0)) + "^ END at " + pos;
+		}
+	}
+}

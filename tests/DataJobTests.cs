@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using DalteRia.Toolkit;
+using ToolkitSample;
+using Xunit;
+
+namespace DalteRia.Tests
+{
+	/// <summary>The ToolkitSample's data helpers and generators (D1, D3, D8-D10).</summary>
+	[Collection("runtime")]
+	public class DataJobTests
+	{
+		static string TempDir() { return Path.Combine(Path.GetTempPath(), "dalteria-" + Guid.NewGuid().ToString("N")); }
+
+		[Fact]
+		public void TypedInstancesAreWrittenForEveryCardAndGroupWithTheConfigReadBack()
+		{
+			Application app = Sample.Start();
+			string dir = TempDir();
+			string listing = DataJobs.TypedInstances(app, dir, false);
+			Assert.Contains("TypedConfig.xml", listing);
+			foreach (string name in new[] { "CUSTOMERS", "PRODUCTS", "CUSTOMER", "ORDERS", "ORDLINE", "PRODUCT" })
+				Assert.Contains(name, listing);
+			Assert.Contains("class CCCUSTOMERS", File.ReadAllText(Path.Combine(dir, "CCCUSTOMERS.cs")));
+
+			var folder = new PlainFolder(dir);
+			TypedInstanceGenBase.SaveConfigInfo(folder, "DEMO", "ORDERS", "SAMPLE", "demo", LanguageCode.English, "C", "G", "g", "f", "Ns", "Root", "CB", "GB", true);
+			string sys, prog, con, usr, cp, gp, gip, fp, ns, rns, cb, gb;
+			LanguageCode lang;
+			bool ws;
+			TypedInstanceGenBase.ExtractConfigInfo(folder, out sys, out prog, out con, out usr, out lang, out cp, out gp, out gip, out fp, out ns, out rns, out cb, out gb, out ws);
+			Assert.Equal(new[] { "DEMO", "ORDERS", "SAMPLE", "demo", "C", "G", "g", "f", "Ns", "Root", "CB", "GB" }, new[] { sys, prog, con, usr, cp, gp, gip, fp, ns, rns, cb, gb });
+			Assert.Equal(LanguageCode.English, lang);
+			Assert.True(ws);
+			TypedInstanceGenBase.SaveConfigInfo(folder, "DEMO", "ORDERS", "SAMPLE", "demo", LanguageCode.English, "C", "G", "g", "f", "Ns", "Root", "CB", "GB", false);
+			TypedInstanceGenBase.ExtractConfigInfo(folder, out sys, out prog, out con, out usr, out lang, out cp, out gp, out gip, out fp, out ns, out rns, out cb, out gb, out ws);
+			Assert.False(ws);
+		}
+
+		[Fact]
+		public void TypedInstancesRefuseAFolderWithoutItsConfig()
+		{
+			Application app = Sample.Start();
+			string dir = TempDir();
+			var folder = new PlainFolder(dir);
+			Assert.Throws<ApplicationException>(() => new TypedInstanceGenForVB().RegenerateTypedInstance(app, new TextLog(), folder, true));
+			Assert.Empty(Directory.GetFiles(dir));
+		}
+
+		[Fact]
+		public void ReportShowsEachCustomerWithItsOrderCount()
+		{
+			Application app = Sample.Start();
+			string html = File.ReadAllText(DataJobs.Report(app));
+			Assert.Contains("<h1>Customers</h1>", html);
+			Assert.Contains("Ada Lovelace", html);
+		}
+
+		[Fact]
+		public void DataTableHasARowPerLine()
+		{
+			Application app = Sample.Start();
+			string[] rows = DataJobs.DataTable(app).Trim().Split('\n');
+			CardInstance cinst = Sample.Customers(app);
+			Assert.Equal(cinst.RootGroupInstance.LineCount + 1, rows.Length);
+			Assert.Contains("Ada Lovelace", rows[1]);
+		}
+
+		[Fact]
+		public void KeysGiveTheWhereClauseAndReadTheItem()
+		{
+			Application app = Sample.Start();
+			string text = DataJobs.Keys(app);
+			Assert.Contains("ORDLINE", text);
+			Assert.EndsWith(" " + app.Field("CUSTOMER", "NAME").Value, text);
+		}
+
+		[Fact]
+		public void KeywordSearchSkipsQuotesAndComments()
+		{
+			string text = "SELECT 'end' FROM T <!-- end --> WHERE X = 1 END";
+			Assert.EndsWith("END at " + text.LastIndexOf("END"), DataJobs.KeywordSearch(text));
+		}
+	}
+}
