@@ -57,6 +57,25 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
+		public void HistoryLogsTheInsertUpdateAndDeleteOfAnOrder()
+		{
+			Application app = Sample.Start();
+			string[] rows = DataJobs.History(app).Trim().Replace("\r", "").Split('\n');
+			Assert.Equal(new[] { "I\tdemo\t1\t99\t10.00", "U\tdemo\t1\t99\t12.00", "D\tdemo\t1\t99\t12.00" }, rows);
+		}
+
+		[Fact]
+		public void ChangedRowCancelsTheSaveAndASaveAfterReadingAnewGoesThrough()
+		{
+			Application app = Sample.Start();
+			string text = DataJobs.ChangedRow(app);
+			Assert.Contains("DataChanged", text);
+			Assert.Contains("another user's change: cancelled", text);
+			Assert.Contains("reading anew: saved", text);
+			Assert.Equal("Ada King", Sample.Customers(app).Application.Field("CUSTOMER", "NAME").Value);
+		}
+
+		[Fact]
 		public void DataTableHasARowPerLine()
 		{
 			Application app = Sample.Start();

@@ -44,6 +44,21 @@ namespace ToolkitSample
 		}
 	}
 
+	/// <summary>The orders' history: who did what and when, in H_ORDERS.</summary>
+	public class OrderHistory : HistoricBase
+	{
+		public OrderHistory(DalteRia.Application app)
+			: base(null, "H_", null, LogTypeE.AtAll, app.Cards["CUSTOMERS"].FindCardGroup("ORDERS"), app.Groups["LOGINFO"], null, true) { }
+
+		protected override bool FillLogRecord(LogTypeE eType, GroupInstance ginstSrc, GroupInstance ginstLogRecord)
+		{
+			ginstLogRecord.Group.Fields["LOGTYPE"].Value = eType.ToString().Substring(2, 1);
+			ginstLogRecord.Group.Fields["LOGUSER"].Value = m_app.UserName;
+			ginstLogRecord.Group.Fields["LOGDATE"].Value = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss");
+			return true;
+		}
+	}
+
 	public static class DataJobs
 	{
 		public static readonly Dictionary<string, Func<DalteRia.Application, string>> All = new Dictionary<string, Func<DalteRia.Application, string>>
@@ -52,6 +67,8 @@ namespace ToolkitSample
 			{ "D1 Typed instances (VB)", app => TypedInstances(app, System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ToolkitSample", "TypedInstancesVB"), true) },
 			{ "D2 Web-service adapters", app => WebServiceAdapters(app, false) + WebServiceAdapters(app, true) },
 			{ "D3 Report", app => File.ReadAllText(Report(app)) },
+			{ "D5 History of the orders", app => History(app) },
+			{ "D6 Changed-row detector", app => ChangedRow(app) },
 			{ "D8 Group instance as a DataTable", app => DataTable(app) },
 			{ "D9 Keys and records", app => Keys(app) },
 			{ "D10 Keyword search", app => KeywordSearch("SELECT 'end' FROM T <!-- end --> WHERE X = 1 END") },
@@ -88,6 +105,58 @@ namespace ToolkitSample
 				+ "<td><xsl:value-of select='STATUS/@DESCRIPTION'/></td><td><xsl:value-of select='count(ORDERS/LINES/LINE)'/></td></tr></xsl:for-each>"
 				+ "</table></body></html></xsl:template></xsl:stylesheet>";
 			return new GenXSLReport().GenerateHTMLReport(cinst, xsl, true);
+		}
+
+		/// <summary>D5: an order inserted, updated and deleted under the orders' history; the history table after.</summary>
+		public static string History(DalteRia.Application app)
+		{
+			using (new OrderHistory(app))
+			{
+				CardInstance cinst = app.Cards["CUSTOMERS"].CardInstances.Add();
+				cinst.ReadFromDb(false);
+				GroupInstance orders = cinst.RootGroupInstance.GetChild(0, false, false);
+				orders.Select(false, false);
+				orders.AddBlankLine();
+				app.Field("ORDERS", "CUSTNO").Value = app.Field("CUSTOMER", "CUSTNO").Value;
+				app.Field("ORDERS", "ORDERNO").Value = "99";
+				app.Field("ORDERS", "AMOUNT").Value = "10.00";
+				cinst.UpdateToDb();
+				app.Field("ORDERS", "AMOUNT").Value = "12.00";
+				cinst.UpdateToDb();
+				orders.DeleteLine();
+				cinst.UpdateToDb();
+			}
+			var sb = new StringBuilder();
+			SqlCursor cur;
+			using (SqlCommand cmd = app.DataConnection.SqlCommands.Open("SELECT LOGTYPE, LOGUSER, CUSTNO, ORDERNO, AMOUNT FROM H_ORDERS", SqlOptimization.None))
+				if (cmd.Execute(out cur) == 0)
+					while (cur.Next() == 0)
+						sb.AppendLine(string.Join("\t", Enumerable.Range(0, 5).Select(i => cur.GetColumnValue(i))));
+			return sb.ToString();
+		}
+
+		/// <summary>D6: a customer's name saved after another user changed the row's stamp (cancelled), then
+		/// saved again after reading the row anew (goes through).</summary>
+		public static string ChangedRow(DalteRia.Application app)
+		{
+			var sb = new StringBuilder();
+			CardInstance cinst = app.Cards["CUSTOMERS"].CardInstances.Add();
+			using (var detector = new DataChangedDetector(cinst, app.Cards["CUSTOMERS"].FindCardGroup("CUSTOMER"), null))
+			{
+				detector.DataChanged += delegate { sb.AppendLine("DataChanged: the row changed since it was read"); };
+				cinst.ReadFromDb(false);
+				app.Field("CUSTOMER", "NAME").Value = "Ada King";
+				using (SqlCommand cmd = app.DataConnection.SqlCommands.Open("UPDATE CUSTOMER SET LASTUPD = :STAMP WHERE CUSTNO = :CUSTOMER.CUSTNO", SqlOptimization.None))
+				{
+					cmd.SetParameterValue("STAMP", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"), FieldType.DateTime);
+					cmd.Execute();
+				}
+				sb.AppendLine("Save after another user's change: " + (cinst.UpdateToDb() == 0 ? "saved" : "cancelled"));
+				cinst.ReadFromDb(false);
+				app.Field("CUSTOMER", "NAME").Value = "Ada King";
+				sb.AppendLine("Save after reading anew: " + (cinst.UpdateToDb() == 0 ? "saved" : "cancelled"));
+			}
+			return sb.ToString();
 		}
 
 		/// <summary>D8: the customers as a DataTable, one row a line.</summary>

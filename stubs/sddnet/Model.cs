@@ -173,6 +173,9 @@ namespace DalteRia
 		public Field Add(string name, int logicalPos, string tableName, string colName, FieldType type,
 			FieldOptions options, int minSize, int maxSize, int precision)
 		{
+			// A group holds one field of a name: a second Add hands back the first.
+			if (Find(name) != null)
+				return Find(name);
 			var fld = new Field(m_grp, name)
 			{
 				LogicalPos = logicalPos, TableName = tableName, ColName = colName, Type = type,
