@@ -76,6 +76,19 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
+		public void ACustomerIsDeletedOnlyWithoutOrders()
+		{
+			Application app = Sample.Start();
+			string text = DataJobs.DeleteCustomer(app, "1");
+			Assert.Contains("referenced", text);
+			Assert.Contains("10", text);
+			Assert.Contains("11", text);
+			Assert.Contains("deleted", DataJobs.DeleteCustomer(app, "3"));
+			CardInstance cinst = Sample.Customers(app);
+			Assert.Equal(2, cinst.RootGroupInstance.LineCount);
+		}
+
+		[Fact]
 		public void DataTableHasARowPerLine()
 		{
 			Application app = Sample.Start();
@@ -91,7 +104,7 @@ namespace DalteRia.Tests
 			Application app = Sample.Start();
 			string text = DataJobs.Keys(app);
 			Assert.Contains("ORDLINE", text);
-			Assert.EndsWith(" " + app.Field("CUSTOMER", "NAME").Value, text);
+			Assert.EndsWith(" Blaise Pascal", text);
 		}
 
 		[Fact]

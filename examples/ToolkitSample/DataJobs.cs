@@ -69,6 +69,7 @@ namespace ToolkitSample
 			{ "D3 Report", app => File.ReadAllText(Report(app)) },
 			{ "D5 History of the orders", app => History(app) },
 			{ "D6 Changed-row detector", app => ChangedRow(app) },
+			{ "D7 Delete customers 1 and 3", app => DeleteCustomer(app, "1") + DeleteCustomer(app, "3") },
 			{ "D8 Group instance as a DataTable", app => DataTable(app) },
 			{ "D9 Keys and records", app => Keys(app) },
 			{ "D10 Keyword search", app => KeywordSearch("SELECT 'end' FROM T <!-- end --> WHERE X = 1 END") },
@@ -157,6 +158,18 @@ namespace ToolkitSample
 				sb.AppendLine("Save after reading anew: " + (cinst.UpdateToDb() == 0 ? "saved" : "cancelled"));
 			}
 			return sb.ToString();
+		}
+
+		/// <summary>D7: a customer deleted unless orders refer to it.</summary>
+		public static string DeleteCustomer(DalteRia.Application app, string custNo)
+		{
+			var del = new DeleteReference("CUSTOMER", new[] { "CUSTNO" }, new[] { custNo });
+			del.AddTableReference("ORDERS", "CUSTOMER", "ORDERNO", null);
+			if (del.IsAnyReference(app.DataConnection))
+				return "Customer " + custNo + " is referenced by the orders:" + del.ApplicationErrorMessage;
+			CardInstance cinst = app.Cards["CUSTOMERS"].CardInstances.Add();
+			Util.ReadItemUsingPK(cinst, new[] { custNo }, false);
+			return del.DeleteTables(cinst) ? "Customer " + custNo + " deleted" + Environment.NewLine : del.ApplicationErrorMessage;
 		}
 
 		/// <summary>D8: the customers as a DataTable, one row a line.</summary>

@@ -580,14 +580,15 @@ namespace DalteRia
 		/// <summary>Reads the card group's lines from its table; 0 on success.</summary>
 		internal int Read(bool append)
 		{
-			if (!append)
-				Empty();
 			Connection conn = Application.DataConnection;
 			SqlCommand cmd = conn.SqlCommands.Open(CardGroup.SelectSqlCommand, SqlOptimization.None);
 			cmd.m_context = FatherGroupInstance;
 			SqlCursor cur = null;
+			// The markers take the values held before the read: the lines are emptied after.
 			if (cmd.Execute(ref cur) != 0)
 				return 1;
+			if (!append)
+				Empty();
 			string select = CardGroup.SelectSqlCommand;
 			var cols = Group.Fields.m_items.Where(f => f.IsDatabaseLinked).ToList();
 			while (cur.Next() == 0)
