@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using DalteRia.Toolkit;
 using ToolkitSample;
 using Xunit;
@@ -54,6 +55,17 @@ namespace DalteRia.Tests
 			string html = File.ReadAllText(DataJobs.Report(app));
 			Assert.Contains("<h1>Customers</h1>", html);
 			Assert.Contains("Ada Lovelace", html);
+		}
+
+		[Fact]
+		public void FilterReadsTheCustomersInTheRangeWhoseNameMatches()
+		{
+			Application app = Sample.Start();
+			string[] lines = DataJobs.Filter(app, "1", "2", "*a*").Trim().Replace("\r", "").Split('\n');
+			Assert.Equal("(CUSTNO BETWEEN 1 AND 2 AND NAME LIKE '%a%')", lines[0]);
+			Assert.Equal(new[] { "Ada Lovelace", "Blaise Pascal" }, lines.Skip(2));
+			lines = DataJobs.Filter(app, "", "", "Carl Gauss").Trim().Replace("\r", "").Split('\n');
+			Assert.Equal(new[] { "(NAME='Carl Gauss')", "NAME='Carl Gauss'", "Carl Gauss" }, lines);
 		}
 
 		[Fact]

@@ -59,6 +59,20 @@ namespace ToolkitSample
 		}
 	}
 
+	/// <summary>A filter on the customers: a range on the number, a pattern on the name, equality elsewhere.</summary>
+	public class CustomerFilter : SBFilterBase, SilverDecisions.ISBDataAccess
+	{
+		public CustomerFilter(DalteRia.Application app) : base(app.Groups["CUSTOMER"]) { WildCharAny = '*'; }
+
+		protected override string BuildWhereClause(AndOrE eType, out string strFilterClause)
+		{
+			string[] arrOp = m_arrFld.Select(f => f.Name == "CUSTNO" ? Between : "=").ToArray();
+			return BuildWhereClause(eType, arrOp, out strFilterClause);
+		}
+
+		public void LoadSelectionBufferData(CardInstance cinst, string strWhereClause) { cinst.ReadFromDb(false); }
+	}
+
 	public static class DataJobs
 	{
 		public static readonly Dictionary<string, Func<DalteRia.Application, string>> All = new Dictionary<string, Func<DalteRia.Application, string>>
@@ -67,6 +81,7 @@ namespace ToolkitSample
 			{ "D1 Typed instances (VB)", app => TypedInstances(app, System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ToolkitSample", "TypedInstancesVB"), true) },
 			{ "D2 Web-service adapters", app => WebServiceAdapters(app, false) + WebServiceAdapters(app, true) },
 			{ "D3 Report", app => File.ReadAllText(Report(app)) },
+			{ "D4 Selection-buffer filter", app => Filter(app, "1", "3", "*a*") },
 			{ "D5 History of the orders", app => History(app) },
 			{ "D6 Changed-row detector", app => ChangedRow(app) },
 			{ "D7 Delete customers 1 and 3", app => DeleteCustomer(app, "1") + DeleteCustomer(app, "3") },
@@ -106,6 +121,30 @@ namespace ToolkitSample
 				+ "<td><xsl:value-of select='STATUS/@DESCRIPTION'/></td><td><xsl:value-of select='count(ORDERS/LINES/LINE)'/></td></tr></xsl:for-each>"
 				+ "</table></body></html></xsl:template></xsl:stylesheet>";
 			return new GenXSLReport().GenerateHTMLReport(cinst, xsl, true);
+		}
+
+		/// <summary>D4: customers numbered from..to whose name matches the pattern (an empty value adds no condition).</summary>
+		public static string Filter(DalteRia.Application app, string from, string to, string name)
+		{
+			using (var filter = new CustomerFilter(app))
+			{
+				GroupInstance param = filter.ParamGroupInstance;
+				param.Select(false, false);
+				param.AddBlankLine();
+				param.Group.Fields["CUSTNO"].Value = from;
+				param.Group.Fields["_0"].Value = to;
+				param.Group.Fields["NAME"].Value = name;
+				filter.SetFilter(SBFilterBase.AndOrE.AND);
+				CardInstance cinst = app.Cards["CUSTOMERS"].CardInstances.Add();
+				filter.ReadCardUsingFilterV(cinst, null, filter);
+				var sb = new StringBuilder(filter.WhereClause + Environment.NewLine + filter.FilterClause + Environment.NewLine);
+				for (int i = 0; i < cinst.RootGroupInstance.LineCount; i++)
+				{
+					cinst.RootGroupInstance.SelectLine(i, false, false);
+					sb.AppendLine(app.Field("CUSTOMER", "NAME").Value);
+				}
+				return sb.ToString();
+			}
 		}
 
 		/// <summary>D5: an order inserted, updated and deleted under the orders' history; the history table after.</summary>
