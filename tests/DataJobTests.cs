@@ -101,13 +101,14 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
-		public void DataTableHasARowPerLine()
+		public void DataTableHasARowPerLineAndKeepsInStepWithTheGroupInstance()
 		{
 			Application app = Sample.Start();
-			string[] rows = DataJobs.DataTable(app).Trim().Split('\n');
-			CardInstance cinst = Sample.Customers(app);
-			Assert.Equal(cinst.RootGroupInstance.LineCount + 1, rows.Length);
+			string[] rows = DataJobs.DataTable(app).Trim().Replace("\r", "").Split('\n');
+			Assert.Equal(1 + 3 + 2, rows.Length);
 			Assert.Contains("Ada Lovelace", rows[1]);
+			Assert.Equal("Row 2's name edited: the field holds B. Pascal", rows[4]);
+			Assert.Equal("Its line deleted: 2 lines, 2 rows", rows[5]);
 		}
 
 		[Fact]
@@ -115,6 +116,7 @@ namespace DalteRia.Tests
 		{
 			Application app = Sample.Start();
 			string text = DataJobs.Keys(app);
+			Assert.StartsWith("CUSTNO selectable without keys: False, restored: True", text);
 			Assert.Contains("ORDLINE", text);
 			Assert.EndsWith(" Blaise Pascal", text);
 		}

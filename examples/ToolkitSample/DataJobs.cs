@@ -211,7 +211,7 @@ namespace ToolkitSample
 			return del.DeleteTables(cinst) ? "Customer " + custNo + " deleted" + Environment.NewLine : del.ApplicationErrorMessage;
 		}
 
-		/// <summary>D8: the customers as a DataTable, one row a line.</summary>
+		/// <summary>D8: the customers as a DataTable, one row a line; a cell edited, then its line deleted.</summary>
 		public static string DataTable(DalteRia.Application app)
 		{
 			CardInstance cinst = app.Cards["CUSTOMERS"].CardInstances.Add();
@@ -221,16 +221,27 @@ namespace ToolkitSample
 			sb.AppendLine(string.Join("\t", table.Columns.Cast<System.Data.DataColumn>().Select(c => c.Caption)));
 			foreach (System.Data.DataRow row in table.Rows)
 				sb.AppendLine(string.Join("\t", row.ItemArray));
+			table.Rows[1]["NAME"] = "B. Pascal";
+			sb.AppendLine("Row 2's name edited: the field holds " + app.Field("CUSTOMER", "NAME").Value);
+			table.DeleteCurrentLine();
+			sb.AppendLine("Its line deleted: " + table.LineCount + " lines, " + table.DefaultView.Count + " rows");
 			return sb.ToString();
 		}
 
-		/// <summary>D9: the key WHERE clause of the order lines, and customer 2 read by its key.</summary>
+		/// <summary>D9: the keys made unselectable for a while, the key WHERE clause of the order lines, and customer 2 read by its key.</summary>
 		public static string Keys(DalteRia.Application app)
 		{
 			CardInstance cinst = app.Cards["CUSTOMERS"].CardInstances.Add();
 			Util.ReadItemUsingPK(cinst, new[] { "2" }, false);
 			Group grp = app.Groups["CUSTOMER"];
-			return Util.BuildPKWhereClause(app.Cards["CUSTOMERS"].FindCardGroup("ORDLINE"), true) + Environment.NewLine
+			string selectable;
+			using (var state = new Util.FldSelectableState(grp))
+			{
+				state.State = Util.FldSelectableState.SelStateE.SS_NoPK;
+				selectable = "CUSTNO selectable without keys: " + grp.Fields["CUSTNO"].IsSelectable;
+			}
+			selectable += ", restored: " + grp.Fields["CUSTNO"].IsSelectable + Environment.NewLine;
+			return selectable + Util.BuildPKWhereClause(app.Cards["CUSTOMERS"].FindCardGroup("ORDLINE"), true) + Environment.NewLine
 				+ string.Join(",", Util.BuildPrimaryKey(grp, false)) + " " + app.Field("CUSTOMER", "NAME").Value;
 		}
 

@@ -32,8 +32,9 @@ namespace ToolkitSample
 				var j = job;
 				data.DropDownItems.Add(j.Key, null, delegate { Show(j.Key, j.Value(app)); });
 			}
-			var main = new Form { Text = "Toolkit sample", Width = 600, Height = 400, MainMenuStrip = menu };
+			var main = new Form { Name = "frmMain", Text = "Toolkit sample", Width = 600, Height = 400, MainMenuStrip = menu };
 			main.Controls.Add(menu);
+			DalteRia.Toolkit.StringUtility.SetControlText(app, main);
 			System.Windows.Forms.Application.Run(main);
 		}
 
