@@ -7,11 +7,45 @@ using Xunit;
 
 namespace DalteRia.Tests
 {
-	/// <summary>The ToolkitSample's data helpers and generators (D1, D3, D8-D10).</summary>
+	/// <summary>The ToolkitSample's start and its data helpers and generators (D1, D3-D10).</summary>
 	[Collection("runtime")]
 	public class DataJobTests
 	{
 		static string TempDir() { return Path.Combine(Path.GetTempPath(), "dalteria-" + Guid.NewGuid().ToString("N")); }
+
+		[Fact]
+		public void TheStartTitlesItsWindowFromTheAtomAndShowsAJobsResultFromItsMenu()
+		{
+			Application.Reset(null);
+			Environment.SetEnvironmentVariable("DALTERIA_REPOSITORY", Sample.Copy());
+			string title = null, shown = null;
+			var forms = System.Windows.Forms.Application.OpenForms;
+			using (var driver = new FormDriver(
+				FormDriver.Do(() =>
+				{
+					var main = forms["frmMain"];
+					title = main.Text;
+					((System.Windows.Forms.ToolStripMenuItem)main.MainMenuStrip.Items[0]).DropDownItems.Cast<System.Windows.Forms.ToolStripItem>()
+						.First(i => i.Text.StartsWith("D3")).PerformClick();
+					return true;
+				}),
+				FormDriver.Do(() =>
+				{
+					var result = forms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.Text.StartsWith("D3"));
+					if (result == null)
+						return false;
+					shown = result.Controls[0].Text;
+					forms["frmMain"].Close();
+					return true;
+				})))
+			{
+				Program.Main();
+				Assert.Null(driver.Error);
+			}
+			Assert.Equal("Orders", title);
+			Assert.Contains("<h1>Customers</h1>", shown);
+			Assert.Contains("Ada Lovelace", shown);
+		}
 
 		[Fact]
 		public void TypedInstancesAreWrittenForEveryCardAndGroupWithTheConfigReadBack()
@@ -46,15 +80,6 @@ namespace DalteRia.Tests
 			var folder = new PlainFolder(dir);
 			Assert.Throws<ApplicationException>(() => new TypedInstanceGenForVB().RegenerateTypedInstance(app, new TextLog(), folder, true));
 			Assert.Empty(Directory.GetFiles(dir));
-		}
-
-		[Fact]
-		public void ReportShowsEachCustomerWithItsOrderCount()
-		{
-			Application app = Sample.Start();
-			string html = File.ReadAllText(DataJobs.Report(app));
-			Assert.Contains("<h1>Customers</h1>", html);
-			Assert.Contains("Ada Lovelace", html);
 		}
 
 		[Fact]
