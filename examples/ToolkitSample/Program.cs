@@ -32,6 +32,13 @@ namespace ToolkitSample
 				var j = job;
 				data.DropDownItems.Add(j.Key, null, delegate { Show(j.Key, j.Value(app)); });
 			}
+			var controls = new ToolStripMenuItem("&Controls");
+			menu.Items.Add(controls);
+			foreach (var job in ControlForms.All)
+			{
+				var j = job;
+				controls.DropDownItems.Add(j.Key, null, delegate { j.Value(app).Show(); });
+			}
 			var main = new Form { Name = "frmMain", Text = "Toolkit sample", Width = 600, Height = 400, MainMenuStrip = menu };
 			main.Controls.Add(menu);
 			DalteRia.Toolkit.StringUtility.SetControlText(app, main);

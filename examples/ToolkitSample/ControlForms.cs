@@ -1,0 +1,96 @@
+/*
+ * The WinForms jobs (T1-T3, T13): small forms of the Toolkit's controls bound to the sample's
+ * customers, each reading the CUSTOMERS card as an application would.
+ */
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using DalteRia;
+using DalteRia.Toolkit;
+using DalteRia.Toolkit.Window;
+
+namespace ToolkitSample
+{
+	public static class ControlForms
+	{
+		public static readonly Dictionary<string, Func<DalteRia.Application, Form>> All = new Dictionary<string, Func<DalteRia.Application, Form>>
+		{
+			{ "T1 Field controls", FieldControls },
+			{ "T2 Labels", Labels },
+			{ "T3 Error marks", ErrorMarks },
+			{ "T13 Dynamic form", Dynamic },
+		};
+
+		/// <summary>A form over the customers read from the database, its controls in a flowing panel.</summary>
+		static Form Customers(DalteRia.Application app, string title, params Control[] controls)
+		{
+			app.Cards["CUSTOMERS"].CardInstances.Add().ReadFromDb(false);
+			var frm = new Form { Text = title, Width = 700, Height = 500 };
+			var panel = new FlowLayoutPanel { Name = "pnlFields", Dock = DockStyle.Fill };
+			panel.Controls.AddRange(controls);
+			frm.Controls.Add(panel);
+			return frm;
+		}
+
+		static FldFullName Customer(string field) { return new FldFullName("CUSTOMER", field); }
+
+		/// <summary>T1: each edit control on a customer field; two text boxes share the name.</summary>
+		public static Form FieldControls(DalteRia.Application app)
+		{
+			return Customers(app, "T1 Field controls",
+				new FldTextBox { Name = "txtName", FieldFullName = Customer("NAME") },
+				new FldTextBox { Name = "txtName2", FieldFullName = Customer("NAME") },
+				new FldComboBox { Name = "cboStatus", FieldFullName = Customer("STATUS") },
+				new FldListBox { Name = "lstChannels", FieldFullName = Customer("CHANNELS") },
+				new FldCheckBox { Name = "chkVip", FieldFullName = Customer("VIP"), ChoiceIndex = 1 },
+				new FldRadioButton { Name = "optActive", FieldFullName = Customer("STATUS"), ChoiceIndex = 0 },
+				new FldRadioButton { Name = "optInactive", FieldFullName = Customer("STATUS"), ChoiceIndex = 1 },
+				new FldDateTimePicker { Name = "dtpSince", FieldFullName = Customer("SINCE") },
+				new FldMonthCalendar { Name = "calSince", FieldFullName = Customer("SINCE") });
+		}
+
+		/// <summary>T2: the name's prompt and value, and a label on a field the program lacks.</summary>
+		public static Form Labels(DalteRia.Application app)
+		{
+			return Customers(app, "T2 Labels",
+				new FldLabel { Name = "lblName", FieldFullName = Customer("NAME") },
+				new FldValue { Name = "valName", FieldFullName = Customer("NAME") },
+				new FldLabel { Name = "lblUnknown", FieldFullName = Customer("NICKNAME") });
+		}
+
+		/// <summary>T3: Check marks the controls of every field that fails validation; Clear takes the marks away.</summary>
+		public static Form ErrorMarks(DalteRia.Application app)
+		{
+			var provider = new FldErrorProvider(ErrorIconAlignment.MiddleRight, 2);
+			var check = new Button { Name = "btnCheck", Text = "Check" };
+			var clear = new Button { Name = "btnClear", Text = "Clear" };
+			Form frm = Customers(app, "T3 Error marks",
+				new FldTextBox { Name = "txtName", FieldFullName = Customer("NAME") },
+				new FldTextBox { Name = "txtSince", FieldFullName = Customer("SINCE") }, check, clear);
+			check.Click += delegate
+			{
+				provider.Reset();
+				foreach (Field fld in app.Groups["CUSTOMER"].Fields)
+				{
+					string err = null;
+					if (fld.Validate(ref err) != 0)
+						provider.AddError(frm, fld, err);
+				}
+			};
+			clear.Click += delegate { provider.Reset(); };
+			frm.Tag = provider;
+			return frm;
+		}
+
+		/// <summary>T13: the customer group's fields laid out by DynamicForm.</summary>
+		public static Form Dynamic(DalteRia.Application app)
+		{
+			app.Cards["CUSTOMERS"].CardInstances.Add().ReadFromDb(false);
+			var frm = new Form { Text = "T13 Dynamic form", Width = 700, Height = 500 };
+			var panel = new Panel { Name = "pnlFields", Dock = DockStyle.Fill, AutoScroll = true };
+			frm.Controls.Add(panel);
+			frm.Load += delegate { DynamicForm.CreateGroupFields(panel, app.Groups["CUSTOMER"], null, 20, 30); };
+			return frm;
+		}
+	}
+}
