@@ -66,6 +66,35 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
+		public void PickedProductsBecomeOrderLinesNumberedOnByTen()
+		{
+			Application app = Sample.Start();
+			using (Form frm = ControlForms.PickProducts(app))
+			{
+				frm.Show();
+				var products = Find<ListViewGInst>(frm, "lvProducts");
+				var lines = Find<ListViewGInst>(frm, "lvLines");
+				Assert.False(Find<Button>(frm, "btnAdd").Enabled);
+				products.Items[0].Selected = true;
+				products.Items[2].Selected = true;
+				Find<Button>(frm, "btnAdd").PerformClick();
+
+				Assert.Equal(new[] { "P2" }, products.Items.Cast<ListViewItem>().Select(i => i.Text));
+				GroupInstance ginst = lines.GroupInstance;
+				Assert.Equal(4, ginst.LineCount);
+				Assert.Equal(new[] { "30", "P1", "40", "P3" }, new[] { ginst.GetFieldValue(app.Groups["ORDLINE"].Fields["LINENO"], 2, false),
+					ginst.GetFieldValue(app.Groups["ORDLINE"].Fields["PRODNO"], 2, false), ginst.GetFieldValue(app.Groups["ORDLINE"].Fields["LINENO"], 3, false),
+					ginst.GetFieldValue(app.Groups["ORDLINE"].Fields["PRODNO"], 3, false) });
+
+				foreach (ListViewItem item in lines.Items)
+					item.Selected = item.Index == 0;
+				Find<Button>(frm, "btnRemove").PerformClick();
+				Assert.Equal(3, lines.Items.Count);
+				Assert.Equal(2, products.Items.Count);
+			}
+		}
+
+		[Fact]
 		public void DynamicFormLaysOutAPromptAndAControlPerField()
 		{
 			Application app = Sample.Start();

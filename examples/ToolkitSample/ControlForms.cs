@@ -18,6 +18,7 @@ namespace ToolkitSample
 			{ "T1 Field controls", FieldControls },
 			{ "T2 Labels", Labels },
 			{ "T3 Error marks", ErrorMarks },
+			{ "T6 Products picked into an order", PickProducts },
 			{ "T13 Dynamic form", Dynamic },
 		};
 
@@ -79,6 +80,28 @@ namespace ToolkitSample
 			};
 			clear.Click += delegate { provider.Reset(); };
 			frm.Tag = provider;
+			return frm;
+		}
+
+		/// <summary>T6: the products moved into the lines of customer 1's first order, numbered on by 10.</summary>
+		public static Form PickProducts(DalteRia.Application app)
+		{
+			CardInstance products = app.Cards["PRODUCTS"].CardInstances.Add();
+			products.ReadFromDb(false);
+			var lvProducts = new ListViewGInst { Name = "lvProducts", GroupInstance = products.RootGroupInstance };
+			CardInstance customers = app.Cards["CUSTOMERS"].CardInstances.Add();
+			customers.ReadFromDb(false);
+			GroupInstance orders = customers.RootGroupInstance.GetChild(0, false, false);
+			orders.Select(false, false);
+			var lvLines = new ListViewGInst { Name = "lvLines", GroupInstance = orders.GetChild(0, false, false), AutoRenumField = app.Groups["ORDLINE"].Fields["LINENO"] };
+			var add = new Button { Name = "btnAdd", Text = ">" };
+			var remove = new Button { Name = "btnRemove", Text = "<" };
+			var frm = new Form { Text = "T6 Products picked into an order", Width = 700, Height = 500 };
+			var panel = new FlowLayoutPanel { Dock = DockStyle.Fill };
+			panel.Controls.AddRange(new Control[] { lvProducts, add, remove, lvLines });
+			frm.Controls.Add(panel);
+			var lists = new DoubleSelectList(lvProducts, false, lvLines, true, add, remove);
+			frm.FormClosed += delegate { lists.Dispose(); };
 			return frm;
 		}
 

@@ -513,7 +513,7 @@ namespace DalteRia
 			foreach (Field f in src.Group.Fields)
 			{
 				Field to = Group.Fields.Find(f.Name);
-				if (to != null && !(opt == CopyFieldOpt.CopyFieldNoPrimaryKey && f.IsPrimaryKey))
+				if (to != null && !(opt == CopyFieldOpt.CopyFieldNoPrimaryKey && to.IsPrimaryKey))
 					SetFieldValue(to, m_current, false, SetFieldOpt.None, src.GetFieldValue(f, src.CurrentLine, false));
 			}
 		}
