@@ -95,6 +95,26 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
+		public void ToolbarDrawsADisabledButtonFromTheSecondHalfOfItsImages()
+		{
+			Application app = Sample.Start();
+			using (Form frm = ControlForms.Toolbar(app))
+			{
+				frm.Show();
+				var bar = Find<ToolBarExt>(frm, "tbrMain");
+				bar.Refresh();
+				System.Windows.Forms.Application.DoEvents();
+				using (var shot = new System.Drawing.Bitmap(bar.Width, bar.Height))
+				{
+					using (var g = System.Drawing.Graphics.FromImage(shot))
+						g.CopyFromScreen(bar.PointToScreen(System.Drawing.Point.Empty), System.Drawing.Point.Empty, shot.Size);
+					System.Drawing.Rectangle r = bar.Buttons[1].Rectangle;
+					Assert.Equal(System.Drawing.Color.Gray.ToArgb(), shot.GetPixel(r.X + 4 + 8, r.Y + 3 + 8).ToArgb());
+				}
+			}
+		}
+
+		[Fact]
 		public void DynamicFormLaysOutAPromptAndAControlPerField()
 		{
 			Application app = Sample.Start();

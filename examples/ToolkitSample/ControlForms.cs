@@ -4,6 +4,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
 using DalteRia;
 using DalteRia.Toolkit;
@@ -20,6 +21,7 @@ namespace ToolkitSample
 			{ "T3 Error marks", ErrorMarks },
 			{ "T6 Products picked into an order", PickProducts },
 			{ "T13 Dynamic form", Dynamic },
+			{ "T16 Toolbar", Toolbar },
 		};
 
 		/// <summary>A form over the customers read from the database, its controls in a flowing panel.</summary>
@@ -102,6 +104,28 @@ namespace ToolkitSample
 			frm.Controls.Add(panel);
 			var lists = new DoubleSelectList(lvProducts, false, lvLines, true, add, remove);
 			frm.FormClosed += delegate { lists.Dispose(); };
+			return frm;
+		}
+
+		/// <summary>A square of one colour, as a toolbar image.</summary>
+		static Bitmap Square(Color color)
+		{
+			var bmp = new Bitmap(16, 16);
+			using (Graphics g = Graphics.FromImage(bmp))
+				g.Clear(color);
+			return bmp;
+		}
+
+		/// <summary>T16: Save enabled and Delete disabled; the images' second half are the disabled ones.</summary>
+		public static Form Toolbar(DalteRia.Application app)
+		{
+			var images = new ImageList();
+			images.Images.AddRange(new Image[] { Square(Color.Green), Square(Color.Red), Square(Color.Silver), Square(Color.Gray) });
+			var bar = new ToolBarExt { Name = "tbrMain", ImageList = images };
+			bar.Buttons.Add(new ToolBarButton { Text = app.GetAtomText("cmdSave", AtomType.PAT_TEXT), ImageIndex = 0 });
+			bar.Buttons.Add(new ToolBarButton { Text = app.GetAtomText("cmdDelete", AtomType.PAT_TEXT), ImageIndex = 1, Enabled = false });
+			var frm = new Form { Text = "T16 Toolbar", Width = 400, Height = 200 };
+			frm.Controls.Add(bar);
 			return frm;
 		}
 
