@@ -65,6 +65,67 @@ namespace DalteRia.Tests
 			}
 		}
 
+		static string[] Column(GroupInstance ginst, string field)
+		{
+			return Enumerable.Range(0, ginst.LineCount).Select(i => ginst.GetFieldValue(ginst.Group.Fields[field], i, false)).ToArray();
+		}
+
+		[Fact]
+		public void OrderLinesGridMovesRenumbersInsertsDuplicatesAndDeletesLines()
+		{
+			Application app = Sample.Start();
+			using (Form frm = ControlForms.OrderLinesGrid(app))
+			{
+				frm.Show();
+				var grid = Find<DataGrid>(frm, "grdLines");
+				var table = (GridDataTable)frm.Tag;
+				GroupInstance ginst = table.GroupInstance;
+				Assert.True(grid.TableStyles[0].GridColumnStyles["LINENO"].ReadOnly);
+				Assert.False(grid.TableStyles[0].GridColumnStyles["QTY"].ReadOnly);
+
+				Find<Button>(frm, "btnDown").PerformClick();
+				Assert.Equal(new[] { "P2", "P1" }, Column(ginst, "PRODNO"));
+				Assert.Equal(new[] { "10", "20" }, Column(ginst, "LINENO"));
+
+				Find<Button>(frm, "btnDuplicate").PerformClick();
+				Assert.Equal(3, table.LineCount);
+				Find<Button>(frm, "btnInsert").PerformClick();
+				Assert.Equal(4, table.LineCount);
+				Assert.True(Find<Button>(frm, "btnDelete").Enabled);
+				Find<Button>(frm, "btnDelete").PerformClick();
+				Assert.Equal(3, table.LineCount);
+				Assert.Equal(3, grid.BindingContext[grid.DataSource, grid.DataMember].Count);
+			}
+		}
+
+		[Fact]
+		public void OrderLinesGridKeepsAVetoedOrInvalidLine()
+		{
+			Application app = Sample.Start();
+			using (Form frm = ControlForms.OrderLinesGrid(app))
+			{
+				frm.Show();
+				var grid = Find<DataGrid>(frm, "grdLines");
+				GroupInstance ginst = ((GridDataTable)frm.Tag).GroupInstance;
+				BindingManagerBase rows = grid.BindingContext[grid.DataSource, grid.DataMember];
+
+				app.Field("ORDLINE", "PRODNO").Value = "";
+				rows.Position = 1;
+				Assert.Equal(0, ginst.CurrentLine);
+
+				app.Field("ORDLINE", "PRODNO").Value = "P3";
+				app.Field("ORDLINE", "QTY").Value = "many";
+				rows.Position = 0;
+				rows.Position = 1;
+				Assert.Equal(0, ginst.CurrentLine);
+
+				app.Field("ORDLINE", "QTY").Value = "3";
+				rows.Position = 0;
+				rows.Position = 1;
+				Assert.Equal(1, ginst.CurrentLine);
+			}
+		}
+
 		[Fact]
 		public void PickedProductsBecomeOrderLinesNumberedOnByTen()
 		{

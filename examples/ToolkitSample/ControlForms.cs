@@ -19,6 +19,7 @@ namespace ToolkitSample
 			{ "T1 Field controls", FieldControls },
 			{ "T2 Labels", Labels },
 			{ "T3 Error marks", ErrorMarks },
+			{ "T4 Order lines in a grid", OrderLinesGrid },
 			{ "T6 Products picked into an order", PickProducts },
 			{ "T13 Dynamic form", Dynamic },
 			{ "T16 Toolbar", Toolbar },
@@ -85,17 +86,50 @@ namespace ToolkitSample
 			return frm;
 		}
 
+		/// <summary>The lines of customer 1's first order, read from the database.</summary>
+		static GroupInstance FirstOrderLines(DalteRia.Application app)
+		{
+			CardInstance customers = app.Cards["CUSTOMERS"].CardInstances.Add();
+			customers.ReadFromDb(false);
+			GroupInstance orders = customers.RootGroupInstance.GetChild(0, false, false);
+			orders.Select(false, false);
+			return orders.GetChild(0, false, false);
+		}
+
+		/// <summary>T4: an order's lines in a DataGrid: keys protected, lines moved up and down and numbered
+		/// by 10, inserted, duplicated, deleted; a line without a product cannot be left.</summary>
+		public static Form OrderLinesGrid(DalteRia.Application app)
+		{
+			var grid = new DataGrid { Name = "grdLines", Dock = DockStyle.Fill };
+			var frm = new Form { Text = "T4 Order lines in a grid", Width = 700, Height = 400 };
+			frm.Controls.Add(grid);
+			var table = new GridDataTable(FirstOrderLines(app), grid, true, true, 40, 200) { FieldProtection = GridDataTable.FieldProtectionE.FP_PK };
+			var buttons = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 32 };
+			var up = new Button { Name = "btnUp", Text = "Up" };
+			var down = new Button { Name = "btnDown", Text = "Down" };
+			var insert = new Button { Name = "btnInsert", Text = "Insert" };
+			var duplicate = new Button { Name = "btnDuplicate", Text = "Duplicate" };
+			var delete = new Button { Name = "btnDelete", Text = "Delete" };
+			buttons.Controls.AddRange(new Control[] { up, down, insert, duplicate, delete });
+			table.UpButton = up;
+			table.DownButton = down;
+			table.AutoRenumField = app.Groups["ORDLINE"].Fields["LINENO"];
+			insert.Click += delegate { table.InsertLine(); };
+			duplicate.Click += delegate { table.DuplicateCurrentLine(); };
+			delete.Click += delegate { table.DeleteCurrentLine(); };
+			table.BeforeSelectingLine += delegate(object sender, BeforeSelectingLineEventArgs e) { e.bCancel = app.Field("ORDLINE", "PRODNO").Value.Length == 0; };
+			frm.Tag = table;
+			frm.Controls.Add(buttons);
+			return frm;
+		}
+
 		/// <summary>T6: the products moved into the lines of customer 1's first order, numbered on by 10.</summary>
 		public static Form PickProducts(DalteRia.Application app)
 		{
 			CardInstance products = app.Cards["PRODUCTS"].CardInstances.Add();
 			products.ReadFromDb(false);
 			var lvProducts = new ListViewGInst { Name = "lvProducts", GroupInstance = products.RootGroupInstance };
-			CardInstance customers = app.Cards["CUSTOMERS"].CardInstances.Add();
-			customers.ReadFromDb(false);
-			GroupInstance orders = customers.RootGroupInstance.GetChild(0, false, false);
-			orders.Select(false, false);
-			var lvLines = new ListViewGInst { Name = "lvLines", GroupInstance = orders.GetChild(0, false, false), AutoRenumField = app.Groups["ORDLINE"].Fields["LINENO"] };
+			var lvLines = new ListViewGInst { Name = "lvLines", GroupInstance = FirstOrderLines(app), AutoRenumField = app.Groups["ORDLINE"].Fields["LINENO"] };
 			var add = new Button { Name = "btnAdd", Text = ">" };
 			var remove = new Button { Name = "btnRemove", Text = "<" };
 			var frm = new Form { Text = "T6 Products picked into an order", Width = 700, Height = 500 };
