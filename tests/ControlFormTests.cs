@@ -127,6 +127,35 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
+		public void OrderLinesViewSavesAnEditAndKeepsItsColumnWidths()
+		{
+			Application app = Sample.Start();
+			string file = System.IO.Path.GetTempFileName();
+			System.IO.File.Delete(file);
+			var layout = new UIConfigurationHelper(file);
+			using (Form frm = ControlForms.OrderLinesView(app, layout))
+			{
+				frm.Show();
+				var grid = Find<DataGridViewGInst>(frm, "dgvLines");
+				grid.CurrentCell = grid.Rows[0].Cells["QTY"];
+				grid.BeginEdit(false);
+				grid.EditingControl.Text = "5";
+				Find<Button>(frm, "btnSave").PerformClick();
+				grid.Columns["QTY"].Width = 123;
+				frm.Close();
+			}
+			Assert.True(layout.SaveToFile());
+
+			using (Form frm = ControlForms.OrderLinesView(app, new UIConfigurationHelper(file)))
+			{
+				frm.Show();
+				var grid = Find<DataGridViewGInst>(frm, "dgvLines");
+				Assert.Equal("5", grid.GroupInstance.GetFieldValue(app.Groups["ORDLINE"].Fields["QTY"], 0, false));
+				Assert.Equal(123, grid.Columns["QTY"].Width);
+			}
+		}
+
+		[Fact]
 		public void PickedProductsBecomeOrderLinesNumberedOnByTen()
 		{
 			Application app = Sample.Start();

@@ -20,10 +20,14 @@ namespace ToolkitSample
 			{ "T2 Labels", Labels },
 			{ "T3 Error marks", ErrorMarks },
 			{ "T4 Order lines in a grid", OrderLinesGrid },
+			{ "T5 Order lines in a grid view", app => OrderLinesView(app, Layout) },
 			{ "T6 Products picked into an order", PickProducts },
 			{ "T13 Dynamic form", Dynamic },
 			{ "T16 Toolbar", Toolbar },
 		};
+
+		/// <summary>Where the forms keep their layout: set by the program at its start.</summary>
+		public static UIConfigurationHelper Layout;
 
 		/// <summary>A form over the customers read from the database, its controls in a flowing panel.</summary>
 		static Form Customers(DalteRia.Application app, string title, params Control[] controls)
@@ -120,6 +124,29 @@ namespace ToolkitSample
 			table.BeforeSelectingLine += delegate(object sender, BeforeSelectingLineEventArgs e) { e.bCancel = app.Field("ORDLINE", "PRODNO").Value.Length == 0; };
 			frm.Tag = table;
 			frm.Controls.Add(buttons);
+			return frm;
+		}
+
+		/// <summary>T5: an order's lines in a DataGridView, saved with Save; its column widths and order kept in the layout.</summary>
+		public static Form OrderLinesView(DalteRia.Application app, UIConfigurationHelper layout)
+		{
+			GroupInstance lines = FirstOrderLines(app);
+			var grid = new DataGridViewGInst { Name = "dgvLines", Dock = DockStyle.Fill, AutoGenerateColumns = false };
+			foreach (Field fld in lines.Group.Fields)
+				grid.Columns.Add(new DataGridViewTextBoxColumn { Name = fld.Name, DataPropertyName = fld.Name, HeaderText = fld.Prompt });
+			var save = new Button { Name = "btnSave", Text = app.GetAtomText("cmdSave", AtomType.PAT_TEXT), Dock = DockStyle.Bottom };
+			var frm = new Form { Name = "frmOrderLines", Text = "T5 Order lines in a grid view", Width = 700, Height = 400 };
+			frm.Controls.Add(grid);
+			frm.Controls.Add(save);
+			grid.GroupInstance = lines;
+			save.Click += delegate
+			{
+				grid.CommitEdit();
+				if (lines.CardInstance.UpdateToDb() != 0)
+					MessageBox.Show(app.DataConnection.ErrorMessage, frm.Text);
+			};
+			if (layout != null)
+				layout.RegisterForm(frm);
 			return frm;
 		}
 

@@ -42,6 +42,8 @@ namespace ToolkitSample
 			var main = new Form { Name = "frmMain", Text = "Toolkit sample", Width = 600, Height = 400, MainMenuStrip = menu };
 			main.Controls.Add(menu);
 			DalteRia.Toolkit.StringUtility.SetControlText(app, main);
+			string layout = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "ToolkitSample.layout.xml");
+			ControlForms.Layout = new DalteRia.Toolkit.Window.UIConfigurationHelper(layout) { AttachedForm = main };
 			System.Windows.Forms.Application.Run(main);
 		}
 
