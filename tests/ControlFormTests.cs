@@ -205,6 +205,31 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
+		public void SaveCommandFollowsAnEditOnItsMenuItemAndButton()
+		{
+			Application app = Sample.Start();
+			using (Form frm = ControlForms.Commands(app))
+			{
+				frm.Show();
+				var menuSave = (ToolStripMenuItem)frm.MainMenuStrip.Items["mnuSave"];
+				var butSave = Find<Button>(frm, "btnSave");
+				Assert.Equal(new[] { "&Save", "&Save" }, new[] { menuSave.Text, butSave.Text });
+				Assert.False(menuSave.Enabled || butSave.Enabled);
+
+				Find<FldTextBox>(frm, "txtName").Text = "Ada King";
+				Assert.True(menuSave.Enabled && butSave.Enabled);
+				menuSave.PerformClick();
+				Assert.False(menuSave.Enabled || butSave.Enabled);
+				Assert.Equal("Ada King", app.Field("CUSTOMER", "NAME").Value);
+				Sample.Customers(app);
+				Assert.Equal("Ada King", app.Field("CUSTOMER", "NAME").Value);
+
+				var holder = (DalteRia.Toolkit.Window.CmdHolder)frm.Tag;
+				Assert.Throws<System.ApplicationException>(() => holder.AddCmd("Save", delegate { }, DalteRia.Toolkit.Window.CmdHolder.CmdStateE.Enabled));
+			}
+		}
+
+		[Fact]
 		public void DynamicFormLaysOutAPromptAndAControlPerField()
 		{
 			Application app = Sample.Start();

@@ -22,6 +22,7 @@ namespace ToolkitSample
 			{ "T4 Order lines in a grid", OrderLinesGrid },
 			{ "T5 Order lines in a grid view", app => OrderLinesView(app, Layout) },
 			{ "T6 Products picked into an order", PickProducts },
+			{ "T10 Commands", Commands },
 			{ "T13 Dynamic form", Dynamic },
 			{ "T16 Toolbar", Toolbar },
 		};
@@ -187,6 +188,32 @@ namespace ToolkitSample
 			bar.Buttons.Add(new ToolBarButton { Text = app.GetAtomText("cmdDelete", AtomType.PAT_TEXT), ImageIndex = 1, Enabled = false });
 			var frm = new Form { Text = "T16 Toolbar", Width = 400, Height = 200 };
 			frm.Controls.Add(bar);
+			return frm;
+		}
+
+		/// <summary>T10: a Save command on a menu item and a button, enabled once a field changes and
+		/// disabled again after the save.</summary>
+		public static Form Commands(DalteRia.Application app)
+		{
+			var menu = new MenuStrip();
+			var menuSave = new ToolStripMenuItem("Save") { Name = "mnuSave" };
+			menu.Items.Add(menuSave);
+			var butSave = new Button { Name = "btnSave", Text = "Save" };
+			Form frm = Customers(app, "T10 Commands", new FldTextBox { Name = "txtName", FieldFullName = Customer("NAME") }, butSave);
+			frm.Controls.Add(menu);
+			frm.MainMenuStrip = menu;
+			CardInstance cinst = app.Groups["CUSTOMER"].ActiveGroupInstance.CardInstance;
+			var holder = new CmdHolder();
+			holder.AddCmd("Save", delegate
+			{
+				if (cinst.UpdateToDb() == 0)
+					holder.SetCmdState("Save", CmdHolder.CmdStateE.Disabled);
+			}, CmdHolder.CmdStateE.Disabled);
+			holder.AddTrigger(app, "Save", menuSave, butSave);
+			FldChangeEventHandler changed = delegate { holder.SetCmdState("Save", CmdHolder.CmdStateE.Enabled); };
+			app.FldChange += changed;
+			frm.FormClosed += delegate { app.FldChange -= changed; };
+			frm.Tag = holder;
 			return frm;
 		}
 
