@@ -230,6 +230,39 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
+		public void WindowMenuArrangesAndClosesTheWindows()
+		{
+			Application app = Sample.Start();
+			Form first = ControlForms.TopWindows(app);
+			first.Show();
+			Form[] windows = ControlForms.Windows.NMDIFormListArray;
+			Assert.Equal(3, windows.Length);
+			// The Window menu is refreshed for the active window, the one a user opens it in.
+			System.Action<string> choose = text =>
+			{
+				foreach (Form w in windows)
+				{
+					var menu = (ToolStripMenuItem)w.MainMenuStrip.Items["mnuWindow"];
+					menu.ShowDropDown();
+					ToolStripItem item = menu.DropDownItems.Cast<ToolStripItem>().First(i => i.Text.Replace("&", "") == text);
+					if (item.Enabled)
+						item.PerformClick();
+					menu.HideDropDown();
+					if (item.Enabled)
+						break;
+				}
+			};
+			// Minimising needs a window manager, which Xvfb lacks: only the arrangement and closing are seen.
+			choose("Arrange Vertically");
+			Assert.Equal(3, windows.Select(w => w.Top).Distinct().Count());
+			choose("Close All");
+			Assert.Empty(ControlForms.Windows.NMDIFormListArray);
+			Assert.All(windows, w => Assert.True(w.IsDisposed));
+
+			Assert.Throws<System.ApplicationException>(() => ControlForms.Windows.RegisterForm(new Form(), true, new ToolStripMenuItem(), new DalteRia.Toolkit.Window.CmdHolder(), null));
+		}
+
+		[Fact]
 		public void DynamicFormLaysOutAPromptAndAControlPerField()
 		{
 			Application app = Sample.Start();

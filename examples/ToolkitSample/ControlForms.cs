@@ -12,6 +12,12 @@ using DalteRia.Toolkit.Window;
 
 namespace ToolkitSample
 {
+	/// <summary>A top-level window that the Window menu arranges; it can always be closed.</summary>
+	public class NmdiForm : Form, NMDIFormHelperBase.INMDIForm
+	{
+		public bool AskBeforeClosing() { return true; }
+	}
+
 	public static class ControlForms
 	{
 		public static readonly Dictionary<string, Func<DalteRia.Application, Form>> All = new Dictionary<string, Func<DalteRia.Application, Form>>
@@ -23,6 +29,7 @@ namespace ToolkitSample
 			{ "T5 Order lines in a grid view", app => OrderLinesView(app, Layout) },
 			{ "T6 Products picked into an order", PickProducts },
 			{ "T10 Commands", Commands },
+			{ "T11 Windows", TopWindows },
 			{ "T13 Dynamic form", Dynamic },
 			{ "T16 Toolbar", Toolbar },
 		};
@@ -215,6 +222,30 @@ namespace ToolkitSample
 			frm.FormClosed += delegate { app.FldChange -= changed; };
 			frm.Tag = holder;
 			return frm;
+		}
+
+		/// <summary>The Window menus of the T11 windows.</summary>
+		public static readonly NMDIFormHelperUI Windows = new NMDIFormHelperUI();
+
+		/// <summary>T11: three windows sharing a Window menu; the first is handed back to be shown.</summary>
+		public static Form TopWindows(DalteRia.Application app)
+		{
+			Form first = null;
+			for (int i = 1; i <= 3; i++)
+			{
+				var frm = new NmdiForm { Name = "frmWindow" + i, Text = "Window " + i, Width = 300, Height = 200 };
+				var menu = new MenuStrip();
+				var window = new ToolStripMenuItem("&Window") { Name = "mnuWindow" };
+				menu.Items.Add(window);
+				frm.Controls.Add(menu);
+				frm.MainMenuStrip = menu;
+				Windows.RegisterForm(frm, true, window, new CmdHolder(), null);
+				if (first == null)
+					first = frm;
+				else
+					frm.Show();
+			}
+			return first;
 		}
 
 		/// <summary>T13: the customer group's fields laid out by DynamicForm.</summary>
