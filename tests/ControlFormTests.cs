@@ -263,6 +263,41 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
+		public void IntegrityListsTheOrdersOfACustomerAndDeletesOneWithout()
+		{
+			Application app = Sample.Start();
+			using (Form frm = ControlForms.Integrity(app))
+			{
+				frm.Show();
+				GroupInstance ginst = app.Groups["CUSTOMER"].ActiveGroupInstance;
+				string[] listed = null;
+				using (var driver = new FormDriver(FormDriver.Do(() =>
+				{
+					var box = System.Windows.Forms.Application.OpenForms.OfType<CheckIntegrityUI>().Single().Controls.Find("pnlMain", true)[0].Controls.OfType<ListBox>().Single();
+					listed = box.Items.Cast<string>().ToArray();
+					typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(box, new object[] { System.EventArgs.Empty });
+					box.FindForm().Close();
+					return true;
+				})))
+				{
+					Find<Button>(frm, "btnDelete").PerformClick();
+					Assert.Null(driver.Error);
+				}
+				Assert.Equal(2, listed.Length);
+				Assert.StartsWith("10", listed[0]);
+				Assert.Equal("2 orders in list 0", Find<Label>(frm, "lblPicked").Text);
+				Assert.Equal(3, ginst.LineCount);
+
+				ginst.SelectLine(2, false, true);
+				Find<Button>(frm, "btnDelete").PerformClick();
+				Assert.Equal(2, Sample.Customers(app).RootGroupInstance.LineCount);
+
+				var ui = new CheckIntegrityUI(app.DataConnection);
+				Assert.Throws<System.Exception>(() => ui.IsRefencedBy(ginst, new[] { "ORDERS", "ORDLINE" }, new[] { new[] { "CUSTNO" } }, new[] { new[] { "ORDERNO" } }, "", new[] { "" }, ""));
+			}
+		}
+
+		[Fact]
 		public void DynamicFormLaysOutAPromptAndAControlPerField()
 		{
 			Application app = Sample.Start();

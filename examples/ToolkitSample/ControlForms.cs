@@ -30,6 +30,7 @@ namespace ToolkitSample
 			{ "T6 Products picked into an order", PickProducts },
 			{ "T10 Commands", Commands },
 			{ "T11 Windows", TopWindows },
+			{ "T12 Integrity", Integrity },
 			{ "T13 Dynamic form", Dynamic },
 			{ "T16 Toolbar", Toolbar },
 		};
@@ -246,6 +247,36 @@ namespace ToolkitSample
 					frm.Show();
 			}
 			return first;
+		}
+
+		/// <summary>T12: Delete removes the current customer unless orders refer to it, which the integrity
+		/// dialog lists (a click on the list tells which list below); Check tells whether the customer's number is taken.</summary>
+		public static Form Integrity(DalteRia.Application app)
+		{
+			var delete = new Button { Name = "btnDelete", Text = app.GetAtomText("cmdDelete", AtomType.PAT_TEXT) };
+			var check = new Button { Name = "btnCheck", Text = "Check" };
+			var picked = new Label { Name = "lblPicked", AutoSize = true };
+			Form frm = Customers(app, "T12 Integrity", new FldTextBox { Name = "txtNo", FieldFullName = Customer("CUSTNO") },
+				new FldTextBox { Name = "txtName", FieldFullName = Customer("NAME") }, delete, check, picked);
+			GroupInstance ginst = app.Groups["CUSTOMER"].ActiveGroupInstance;
+			delete.Click += delegate
+			{
+				using (var ui = new CheckIntegrityUI(app.DataConnection))
+				{
+					ui.IntegrityClick += delegate(object sender, CheckIntegrityUI.IntegrityEventArgs e) { picked.Text = e.ListBoxIntegrity.Items.Count + " orders in list " + e.IndexIntegrity; };
+					if (!ui.IsRefencedBy(ginst, "ORDERS", new[] { "CUSTNO" }, new[] { "ORDERNO", "ORDDATE" }, "Delete", "Customer {0} has orders"))
+					{
+						ginst.DeleteLine();
+						ginst.CardInstance.UpdateToDb();
+					}
+				}
+			};
+			check.Click += delegate
+			{
+				using (var ui = new CheckIntegrityUI(app.DataConnection))
+					ui.IsPKExist(ginst, "Check", "Customer " + app.Field("CUSTOMER", "CUSTNO").Value + " exists");
+			};
+			return frm;
 		}
 
 		/// <summary>T13: the customer group's fields laid out by DynamicForm.</summary>
