@@ -127,7 +127,7 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
-		public void OrderLinesViewSavesAnEditAndKeepsItsColumnWidths()
+		public void OrderLinesViewSavesAnEditAndKeepsItsBoundsAndColumnWidths()
 		{
 			Application app = Sample.Start();
 			string file = System.IO.Path.GetTempFileName();
@@ -142,6 +142,7 @@ namespace DalteRia.Tests
 				grid.EditingControl.Text = "5";
 				Find<Button>(frm, "btnSave").PerformClick();
 				grid.Columns["QTY"].Width = 123;
+				frm.Width = 650;
 				frm.Close();
 			}
 			Assert.True(layout.SaveToFile());
@@ -152,6 +153,7 @@ namespace DalteRia.Tests
 				var grid = Find<DataGridViewGInst>(frm, "dgvLines");
 				Assert.Equal("5", grid.GroupInstance.GetFieldValue(app.Groups["ORDLINE"].Fields["QTY"], 0, false));
 				Assert.Equal(123, grid.Columns["QTY"].Width);
+				Assert.Equal(650, frm.Width);
 			}
 		}
 
@@ -294,6 +296,19 @@ namespace DalteRia.Tests
 
 				var ui = new CheckIntegrityUI(app.DataConnection);
 				Assert.Throws<System.Exception>(() => ui.IsRefencedBy(ginst, new[] { "ORDERS", "ORDLINE" }, new[] { new[] { "CUSTNO" } }, new[] { new[] { "ORDERNO" } }, "", new[] { "" }, ""));
+			}
+		}
+
+		[Theory]
+		[InlineData("T14 Blob", "BlobCtl")]
+		[InlineData("T15 Virtual combo box", "VComboBox")]
+		public void NativeControlsSayTheirWindowCannotBeCreatedUnderMono(string job, string control)
+		{
+			Application app = Sample.Start();
+			using (Form frm = ControlForms.All[job](app))
+			{
+				frm.Show();
+				Assert.StartsWith(control + ": its native window cannot be created here", Find<Label>(frm, "lblStatus").Text);
 			}
 		}
 

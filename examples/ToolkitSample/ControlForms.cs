@@ -32,6 +32,8 @@ namespace ToolkitSample
 			{ "T11 Windows", TopWindows },
 			{ "T12 Integrity", Integrity },
 			{ "T13 Dynamic form", Dynamic },
+			{ "T14 Blob", app => Native("T14 Blob", () => new BlobCtl()) },
+			{ "T15 Virtual combo box", app => Native("T15 Virtual combo box", () => new VComboBox()) },
 			{ "T16 Toolbar", Toolbar },
 		};
 
@@ -174,6 +176,24 @@ namespace ToolkitSample
 			frm.Controls.Add(panel);
 			var lists = new DoubleSelectList(lvProducts, false, lvLines, true, add, remove);
 			frm.FormClosed += delegate { lists.Dispose(); };
+			return frm;
+		}
+
+		/// <summary>T14, T15: a control over a native Win32 window class; off Windows, where the class
+		/// cannot be had, the form says so.</summary>
+		public static Form Native(string title, Func<Control> make)
+		{
+			var frm = new Form { Text = title, Width = 400, Height = 200 };
+			var status = new Label { Name = "lblStatus", Dock = DockStyle.Top, Height = 40 };
+			frm.Controls.Add(status);
+			Control ctl = make();
+			if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+			{
+				ctl.Dock = DockStyle.Fill;
+				frm.Controls.Add(ctl);
+			}
+			else
+				status.Text = ctl.GetType().Name + ": its native window cannot be created here (Win32 window classes only).";
 			return frm;
 		}
 
