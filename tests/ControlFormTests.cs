@@ -312,6 +312,37 @@ namespace DalteRia.Tests
 			}
 		}
 
+		static string OrderNo(TreeNode node)
+		{
+			GroupInstance ginst = ((TreeNodeGInst)node).GroupInstance;
+			return ginst.GetFieldValue(ginst.Group.Fields["ORDERNO"], ginst.LineFromBookmark(((TreeNodeGInst)node).LineBookmark), false);
+		}
+
+		[Fact]
+		public void CustomersTreeReadsOrdersOnExpandingAndMovesAnOrderToAnotherCustomer()
+		{
+			Application app = Sample.Start();
+			using (Form frm = ControlForms.CustomersTree(app))
+			{
+				frm.Show();
+				var tree = Find<TreeViewCInst>(frm, "tvCustomers");
+				Assert.Equal(3, tree.Nodes.Count);
+				TreeNode ada = tree.Nodes[0], blaise = tree.Nodes[1];
+				ada.Expand();
+				Assert.Equal(new[] { "10", "11" }, ada.Nodes.Cast<TreeNode>().Select(OrderNo));
+				tree.SelectedNode = ada.Nodes[1];
+				Assert.Equal("11", app.Field("ORDERS", "ORDERNO").Value);
+
+				var order = (TreeNodeGInst)ada.Nodes[1];
+				Assert.Equal(TreeViewCInst.AllowedDropMode.NoDrop, tree.CanDropThere(order, ada));
+				Assert.Equal(TreeViewCInst.AllowedDropMode.ChildDrop, tree.DropNode(order, (TreeNodeGInst)blaise, false));
+				blaise.Expand();
+				Assert.Equal(new[] { "20", "11" }, blaise.Nodes.Cast<TreeNode>().Select(OrderNo));
+				Assert.Equal(new[] { "10" }, ada.Nodes.Cast<TreeNode>().Select(OrderNo));
+				Assert.Equal(order.Text + " moved from " + ada.Text, Find<Label>(frm, "lblLog").Text);
+			}
+		}
+
 		[Fact]
 		public void DynamicFormLaysOutAPromptAndAControlPerField()
 		{

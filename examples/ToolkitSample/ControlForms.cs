@@ -28,6 +28,7 @@ namespace ToolkitSample
 			{ "T4 Order lines in a grid", OrderLinesGrid },
 			{ "T5 Order lines in a grid view", app => OrderLinesView(app, Layout) },
 			{ "T6 Products picked into an order", PickProducts },
+			{ "T7 Customers tree", CustomersTree },
 			{ "T10 Commands", Commands },
 			{ "T11 Windows", TopWindows },
 			{ "T12 Integrity", Integrity },
@@ -216,6 +217,23 @@ namespace ToolkitSample
 			bar.Buttons.Add(new ToolBarButton { Text = app.GetAtomText("cmdDelete", AtomType.PAT_TEXT), ImageIndex = 1, Enabled = false });
 			var frm = new Form { Text = "T16 Toolbar", Width = 400, Height = 200 };
 			frm.Controls.Add(bar);
+			return frm;
+		}
+
+		/// <summary>T7: the customers as a tree, their orders and lines read on expanding; an order dragged
+		/// onto another customer moves there (copied with the right button); each drop is logged below.</summary>
+		public static Form CustomersTree(DalteRia.Application app)
+		{
+			CardInstance customers = app.Cards["CUSTOMERS"].CardInstances.Add();
+			customers.ReadFromDb(false);
+			var tree = new TreeViewCInst { Name = "tvCustomers", Dock = DockStyle.Fill, AutoDragDrop = true };
+			var log = new Label { Name = "lblLog", Dock = DockStyle.Bottom, Height = 40 };
+			tree.AfterNodeMoved += delegate(object sender, TreeViewCInst.AfterNodeMovedEventArgs e) { log.Text = e.MovedNode.Text + " moved from " + e.OldFatherNode.Text; };
+			tree.AfterNodeCopied += delegate(object sender, TreeViewCInst.AfterNodeCopiedEventArgs e) { log.Text = e.OriginalNode.Text + " copied to " + e.NewNode.Parent.Text; };
+			var frm = new Form { Text = "T7 Customers tree", Width = 400, Height = 500 };
+			frm.Controls.Add(tree);
+			frm.Controls.Add(log);
+			tree.FillNodes(customers.RootGroupInstance, null);
 			return frm;
 		}
 
