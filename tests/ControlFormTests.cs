@@ -344,6 +344,32 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
+		public void CustomersTreeAddsStepsThroughAndDeletesCustomers()
+		{
+			Application app = Sample.Start();
+			using (Form frm = ControlForms.CustomersTree(app))
+			{
+				frm.Show();
+				var tree = Find<TreeViewCInst>(frm, "tvCustomers");
+				GroupInstance root = ((TreeNodeGInst)tree.Nodes[0]).GroupInstance;
+				Find<Button>(frm, "btnAdd").PerformClick();
+				Assert.Equal(4, tree.Nodes.Count);
+				Assert.Same(tree.Nodes[3], tree.SelectedNode);
+				Assert.Equal("4", app.Field("CUSTOMER", "CUSTNO").Value);
+
+				tree.SelectedNode = tree.Nodes[0];
+				Find<Button>(frm, "btnNext").PerformClick();
+				Assert.Same(tree.Nodes[1], tree.SelectedNode);
+				Assert.Equal("Blaise Pascal", app.Field("CUSTOMER", "NAME").Value);
+
+				Find<Button>(frm, "btnDelete").PerformClick();
+				Assert.Equal(3, tree.Nodes.Count);
+				Assert.Equal(3, root.UndelLineCount);
+				Assert.Equal("Carl Gauss", app.Field("CUSTOMER", "NAME").Value);
+			}
+		}
+
+		[Fact]
 		public void DynamicFormLaysOutAPromptAndAControlPerField()
 		{
 			Application app = Sample.Start();

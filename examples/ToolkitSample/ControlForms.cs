@@ -221,7 +221,8 @@ namespace ToolkitSample
 		}
 
 		/// <summary>T7: the customers as a tree, their orders and lines read on expanding; an order dragged
-		/// onto another customer moves there (copied with the right button); each drop is logged below.</summary>
+		/// onto another customer moves there (copied with the right button); each drop is logged below.
+		/// T8: customers added, deleted and stepped through as the tree's selection buffer.</summary>
 		public static Form CustomersTree(DalteRia.Application app)
 		{
 			CardInstance customers = app.Cards["CUSTOMERS"].CardInstances.Add();
@@ -234,6 +235,26 @@ namespace ToolkitSample
 			frm.Controls.Add(tree);
 			frm.Controls.Add(log);
 			tree.FillNodes(customers.RootGroupInstance, null);
+			// T8: the tree as the customers' selection buffer.
+			var add = new Button { Name = "btnAdd", Text = "New customer" };
+			var delete = new Button { Name = "btnDelete", Text = app.GetAtomText("cmdDelete", AtomType.PAT_TEXT) };
+			var next = new Button { Name = "btnNext", Text = "Next" };
+			var buttons = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 32 };
+			buttons.Controls.AddRange(new Control[] { add, delete, next });
+			frm.Controls.Add(buttons);
+			GroupInstance root = customers.RootGroupInstance;
+			add.Click += delegate
+			{
+				root.Select(false, false);
+				int no = DoubleSelectList.GetMaxFieldValuei(root, app.Groups["CUSTOMER"].Fields["CUSTNO"]) + 1;
+				root.AddBlankLine();
+				app.Field("CUSTOMER", "CUSTNO").Value = no.ToString();
+				app.Field("CUSTOMER", "NAME").Value = "New customer";
+				tree.SelectedNode = null;
+				tree.AddItemToSelectionBuffer(root, false);
+			};
+			delete.Click += delegate { tree.DeleteItemFromSelectionBuffer(true); };
+			next.Click += delegate { tree.SelectItem(tree.GetCurrentItem() + 1); };
 			return frm;
 		}
 
