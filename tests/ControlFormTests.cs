@@ -370,6 +370,24 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
+		public void FieldPageRebindsTheControlToTheChosenField()
+		{
+			Application app = Sample.Start();
+			using (Form frm = ControlForms.DesignBinding(app))
+			{
+				frm.Show();
+				using (var driver = new FormDriver(FormDriver.Select("comboBoxGrpName", "PRODUCT"), FormDriver.Select("comboBoxFldName", "LABEL"), FormDriver.Click("butOk")))
+				{
+					Find<Button>(frm, "btnField").PerformClick();
+					Assert.Null(driver.Error);
+				}
+				var txt = Find<FldTextBox>(frm, "txtBound");
+				Assert.Equal(new[] { "PRODUCT", "LABEL" }, new[] { txt.FieldFullName.GroupName, txt.FieldFullName.FieldName });
+				Assert.Same(app.Groups["PRODUCT"].Fields["LABEL"], txt.Field);
+			}
+		}
+
+		[Fact]
 		public void DynamicFormLaysOutAPromptAndAControlPerField()
 		{
 			Application app = Sample.Start();

@@ -36,6 +36,7 @@ namespace ToolkitSample
 			{ "T14 Blob", app => Native("T14 Blob", () => new BlobCtl()) },
 			{ "T15 Virtual combo box", app => Native("T15 Virtual combo box", () => new VComboBox()) },
 			{ "T16 Toolbar", Toolbar },
+			{ "T17 Design-time binding", DesignBinding },
 		};
 
 		/// <summary>Where the forms keep their layout: set by the program at its start.</summary>
@@ -195,6 +196,25 @@ namespace ToolkitSample
 			}
 			else
 				status.Text = ctl.GetType().Name + ": its native window cannot be created here (Win32 window classes only).";
+			return frm;
+		}
+
+		/// <summary>T17: a field control in a property grid; Field... opens its field page, as the
+		/// designer's editor does, and the control follows the field chosen there.</summary>
+		public static Form DesignBinding(DalteRia.Application app)
+		{
+			var txt = new FldTextBox { Name = "txtBound", FieldFullName = Customer("NAME") };
+			var props = new PropertyGrid { Name = "pgProps", Dock = DockStyle.Fill, SelectedObject = txt };
+			var field = new Button { Name = "btnField", Text = "Field..." };
+			Form frm = Customers(app, "T17 Design-time binding", txt, field);
+			frm.Controls.Add(props);
+			props.BringToFront();
+			field.Click += delegate
+			{
+				using (var page = new FormFldControlPropPage(txt))
+					page.ShowDialog(frm);
+				props.Refresh();
+			};
 			return frm;
 		}
 
