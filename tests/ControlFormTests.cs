@@ -370,7 +370,7 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
-		public void FieldPageRebindsTheControlToTheChosenField()
+		public void PropertyPagesRebindTheControlsToTheChosenFieldAndCardGroup()
 		{
 			Application app = Sample.Start();
 			using (Form frm = ControlForms.DesignBinding(app))
@@ -384,6 +384,14 @@ namespace DalteRia.Tests
 				var txt = Find<FldTextBox>(frm, "txtBound");
 				Assert.Equal(new[] { "PRODUCT", "LABEL" }, new[] { txt.FieldFullName.GroupName, txt.FieldFullName.FieldName });
 				Assert.Same(app.Groups["PRODUCT"].Fields["LABEL"], txt.Field);
+
+				using (var driver = new FormDriver(FormDriver.Select("comboBoxCardName", "CUSTOMERS"), FormDriver.Select("comboBoxGroupName", "ORDERS"), FormDriver.Click("butOk")))
+				{
+					Find<Button>(frm, "btnCardGroup").PerformClick();
+					Assert.Null(driver.Error);
+				}
+				DalteRia.Toolkit.CrdGrpFullName cgrp = Find<DataGridViewGInst>(frm, "dgvBound").CardGroupFullName;
+				Assert.Equal(new[] { "CUSTOMERS", "ORDERS" }, new[] { cgrp.CardName, cgrp.CardGroupName });
 			}
 		}
 

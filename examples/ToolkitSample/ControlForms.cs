@@ -200,13 +200,16 @@ namespace ToolkitSample
 		}
 
 		/// <summary>T17: a field control in a property grid; Field... opens its field page, as the
-		/// designer's editor does, and the control follows the field chosen there.</summary>
+		/// designer's editor does, and the control follows the field chosen there; Card group... does
+		/// the same for a grid view's card group.</summary>
 		public static Form DesignBinding(DalteRia.Application app)
 		{
 			var txt = new FldTextBox { Name = "txtBound", FieldFullName = Customer("NAME") };
 			var props = new PropertyGrid { Name = "pgProps", Dock = DockStyle.Fill, SelectedObject = txt };
 			var field = new Button { Name = "btnField", Text = "Field..." };
-			Form frm = Customers(app, "T17 Design-time binding", txt, field);
+			var lines = new DataGridViewGInst { Name = "dgvBound", CardGroupFullName = new CrdGrpFullName("CUSTOMERS", "CUSTOMER") };
+			var cardGroup = new Button { Name = "btnCardGroup", Text = "Card group..." };
+			Form frm = Customers(app, "T17 Design-time binding", txt, field, lines, cardGroup);
 			frm.Controls.Add(props);
 			props.BringToFront();
 			field.Click += delegate
@@ -214,6 +217,11 @@ namespace ToolkitSample
 				using (var page = new FormFldControlPropPage(txt))
 					page.ShowDialog(frm);
 				props.Refresh();
+			};
+			cardGroup.Click += delegate
+			{
+				using (var page = new FormCgrpControlPropPage(lines))
+					page.ShowDialog(frm);
 			};
 			return frm;
 		}
