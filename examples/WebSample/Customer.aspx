@@ -1,0 +1,19 @@
+<%@ Page Language="C#" %>
+<%@ Register Assembly="DalteRia.Toolkit.V1" Namespace="DalteRia.Toolkit.Web" TagPrefix="dr" %>
+<script runat="server">
+	// W1, W6: the first customer read for each request; a posted name is written back to its field.
+	protected void Page_Init(object sender, EventArgs e)
+	{
+		DalteRia.Application.GetApplication().Cards["CUSTOMERS"].CardInstances.Add().ReadFromDb(false);
+	}
+</script>
+<html>
+<body>
+	<form id="frmCustomer" runat="server">
+		<dr:FldLabel id="lblName" runat="server" FieldFullName="CUSTOMER.NAME" />
+		<dr:FldTextBox id="txtName" runat="server" FieldFullName="CUSTOMER.NAME" />
+		<dr:FldValue id="valName" runat="server" FieldFullName="CUSTOMER.NAME" />
+		<asp:Button id="btnSend" runat="server" Text="Send" />
+	</form>
+</body>
+</html>

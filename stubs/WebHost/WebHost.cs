@@ -1,0 +1,107 @@
+/*
+ * Stand-in for xsp4, the ASP.NET web server, whose Debian package fails to start on this machine's
+ * Mono (Mono.Security lacks its TLS types). It serves one site folder over HTTP on localhost:
+ * WebHost --port N --root DIR. The site's bin/ must hold this assembly, which the ASP.NET runtime
+ * loads in the site's application domain.
+ */
+using System;
+using System.IO;
+using System.Net;
+using System.Web;
+using System.Web.Hosting;
+
+namespace WebHost
+{
+	/// <summary>One request, as the ASP.NET runtime reads it and writes its answer.</summary>
+	public class Request : SimpleWorkerRequest
+	{
+		readonly string m_verb, m_contentType;
+		readonly byte[] m_body;
+		readonly MemoryStream m_out = new MemoryStream();
+		public int Status = 200;
+		public string Location, ResponseType = "text/html";
+
+		public Request(string page, string query, string verb, string contentType, byte[] body) : base(page, query, new StringWriter())
+		{
+			m_verb = verb;
+			m_contentType = contentType;
+			m_body = body;
+		}
+
+		public byte[] Output { get { return m_out.ToArray(); } }
+
+		public override string GetHttpVerbName() { return m_verb; }
+		public override byte[] GetPreloadedEntityBody() { return m_body; }
+		public override bool IsEntireEntityBodyIsPreloaded() { return true; }
+
+		public override string GetKnownRequestHeader(int index)
+		{
+			if (index == HeaderContentType) return m_contentType;
+			if (index == HeaderContentLength) return m_body.Length.ToString();
+			return base.GetKnownRequestHeader(index);
+		}
+
+		public override void SendStatus(int statusCode, string statusDescription) { Status = statusCode; }
+
+		public override void SendKnownResponseHeader(int index, string value)
+		{
+			if (index == HeaderLocation) Location = value;
+			if (index == HeaderContentType) ResponseType = value;
+		}
+
+		public override void SendResponseFromMemory(byte[] data, int length) { m_out.Write(data, 0, length); }
+	}
+
+	/// <summary>Runs in the site's application domain.</summary>
+	public class Site : MarshalByRefObject
+	{
+		/// <summary>The answer: status, content type, redirect location and body.</summary>
+		public object[] Process(string page, string query, string verb, string contentType, byte[] body)
+		{
+			var req = new Request(page, query, verb, contentType, body);
+			HttpRuntime.ProcessRequest(req);
+			return new object[] { req.Status, req.ResponseType, req.Location, req.Output };
+		}
+
+		public override object InitializeLifetimeService() { return null; }
+	}
+
+	public static class Program
+	{
+		public static void Main(string[] args)
+		{
+			int port = 8080;
+			string root = ".";
+			for (int i = 0; i + 1 < args.Length; i += 2)
+				if (args[i] == "--port") port = int.Parse(args[i + 1]);
+				else if (args[i] == "--root") root = args[i + 1];
+			var site = (Site)ApplicationHost.CreateApplicationHost(typeof(Site), "/", Path.GetFullPath(root));
+			var listener = new HttpListener();
+			listener.Prefixes.Add("http://localhost:" + port + "/");
+			listener.Start();
+			Console.WriteLine("Listening on http://localhost:" + port + "/");
+			while (true)
+			{
+				HttpListenerContext ctx = listener.GetContext();
+				try
+				{
+					var body = new MemoryStream();
+					ctx.Request.InputStream.CopyTo(body);
+					string query = ctx.Request.Url.Query.TrimStart('?');
+					object[] res = site.Process(ctx.Request.Url.AbsolutePath.TrimStart('/'), query, ctx.Request.HttpMethod, ctx.Request.ContentType ?? "", body.ToArray());
+					ctx.Response.StatusCode = (int)res[0];
+					ctx.Response.ContentType = (string)res[1];
+					if (res[2] != null) ctx.Response.RedirectLocation = (string)res[2];
+					byte[] output = (byte[])res[3];
+					ctx.Response.OutputStream.Write(output, 0, output.Length);
+				}
+				catch (Exception ex)
+				{
+					ctx.Response.StatusCode = 500;
+					Console.Error.WriteLine(ex);
+				}
+				ctx.Response.Close();
+			}
+		}
+	}
+}
