@@ -8,7 +8,7 @@ using Xunit;
 
 namespace DalteRia.Tests
 {
-	/// <summary>The WebSample site served by its web host, as a browser uses it (W1, W6).</summary>
+	/// <summary>The WebSample site served by its web host, as a browser uses it (W1, W2, W6, W7).</summary>
 	public class WebSampleTests
 	{
 		static string Hidden(string html, string name)
@@ -16,8 +16,8 @@ namespace DalteRia.Tests
 			return WebUtility.HtmlDecode(Regex.Match(html, "id=\"" + name + "\" value=\"([^\"]*)\"").Groups[1].Value);
 		}
 
-		[Fact]
-		public void CustomerPageShowsTheNameAndTakesAPostedOneBack()
+		/// <summary>The page as a browser gets it, then its form posted back with the values given.</summary>
+		static void GetAndPost(string page, Action<string> got, string[] posted, Action<string> answered)
 		{
 			string site = Path.Combine(Path.GetDirectoryName(Sample.Dir), "WebSample");
 			var free = new TcpListener(IPAddress.Loopback, 0);
@@ -34,25 +34,49 @@ namespace DalteRia.Tests
 				try
 				{
 					Assert.StartsWith("Listening", host.StandardOutput.ReadLine());
-					string url = "http://localhost:" + port + "/Customer.aspx";
+					string url = "http://localhost:" + port + "/" + page;
 					var web = new WebClient();
-					string page = web.DownloadString(url);
-					Assert.Contains("<span id=\"lblName\">Name</span>", page);
-					Assert.Contains("value=\"Ada Lovelace\"", page);
-
+					string html = web.DownloadString(url);
+					got(html);
 					var form = new System.Collections.Specialized.NameValueCollection
 					{
-						{ "__VIEWSTATE", Hidden(page, "__VIEWSTATE") }, { "__EVENTVALIDATION", Hidden(page, "__EVENTVALIDATION") },
-						{ "txtName", "Ada King" }, { "btnSend", "Send" },
+						{ "__VIEWSTATE", Hidden(html, "__VIEWSTATE") }, { "__EVENTVALIDATION", Hidden(html, "__EVENTVALIDATION") }, { "btnSend", "Send" },
 					};
-					string answer = System.Text.Encoding.UTF8.GetString(web.UploadValues(url, form));
-					Assert.Contains("<span id=\"valName\">Ada King</span>", answer);
+					for (int i = 0; i < posted.Length; i += 2)
+						form.Add(posted[i], posted[i + 1]);
+					answered(System.Text.Encoding.UTF8.GetString(web.UploadValues(url, form)));
 				}
 				finally
 				{
 					host.Kill();
 				}
 			}
+		}
+
+		[Fact]
+		public void CustomerPageShowsTheNameAndTakesAPostedOneBack()
+		{
+			GetAndPost("Customer.aspx", page =>
+			{
+				Assert.Contains("<span id=\"lblName\">Name</span>", page);
+				Assert.Contains("value=\"Ada Lovelace\"", page);
+			}, new[] { "txtName", "Ada King" }, answer => Assert.Contains("<span id=\"valName\">Ada King</span>", answer));
+		}
+
+		[Fact]
+		public void ChoicesPageListsTheChoicesAndKeepsAPostedOne()
+		{
+			GetAndPost("Choices.aspx", page =>
+			{
+				Assert.Contains("<span id=\"atmTitle\">Orders</span>", page);
+				Assert.Contains("<option selected=\"selected\" value=\"A\">Active</option>", page);
+				Assert.Contains("<option value=\"S\">Suspended</option>", page);
+				Assert.Contains("value=\"A\" checked=\"checked\"", page);
+			}, new[] { "ddlStatus", "I", "rblStatus", "I" }, answer =>
+			{
+				Assert.Contains("<span id=\"valStatus\">I</span>", answer);
+				Assert.Contains("<option selected=\"selected\" value=\"I\">Inactive</option>", answer);
+			});
 		}
 	}
 }
