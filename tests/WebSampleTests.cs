@@ -8,7 +8,7 @@ using Xunit;
 
 namespace DalteRia.Tests
 {
-	/// <summary>The WebSample site served by its web host, as a browser uses it (W1, W2, W6, W7).</summary>
+	/// <summary>The WebSample site served by its web host, as a browser uses it (W1, W2, W4, W6, W7).</summary>
 	public class WebSampleTests
 	{
 		static string Hidden(string html, string name)
@@ -40,8 +40,10 @@ namespace DalteRia.Tests
 					got(html);
 					var form = new System.Collections.Specialized.NameValueCollection
 					{
-						{ "__VIEWSTATE", Hidden(html, "__VIEWSTATE") }, { "__EVENTVALIDATION", Hidden(html, "__EVENTVALIDATION") }, { "btnSend", "Send" },
+						{ "__VIEWSTATE", Hidden(html, "__VIEWSTATE") }, { "__EVENTVALIDATION", Hidden(html, "__EVENTVALIDATION") },
 					};
+					if (System.Array.IndexOf(posted, "__EVENTTARGET") < 0)
+						form.Add("btnSend", "Send");
 					for (int i = 0; i < posted.Length; i += 2)
 						form.Add(posted[i], posted[i + 1]);
 					answered(System.Text.Encoding.UTF8.GetString(web.UploadValues(url, form)));
@@ -61,6 +63,15 @@ namespace DalteRia.Tests
 				Assert.Contains("<span id=\"lblName\">Name</span>", page);
 				Assert.Contains("value=\"Ada Lovelace\"", page);
 			}, new[] { "txtName", "Ada King" }, answer => Assert.Contains("<span id=\"valName\">Ada King</span>", answer));
+		}
+
+		[Fact]
+		public void CalendarShowsTheDateAndStoresAPickedDay()
+		{
+			int day = (new System.DateTime(2020, 1, 20) - new System.DateTime(2000, 1, 1)).Days;
+			GetAndPost("Customer.aspx", page => Assert.Matches("background-color:Silver[^>]*><a href=\"javascript:__doPostBack\\('calSince','" + (day - 5) + "'\\)\"[^>]*>15<", page),
+				new[] { "__EVENTTARGET", "calSince", "__EVENTARGUMENT", day.ToString() },
+				answer => Assert.Contains("<span id=\"valSince\">2020-01-20</span>", answer));
 		}
 
 		[Fact]

@@ -1,10 +1,15 @@
 <%@ Page Language="C#" %>
 <%@ Register Assembly="DalteRia.Toolkit.V1" Namespace="DalteRia.Toolkit.Web" TagPrefix="dr" %>
 <script runat="server">
-	// W1, W6: the first customer read for each request; a posted name is written back to its field.
+	// W1, W4, W6: the first customer read for each request; a posted name or date is written back to its field.
 	protected void Page_Init(object sender, EventArgs e)
 	{
 		DalteRia.Application.GetApplication().Cards["CUSTOMERS"].CardInstances.Add().ReadFromDb(false);
+	}
+
+	protected void Page_Load(object sender, EventArgs e)
+	{
+		calSince.DataBind();
 	}
 </script>
 <html>
@@ -13,6 +18,8 @@
 		<dr:FldLabel id="lblName" runat="server" FieldFullName="CUSTOMER.NAME" />
 		<dr:FldTextBox id="txtName" runat="server" FieldFullName="CUSTOMER.NAME" />
 		<dr:FldValue id="valName" runat="server" FieldFullName="CUSTOMER.NAME" />
+		<dr:FldCalendar id="calSince" runat="server" FieldFullName="CUSTOMER.SINCE" />
+		<dr:FldValue id="valSince" runat="server" FieldFullName="CUSTOMER.SINCE" />
 		<asp:Button id="btnSend" runat="server" Text="Send" />
 	</form>
 </body>
