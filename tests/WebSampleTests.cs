@@ -8,7 +8,7 @@ using Xunit;
 
 namespace DalteRia.Tests
 {
-	/// <summary>The WebSample site served by its web host, as a browser uses it (W1, W2, W4, W6, W7).</summary>
+	/// <summary>The WebSample site served by its web host, as a browser uses it (W1, W2, W4, W6-W8).</summary>
 	public class WebSampleTests
 	{
 		static string Hidden(string html, string name)
@@ -72,6 +72,17 @@ namespace DalteRia.Tests
 			GetAndPost("Customer.aspx", page => Assert.Matches("background-color:Silver[^>]*><a href=\"javascript:__doPostBack\\('calSince','" + (day - 5) + "'\\)\"[^>]*>15<", page),
 				new[] { "__EVENTTARGET", "calSince", "__EVENTARGUMENT", day.ToString() },
 				answer => Assert.Contains("<span id=\"valSince\">2020-01-20</span>", answer));
+		}
+
+		[Fact]
+		public void ButtonsPostBackAndRaiseClickAndCommand()
+		{
+			GetAndPost("Buttons.aspx", page =>
+			{
+				Assert.Contains("onclick=\"__doPostBack(&#39;btnSave&#39;,&#39;&#39;)\"", page);
+				Assert.Contains("href=\"javascript:__doPostBack(&#39;lnkDelete&#39;,&#39;&#39;)\"", page);
+			}, new[] { "__EVENTTARGET", "btnSave", "__EVENTARGUMENT", "" },
+				answer => Assert.Contains("<span id=\"lblHeard\">Click btnSave;Command Save;</span>", answer));
 		}
 
 		[Fact]
