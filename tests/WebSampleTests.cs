@@ -8,7 +8,7 @@ using Xunit;
 
 namespace DalteRia.Tests
 {
-	/// <summary>The WebSample site served by its web host, as a browser uses it (W1, W2, W4, W6-W8).</summary>
+	/// <summary>The WebSample site served by its web host, as a browser uses it (W1, W2, W4, W6-W9).</summary>
 	public class WebSampleTests
 	{
 		static string Hidden(string html, string name)
@@ -83,6 +83,15 @@ namespace DalteRia.Tests
 				Assert.Contains("href=\"javascript:__doPostBack(&#39;lnkDelete&#39;,&#39;&#39;)\"", page);
 			}, new[] { "__EVENTTARGET", "btnSave", "__EVENTARGUMENT", "" },
 				answer => Assert.Contains("<span id=\"lblHeard\">Click btnSave;Command Save;</span>", answer));
+		}
+
+		[Fact]
+		public void ToolbarRaisesClickForThePostedItem()
+		{
+			GetAndPost("Buttons.aspx", page => Assert.Contains("id=\"tbrMain_Itemprint\"", page),
+				new[] { "__EVENTTARGET", "tbrMain", "__EVENTARGUMENT", "print" },
+				answer => Assert.Contains("<span id=\"lblHeard\">Toolbar PrintAll;</span>", answer));
+			Assert.Throws<System.ArgumentOutOfRangeException>(() => new DalteRia.Toolkit.Web.ToolBar.ToolBarItemStyle().CellPadding = -2);
 		}
 
 		[Fact]

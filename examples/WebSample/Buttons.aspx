@@ -13,6 +13,12 @@
 		lblHeard.Text += "Click " + ((Control)sender).ID + ";";
 	}
 
+	// W9: the toolbar's Click for the item posted.
+	protected void ToolbarClicked(object sender, CommandEventArgs e)
+	{
+		lblHeard.Text += "Toolbar " + e.CommandArgument + ";";
+	}
+
 	protected void Commanded(object sender, EventArgs e)
 	{
 		lblHeard.Text += "Command " + ((CommandEventArgs)e).CommandName + ";";
@@ -23,6 +29,10 @@
 	<form id="frmButtons" runat="server">
 		<dr:ButtonNP id="btnSave" runat="server" Text="Save" CommandName="Save" OnClick="Saved" OnCommand="Commanded" />
 		<dr:LinkButtonNP id="lnkDelete" runat="server" Text="Delete" CommandName="Delete" OnClick="Saved" OnCommand="Commanded" />
+		<dr:ToolBar id="tbrMain" runat="server" OnClick="ToolbarClicked">
+			<dr:ToolBarItem Id="save" Title="Save" OnServerClick="SaveAll" />
+			<dr:ToolBarItem Id="print" Title="Print" OnServerClick="PrintAll" />
+		</dr:ToolBar>
 		<asp:Label id="lblHeard" runat="server" />
 	</form>
 </body>
