@@ -8,7 +8,7 @@ using Xunit;
 
 namespace DalteRia.Tests
 {
-	/// <summary>The WebSample site served by its web host, as a browser uses it (W1, W2, W4, W6-W9).</summary>
+	/// <summary>The WebSample site served by its web host, as a browser uses it (W1, W2, W4, W6-W10).</summary>
 	public class WebSampleTests
 	{
 		static string Hidden(string html, string name)
@@ -92,6 +92,18 @@ namespace DalteRia.Tests
 				new[] { "__EVENTTARGET", "tbrMain", "__EVENTARGUMENT", "print" },
 				answer => Assert.Contains("<span id=\"lblHeard\">Toolbar PrintAll;</span>", answer));
 			Assert.Throws<System.ArgumentOutOfRangeException>(() => new DalteRia.Toolkit.Web.ToolBar.ToolBarItemStyle().CellPadding = -2);
+		}
+
+		[Fact]
+		public void GridPagesTheCustomersAndRaisesItemSelectedForAClickedRow()
+		{
+			GetAndPost("Grid.aspx", page =>
+			{
+				Assert.Contains("PageCount=\"2\"", page);
+				Assert.Contains("<tr RowKey=\"2\">", page);
+				Assert.DoesNotContain("Carl Gauss", page);
+			}, new[] { "__EVENTTARGET", "grdCustomers", "__EVENTARGUMENT", "_SELECTITEM=2" },
+				answer => Assert.Contains("<span id=\"lblSelected\">Selected 2</span>", answer));
 		}
 
 		[Fact]

@@ -1,0 +1,25 @@
+<%@ Page Language="C#" %>
+<%@ Register Assembly="DalteRia.Toolkit.V1" Namespace="DalteRia.Toolkit.Web" TagPrefix="dr" %>
+<script runat="server">
+	// W10: the customers in a grid, two a page; a click on a row tells its key below.
+	protected void Page_Load(object sender, EventArgs e)
+	{
+		DalteRia.CardInstance cinst = DalteRia.Application.GetApplication().Cards["CUSTOMERS"].CardInstances.Add();
+		cinst.ReadFromDb(false);
+		grdCustomers.DataSource = new DalteRia.Toolkit.DataSourceGInst(grdCustomers, true) { GroupInstance = cinst.RootGroupInstance };
+		grdCustomers.DataBind();
+	}
+
+	protected void Selected(object sender, CommandEventArgs e)
+	{
+		lblSelected.Text = "Selected " + e.CommandArgument;
+	}
+</script>
+<html>
+<body>
+	<form id="frmGrid" runat="server">
+		<dr:DataGridGInst id="grdCustomers" runat="server" AllowPaging="true" PageSize="2" OnItemSelected="Selected" />
+		<asp:Label id="lblSelected" runat="server" />
+	</form>
+</body>
+</html>
