@@ -8,7 +8,7 @@ using Xunit;
 
 namespace DalteRia.Tests
 {
-	/// <summary>The WebSample site served by its web host, as a browser uses it (W1, W2, W4, W6-W10).</summary>
+	/// <summary>The WebSample site served by its web host, as a browser uses it (W1, W2, W4, W6-W11).</summary>
 	public class WebSampleTests
 	{
 		static string Hidden(string html, string name)
@@ -95,13 +95,14 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
-		public void GridPagesTheCustomersAndRaisesItemSelectedForAClickedRow()
+		public void GridPagesTheCustomersAndRaisesItemSelectedForAClickedRowAndTheListKeysThem()
 		{
 			GetAndPost("Grid.aspx", page =>
 			{
 				Assert.Contains("PageCount=\"2\"", page);
 				Assert.Contains("<tr RowKey=\"2\">", page);
-				Assert.DoesNotContain("Carl Gauss", page);
+				Assert.DoesNotContain("<td FieldName=\"NAME\" OnClick=\"__doPostBack(&#39;grdCustomers&#39;,&#39;_SELECTITEM=3&#39;)", page);
+				Assert.Contains("<span id=\"lblKeys\">Keys 1;2;3</span>", page);
 			}, new[] { "__EVENTTARGET", "grdCustomers", "__EVENTARGUMENT", "_SELECTITEM=2" },
 				answer => Assert.Contains("<span id=\"lblSelected\">Selected 2</span>", answer));
 		}

@@ -8,6 +8,10 @@
 		cinst.ReadFromDb(false);
 		grdCustomers.DataSource = new DalteRia.Toolkit.DataSourceGInst(grdCustomers, true) { GroupInstance = cinst.RootGroupInstance };
 		grdCustomers.DataBind();
+		// W11: the same customers in a data list, with each row's key.
+		dlCustomers.DataSource = new DalteRia.Toolkit.DataSourceGInst(dlCustomers, true) { GroupInstance = cinst.RootGroupInstance };
+		dlCustomers.DataBind();
+		lblKeys.Text = "Keys " + string.Join(";", System.Linq.Enumerable.Cast<object>(dlCustomers.DataKeys));
 	}
 
 	protected void Selected(object sender, CommandEventArgs e)
@@ -20,6 +24,8 @@
 	<form id="frmGrid" runat="server">
 		<dr:DataGridGInst id="grdCustomers" runat="server" AllowPaging="true" PageSize="2" OnItemSelected="Selected" />
 		<asp:Label id="lblSelected" runat="server" />
+		<dr:DataListGInst id="dlCustomers" runat="server"><ItemTemplate><%# DataBinder.Eval(Container.DataItem, "NAME") %></ItemTemplate></dr:DataListGInst>
+		<asp:Label id="lblKeys" runat="server" />
 	</form>
 </body>
 </html>
