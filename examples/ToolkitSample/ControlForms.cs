@@ -45,7 +45,7 @@ namespace ToolkitSample
 		/// <summary>A form over the customers read from the database, its controls in a flowing panel.</summary>
 		static Form Customers(DalteRia.Application app, string title, params Control[] controls)
 		{
-			app.Cards["CUSTOMERS"].CardInstances.Add().ReadFromDb(false);
+			DataJobs.Read(app, "CUSTOMERS");
 			var frm = new Form { Text = title, Width = 700, Height = 500 };
 			var panel = new FlowLayoutPanel { Name = "pnlFields", Dock = DockStyle.Fill };
 			panel.Controls.AddRange(controls);
@@ -106,8 +106,7 @@ namespace ToolkitSample
 		/// <summary>The lines of customer 1's first order, read from the database.</summary>
 		static GroupInstance FirstOrderLines(DalteRia.Application app)
 		{
-			CardInstance customers = app.Cards["CUSTOMERS"].CardInstances.Add();
-			customers.ReadFromDb(false);
+			CardInstance customers = DataJobs.Read(app, "CUSTOMERS");
 			GroupInstance orders = customers.RootGroupInstance.GetChild(0, false, false);
 			orders.Select(false, false);
 			return orders.GetChild(0, false, false);
@@ -166,8 +165,7 @@ namespace ToolkitSample
 		/// <summary>T6: the products moved into the lines of customer 1's first order, numbered on by 10.</summary>
 		public static Form PickProducts(DalteRia.Application app)
 		{
-			CardInstance products = app.Cards["PRODUCTS"].CardInstances.Add();
-			products.ReadFromDb(false);
+			CardInstance products = DataJobs.Read(app, "PRODUCTS");
 			var lvProducts = new ListViewGInst { Name = "lvProducts", GroupInstance = products.RootGroupInstance };
 			var lvLines = new ListViewGInst { Name = "lvLines", GroupInstance = FirstOrderLines(app), AutoRenumField = app.Groups["ORDLINE"].Fields["LINENO"] };
 			var add = new Button { Name = "btnAdd", Text = ">" };
@@ -253,8 +251,7 @@ namespace ToolkitSample
 		/// T8: customers added, deleted and stepped through as the tree's selection buffer.</summary>
 		public static Form CustomersTree(DalteRia.Application app)
 		{
-			CardInstance customers = app.Cards["CUSTOMERS"].CardInstances.Add();
-			customers.ReadFromDb(false);
+			CardInstance customers = DataJobs.Read(app, "CUSTOMERS");
 			var tree = new TreeViewCInst { Name = "tvCustomers", Dock = DockStyle.Fill, AutoDragDrop = true };
 			var log = new Label { Name = "lblLog", Dock = DockStyle.Bottom, Height = 40 };
 			tree.AfterNodeMoved += delegate(object sender, TreeViewCInst.AfterNodeMovedEventArgs e) { log.Text = e.MovedNode.Text + " moved from " + e.OldFatherNode.Text; };
@@ -369,7 +366,7 @@ namespace ToolkitSample
 		/// <summary>T13: the customer group's fields laid out by DynamicForm.</summary>
 		public static Form Dynamic(DalteRia.Application app)
 		{
-			app.Cards["CUSTOMERS"].CardInstances.Add().ReadFromDb(false);
+			DataJobs.Read(app, "CUSTOMERS");
 			var frm = new Form { Text = "T13 Dynamic form", Width = 700, Height = 500 };
 			var panel = new Panel { Name = "pnlFields", Dock = DockStyle.Fill, AutoScroll = true };
 			frm.Controls.Add(panel);

@@ -90,6 +90,14 @@ namespace ToolkitSample
 			{ "D10 Keyword search", app => KeywordSearch("SELECT 'end' FROM T <!-- end --> WHERE X = 1 END") },
 		};
 
+		/// <summary>A new instance of the card, read from the database.</summary>
+		public static CardInstance Read(DalteRia.Application app, string card)
+		{
+			CardInstance cinst = app.Cards[card].CardInstances.Add();
+			cinst.ReadFromDb(false);
+			return cinst;
+		}
+
 		/// <summary>D1: TypedConfig.xml written, then every card's and group's typed instances regenerated into the folder.</summary>
 		public static string TypedInstances(DalteRia.Application app, string dir, bool vb)
 		{
@@ -113,8 +121,7 @@ namespace ToolkitSample
 		/// <summary>D3: the HTML report of the CUSTOMERS card instance with its child lines; the path of the page.</summary>
 		public static string Report(DalteRia.Application app)
 		{
-			CardInstance cinst = app.Cards["CUSTOMERS"].CardInstances.Add();
-			cinst.ReadFromDb(false);
+			CardInstance cinst = Read(app, "CUSTOMERS");
 			const string xsl = "<xsl:stylesheet version='1.0' xmlns:xsl='http://www.w3.org/1999/XSL/Transform'>"
 				+ "<xsl:template match='/'><html><body><h1>Customers</h1><table>"
 				+ "<xsl:for-each select='//CUSTOMER/LINES/LINE'><tr><td><xsl:value-of select='NAME'/></td>"
@@ -152,8 +159,7 @@ namespace ToolkitSample
 		{
 			using (new OrderHistory(app))
 			{
-				CardInstance cinst = app.Cards["CUSTOMERS"].CardInstances.Add();
-				cinst.ReadFromDb(false);
+				CardInstance cinst = Read(app, "CUSTOMERS");
 				GroupInstance orders = cinst.RootGroupInstance.GetChild(0, false, false);
 				orders.Select(false, false);
 				orders.AddBlankLine();
@@ -214,8 +220,7 @@ namespace ToolkitSample
 		/// <summary>D8: the customers as a DataTable, one row a line; a cell edited, then its line deleted.</summary>
 		public static string DataTable(DalteRia.Application app)
 		{
-			CardInstance cinst = app.Cards["CUSTOMERS"].CardInstances.Add();
-			cinst.ReadFromDb(false);
+			CardInstance cinst = Read(app, "CUSTOMERS");
 			var table = new DataTableGInst(cinst.RootGroupInstance);
 			var sb = new StringBuilder();
 			sb.AppendLine(string.Join("\t", table.Columns.Cast<System.Data.DataColumn>().Select(c => c.Caption)));

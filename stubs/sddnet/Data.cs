@@ -210,18 +210,7 @@ namespace DalteRia
 			try
 			{
 				using (SqliteCommand cmd = Make())
-				{
-					var rows = new List<string[]>();
-					using (SqliteDataReader r = cmd.ExecuteReader())
-						while (r.Read())
-						{
-							var row = new string[r.FieldCount];
-							for (int i = 0; i < row.Length; i++)
-								row[i] = r.IsDBNull(i) ? "" : Convert.ToString(r.GetValue(i), CultureInfo.InvariantCulture);
-							rows.Add(row);
-						}
-					SqlCursor = cursor = new SqlCursor(rows);
-				}
+					SqlCursor = cursor = new SqlCursor(Rows(cmd));
 				return 0;
 			}
 			catch (SqliteException ex)
@@ -234,6 +223,21 @@ namespace DalteRia
 		public void Close() { }
 
 		public void Dispose() { }
+
+		/// <summary>The command's rows, every value as text ("" for NULL).</summary>
+		internal static List<string[]> Rows(SqliteCommand cmd)
+		{
+			var rows = new List<string[]>();
+			using (SqliteDataReader r = cmd.ExecuteReader())
+				while (r.Read())
+				{
+					var row = new string[r.FieldCount];
+					for (int i = 0; i < row.Length; i++)
+						row[i] = r.IsDBNull(i) ? "" : Convert.ToString(r.GetValue(i), CultureInfo.InvariantCulture);
+					rows.Add(row);
+				}
+			return rows;
+		}
 	}
 
 	public static class SqlCommandExtensions
@@ -855,21 +859,12 @@ namespace DalteRia
 
 		List<string[]> Query(string sql, IList<string> values)
 		{
-			var rows = new List<string[]>();
 			using (var cmd = new SqliteCommand(sql, m_conn.m_db, m_conn.m_tx))
 			{
 				for (int i = 0; i < values.Count; i++)
 					cmd.Parameters.AddWithValue("@v" + i, values[i]);
-				using (SqliteDataReader r = cmd.ExecuteReader())
-					while (r.Read())
-					{
-						var row = new string[r.FieldCount];
-						for (int i = 0; i < row.Length; i++)
-							row[i] = r.IsDBNull(i) ? "" : Convert.ToString(r.GetValue(i), CultureInfo.InvariantCulture);
-						rows.Add(row);
-					}
+				return SqlCommand.Rows(cmd);
 			}
-			return rows;
 		}
 
 		string[] Values(GroupInstance ginst, string[] cols, Field[] flds)
