@@ -8,7 +8,7 @@ using Xunit;
 
 namespace DalteRia.Tests
 {
-	/// <summary>The WebSample site served by its web host, as a browser uses it (W1, W2, W4, W6-W11).</summary>
+	/// <summary>The WebSample site served by its web host, as a browser uses it (W1-W4, W6-W11, W13).</summary>
 	public class WebSampleTests
 	{
 		static string Hidden(string html, string name)
@@ -66,6 +66,16 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
+		public void CheckBoxMapsTheTwoChoicesOfItsFieldAndRefusesAThreeChoiceField()
+		{
+			GetAndPost("Customer.aspx", page => Assert.Contains("<input id=\"chkVip\" type=\"checkbox\" name=\"chkVip\" checked=\"checked\" />", page),
+				new string[0], answer => Assert.Contains("<span id=\"valVip\">0</span>", answer));
+			Sample.Start();
+			var channels = new DalteRia.Toolkit.Web.FldCheckBox { FieldFullName = new DalteRia.Toolkit.FldFullName("CUSTOMER", "CHANNELS") };
+			Assert.Throws<System.ApplicationException>(() => channels.Checked);
+		}
+
+		[Fact]
 		public void CalendarShowsTheDateAndStoresAPickedDay()
 		{
 			int day = (new System.DateTime(2020, 1, 20) - new System.DateTime(2000, 1, 1)).Days;
@@ -116,11 +126,26 @@ namespace DalteRia.Tests
 				Assert.Contains("<option selected=\"selected\" value=\"A\">Active</option>", page);
 				Assert.Contains("<option value=\"S\">Suspended</option>", page);
 				Assert.Contains("value=\"A\" checked=\"checked\"", page);
-			}, new[] { "ddlStatus", "I", "rblStatus", "I" }, answer =>
+				Assert.Matches("id=\"lstStatus\">\\s*<option selected=\"selected\" value=\"A\">", page);
+				Assert.Contains("name=\"cblStatus$0\" checked=\"checked\" value=\"A\"", page);
+			}, new[] { "ddlStatus", "I", "rblStatus", "I", "lstStatus", "I", "cblStatus$1", "on" }, answer =>
 			{
 				Assert.Contains("<span id=\"valStatus\">I</span>", answer);
 				Assert.Contains("<option selected=\"selected\" value=\"I\">Inactive</option>", answer);
+				Assert.Contains("name=\"cblStatus$1\" checked=\"checked\" value=\"I\"", answer);
 			});
+		}
+
+		[Fact]
+		public void ContextMenuOpensFromItsLinksAndRaisesItemClickForAPostedItem()
+		{
+			GetAndPost("Menu.aspx", page =>
+			{
+				Assert.Contains("onclick=\"alert(&#39;Edit&#39;);\"", page);
+				Assert.Contains("<td title=\"Delete the customer\">Delete</td>", page);
+				Assert.Equal(4, Regex.Matches(page, "<img [^>]*src=\"/menu.gif\"[^>]*getElementById\\(&#39;cmnCustomer&#39;\\)").Count);
+			}, new[] { "__EVENTTARGET", "cmnCustomer", "__EVENTARGUMENT", "delete" },
+				answer => Assert.Contains("<span id=\"lblHeard\">Menu Delete</span>", answer));
 		}
 	}
 }

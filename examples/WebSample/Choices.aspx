@@ -7,6 +7,11 @@
 		DalteRia.Application.GetApplication().Cards["CUSTOMERS"].CardInstances.Add().ReadFromDb(false);
 		atmTitle.AtomFullName = new DalteRia.Toolkit.AtmFullName(DalteRia.AtomType.Effective, "txtfrmMain");
 	}
+
+	protected void Page_Load(object sender, EventArgs e)
+	{
+		cblStatus.DataBind();
+	}
 </script>
 <html>
 <body>
@@ -14,6 +19,8 @@
 		<dr:AtmLabel id="atmTitle" runat="server" />
 		<dr:FldDropDownList id="ddlStatus" runat="server" FieldFullName="CUSTOMER.STATUS" />
 		<dr:FldRadioButtonList id="rblStatus" runat="server" FieldFullName="CUSTOMER.STATUS" />
+		<dr:FldListBox id="lstStatus" runat="server" FieldFullName="CUSTOMER.STATUS" />
+		<dr:FldCheckBoxList id="cblStatus" runat="server" FieldFullName="CUSTOMER.STATUS" />
 		<dr:FldValue id="valStatus" runat="server" FieldFullName="CUSTOMER.STATUS" />
 		<asp:Button id="btnSend" runat="server" Text="Send" />
 	</form>

@@ -1,7 +1,8 @@
 <%@ Page Language="C#" %>
 <%@ Register Assembly="DalteRia.Toolkit.V1" Namespace="DalteRia.Toolkit.Web" TagPrefix="dr" %>
 <script runat="server">
-	// W1, W4, W6: the first customer read for each request; a posted name or date is written back to its field.
+	// W1, W3, W4, W6: the first customer read for each request; a posted name, VIP mark or date is
+	// written back to its field.
 	protected void Page_Init(object sender, EventArgs e)
 	{
 		DalteRia.Application.GetApplication().Cards["CUSTOMERS"].CardInstances.Add().ReadFromDb(false);
@@ -18,6 +19,8 @@
 		<dr:FldLabel id="lblName" runat="server" FieldFullName="CUSTOMER.NAME" />
 		<dr:FldTextBox id="txtName" runat="server" FieldFullName="CUSTOMER.NAME" />
 		<dr:FldValue id="valName" runat="server" FieldFullName="CUSTOMER.NAME" />
+		<dr:FldCheckBox id="chkVip" runat="server" FieldFullName="CUSTOMER.VIP" />
+		<dr:FldValue id="valVip" runat="server" FieldFullName="CUSTOMER.VIP" />
 		<dr:FldCalendar id="calSince" runat="server" FieldFullName="CUSTOMER.SINCE" />
 		<dr:FldValue id="valSince" runat="server" FieldFullName="CUSTOMER.SINCE" />
 		<asp:Button id="btnSend" runat="server" Text="Send" />

@@ -73,7 +73,8 @@ namespace DalteRia.Toolkit.Web
 
 		protected override void Render(HtmlTextWriter writer)
 		{
-			EnsureChildControls();
+			// Built anew at each rendering, so items added since (as the designer's preview items) show.
+			CreateChildControls();
 			base.Render(writer);
 		}
 
@@ -102,7 +103,7 @@ namespace DalteRia.Toolkit.Web
 			Control menu = NamingContainer == null ? null : WebUtil.FindControlUsingID(Page != null ? Page.Controls : NamingContainer.Controls, ContextMenuToOpen);
 			string id = menu == null ? ContextMenuToOpen : menu.ClientID;
 			writer.AddAttribute(HtmlTextWriterAttribute.Onclick,
-				"var m=document.getElementById('" + id + "').firstChild;m.style.left=event.clientX+'px';m.style.top=event.clientY+'px';m.style.display='block';return false;");
+				"var m=document.getElementById('" + id + "').firstElementChild;m.style.left=event.clientX+'px';m.style.top=event.clientY+'px';m.style.display='block';return false;");
 		}
 	}
 }
