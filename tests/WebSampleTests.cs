@@ -8,7 +8,7 @@ using Xunit;
 
 namespace DalteRia.Tests
 {
-	/// <summary>The WebSample site served by its web host, as a browser uses it (W1-W4, W6-W11, W13).</summary>
+	/// <summary>The WebSample site served by its web host, as a browser uses it (W1-W4, W6-W13).</summary>
 	public class WebSampleTests
 	{
 		static string Hidden(string html, string name)
@@ -146,6 +146,17 @@ namespace DalteRia.Tests
 				Assert.Equal(4, Regex.Matches(page, "<img [^>]*src=\"/menu.gif\"[^>]*getElementById\\(&#39;cmnCustomer&#39;\\)").Count);
 			}, new[] { "__EVENTTARGET", "cmnCustomer", "__EVENTARGUMENT", "delete" },
 				answer => Assert.Contains("<span id=\"lblHeard\">Menu Delete</span>", answer));
+		}
+
+		[Fact]
+		public void FilterFormReadsTheCustomersMatchingThePostedOperatorsAndValues()
+		{
+			GetAndPost("Filter.aspx", page =>
+			{
+				Assert.Contains("<option value=\"between\">between</option>", page);
+				Assert.Contains("name=\"tblFilter$betCUSTNO\"", page);
+			}, new[] { "tblFilter$comCUSTNO", "between", "tblFilter$fldCUSTNO", "1", "tblFilter$betCUSTNO", "2", "tblFilter$comNAME", "<>", "tblFilter$fldNAME", "*Ada*" },
+				answer => Assert.Contains("<span id=\"lblFound\">CUSTNO BETWEEN '1' AND '2' AND NAME NOT LIKE '*Ada*': Blaise Pascal</span>", answer));
 		}
 	}
 }

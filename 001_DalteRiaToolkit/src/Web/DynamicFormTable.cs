@@ -403,6 +403,8 @@ namespace DalteRia.Toolkit.Web {
 						throw new ArgumentException("The between row must be after the normal field");
 					}
 
+					// The field controls hide an invisible field's control, which a range bound is.
+					f.IsVisible = true;
 					TableCell cell3 = CreateCell(f, CellTypeE.Between);
 
 					cell3.Wrap = false;
