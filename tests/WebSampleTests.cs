@@ -8,7 +8,7 @@ using Xunit;
 
 namespace DalteRia.Tests
 {
-	/// <summary>The WebSample site served by its web host, as a browser uses it (W1-W4, W6-W13).</summary>
+	/// <summary>The WebSample site served by its web host, as a browser uses it (W1-W13).</summary>
 	public class WebSampleTests
 	{
 		static string Hidden(string html, string name)
@@ -36,6 +36,8 @@ namespace DalteRia.Tests
 					Assert.StartsWith("Listening", host.StandardOutput.ReadLine());
 					string url = "http://localhost:" + port + "/" + page;
 					var web = new WebClient();
+					// A browser that Mono's browser list knows to run the validators' scripts.
+					web.Headers[HttpRequestHeader.UserAgent] = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1)";
 					string html = web.DownloadString(url);
 					got(html);
 					var form = new System.Collections.Specialized.NameValueCollection
@@ -63,6 +65,18 @@ namespace DalteRia.Tests
 				Assert.Contains("<span id=\"lblName\">Name</span>", page);
 				Assert.Contains("value=\"Ada Lovelace\"", page);
 			}, new[] { "txtName", "Ada King" }, answer => Assert.Contains("<span id=\"valName\">Ada King</span>", answer));
+		}
+
+		[Fact]
+		public void ValidatorRegistersItsScriptsAndRefusesAnEmptyNameOnTheServer()
+		{
+			GetAndPost("Customer.aspx", page =>
+			{
+				Assert.Contains("clientvalidationfunction=\"DalteRia_ValidateField_CUSTOMER_NAME\"", page);
+				Assert.Contains("function DalteRia_ValidateField_CUSTOMER_NAME(val, args)", page);
+				Assert.Contains("function DalteRia_Valid_CUSTOMER_NAME(ctl, value)", page);
+				Assert.Contains("Page_Validators =  new Array(document.getElementById(\"validatetxtName\"))", page);
+			}, new[] { "txtName", "" }, answer => Assert.Matches("<span id=\"validatetxtName\"[^>]*>Name: a value is required</span>", answer));
 		}
 
 		[Fact]

@@ -15,16 +15,17 @@ namespace WebHost
 	/// <summary>One request, as the ASP.NET runtime reads it and writes its answer.</summary>
 	public class Request : SimpleWorkerRequest
 	{
-		readonly string m_verb, m_contentType;
+		readonly string m_verb, m_contentType, m_userAgent;
 		readonly byte[] m_body;
 		readonly MemoryStream m_out = new MemoryStream();
 		public int Status = 200;
 		public string Location, ResponseType = "text/html";
 
-		public Request(string page, string query, string verb, string contentType, byte[] body) : base(page, query, new StringWriter())
+		public Request(string page, string query, string verb, string contentType, string userAgent, byte[] body) : base(page, query, new StringWriter())
 		{
 			m_verb = verb;
 			m_contentType = contentType;
+			m_userAgent = userAgent;
 			m_body = body;
 		}
 
@@ -38,6 +39,7 @@ namespace WebHost
 		{
 			if (index == HeaderContentType) return m_contentType;
 			if (index == HeaderContentLength) return m_body.Length.ToString();
+			if (index == HeaderUserAgent) return m_userAgent;
 			return base.GetKnownRequestHeader(index);
 		}
 
@@ -56,9 +58,9 @@ namespace WebHost
 	public class Site : MarshalByRefObject
 	{
 		/// <summary>The answer: status, content type, redirect location and body.</summary>
-		public object[] Process(string page, string query, string verb, string contentType, byte[] body)
+		public object[] Process(string page, string query, string verb, string contentType, string userAgent, byte[] body)
 		{
-			var req = new Request(page, query, verb, contentType, body);
+			var req = new Request(page, query, verb, contentType, userAgent, body);
 			HttpRuntime.ProcessRequest(req);
 			return new object[] { req.Status, req.ResponseType, req.Location, req.Output };
 		}
@@ -88,7 +90,7 @@ namespace WebHost
 					var body = new MemoryStream();
 					ctx.Request.InputStream.CopyTo(body);
 					string query = ctx.Request.Url.Query.TrimStart('?');
-					object[] res = site.Process(ctx.Request.Url.AbsolutePath.TrimStart('/'), query, ctx.Request.HttpMethod, ctx.Request.ContentType ?? "", body.ToArray());
+					object[] res = site.Process(ctx.Request.Url.AbsolutePath.TrimStart('/'), query, ctx.Request.HttpMethod, ctx.Request.ContentType ?? "", ctx.Request.UserAgent ?? "", body.ToArray());
 					ctx.Response.StatusCode = (int)res[0];
 					ctx.Response.ContentType = (string)res[1];
 					if (res[2] != null) ctx.Response.RedirectLocation = (string)res[2];

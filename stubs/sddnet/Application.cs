@@ -361,7 +361,9 @@ namespace DalteRia
 		public System.Collections.IEnumerator GetEnumerator() { return m_blobs.GetEnumerator(); }
 	}
 
-	/// <summary>Generates the browser validation script of the fields handed to it.</summary>
+	/// <summary>Generates the browser validation script of the fields handed to it: a function a field,
+	/// DalteRia_Valid_GROUP_FIELD(control, value), true for a valid value, else false once the error is
+	/// handed to the page's DalteRia_DisplayErrorOverride(prompt, errors).</summary>
 	public class IntCodeGen
 	{
 		readonly List<Field> m_fields = new List<Field>();
@@ -370,27 +372,25 @@ namespace DalteRia
 		public void AddFieldObjToCodeGeneration(Field fld, string group, string field)
 		{
 			m_fields.Add(fld);
-			m_ids.Add(group + "." + field);
+			m_ids.Add(group + "_" + field);
 		}
 
 		public string GenerateCode(HTMLScriptType type, HTMLGenOption option)
 		{
-			var sb = new StringBuilder();
-			sb.Append("function DalteRiaValidate(id, value) {\n");
+			var sb = new StringBuilder("<script language=\"JavaScript\">\n");
 			for (int i = 0; i < m_fields.Count; i++)
 			{
 				Field f = m_fields[i];
-				sb.Append("  if (id == '" + m_ids[i] + "') {\n");
+				sb.Append("function DalteRia_Valid_" + m_ids[i] + "(ctl, value) {\n  var err = null;\n");
 				if (f.IsPrimaryKey || (f.FieldOptions & FieldOptions.NotNull) != 0)
-					sb.Append("    if (value.length == 0) return false;\n");
+					sb.Append("  if (value.length == 0) err = 'a value is required';\n");
 				if (f.MaxSize > 0)
-					sb.Append("    if (value.length > " + f.MaxSize + ") return false;\n");
+					sb.Append("  if (err == null && value.length > " + f.MaxSize + ") err = 'at most " + f.MaxSize + " characters';\n");
 				if (f.Type == FieldType.Integer)
-					sb.Append("    if (value.length > 0 && !/^-?\\d+$/.test(value)) return false;\n");
-				sb.Append("  }\n");
+					sb.Append("  if (err == null && value.length > 0 && !/^-?\\d+$/.test(value)) err = 'not a whole number';\n");
+				sb.Append("  if (err == null) return true;\n  DalteRia_DisplayErrorOverride('" + f.Prompt.Replace("'", "\\'") + "', [err]);\n  return false;\n}\n");
 			}
-			sb.Append("  return true;\n}\n");
-			return sb.ToString();
+			return sb.Append("</script>\n").ToString();
 		}
 	}
 }
