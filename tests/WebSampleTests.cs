@@ -132,6 +132,19 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
+		public void GridSortsOnAClickedTitleAndItsButtonColumnRaisesTheColumnsCommand()
+		{
+			GetAndPost("Grid.aspx", page => Assert.Contains("grdCustomers$ctl01$ctl04&#39;,&#39;&#39;)\">VIP</a>", page),
+				new[] { "__EVENTTARGET", "grdCustomers$ctl01$ctl04", "__EVENTARGUMENT", "" }, answer =>
+				{
+					Assert.Matches("<tr RowKey=\"2\">[\\s\\S]*<tr RowKey=\"3\">", answer);
+					Assert.DoesNotContain("<tr RowKey=\"1\">", answer);
+				});
+			GetAndPost("Grid.aspx", page => { }, new[] { "__EVENTTARGET", "grdCustomers$ctl03$ctl00", "__EVENTARGUMENT", "" },
+				answer => Assert.Contains("<span id=\"lblSelected\">Command Orders 2</span>", answer));
+		}
+
+		[Fact]
 		public void ChoicesPageListsTheChoicesAndKeepsAPostedOne()
 		{
 			GetAndPost("Choices.aspx", page =>

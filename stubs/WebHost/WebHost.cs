@@ -5,6 +5,7 @@
  * loads in the site's application domain.
  */
 using System;
+using System.Collections.Specialized;
 using System.IO;
 using System.Net;
 using System.Web;
@@ -15,17 +16,17 @@ namespace WebHost
 	/// <summary>One request, as the ASP.NET runtime reads it and writes its answer.</summary>
 	public class Request : SimpleWorkerRequest
 	{
-		readonly string m_verb, m_contentType, m_userAgent;
+		readonly string m_verb;
+		readonly NameValueCollection m_headers;
 		readonly byte[] m_body;
 		readonly MemoryStream m_out = new MemoryStream();
 		public int Status = 200;
-		public string Location, ResponseType = "text/html";
+		public readonly NameValueCollection ResponseHeaders = new NameValueCollection();
 
-		public Request(string page, string query, string verb, string contentType, string userAgent, byte[] body) : base(page, query, new StringWriter())
+		public Request(string page, string query, string verb, NameValueCollection headers, byte[] body) : base(page, query, new StringWriter())
 		{
 			m_verb = verb;
-			m_contentType = contentType;
-			m_userAgent = userAgent;
+			m_headers = headers;
 			m_body = body;
 		}
 
@@ -34,35 +35,23 @@ namespace WebHost
 		public override string GetHttpVerbName() { return m_verb; }
 		public override byte[] GetPreloadedEntityBody() { return m_body; }
 		public override bool IsEntireEntityBodyIsPreloaded() { return true; }
-
-		public override string GetKnownRequestHeader(int index)
-		{
-			if (index == HeaderContentType) return m_contentType;
-			if (index == HeaderContentLength) return m_body.Length.ToString();
-			if (index == HeaderUserAgent) return m_userAgent;
-			return base.GetKnownRequestHeader(index);
-		}
-
+		public override string GetKnownRequestHeader(int index) { return m_headers[GetKnownRequestHeaderName(index)]; }
+		public override string GetUnknownRequestHeader(string name) { return m_headers[name]; }
 		public override void SendStatus(int statusCode, string statusDescription) { Status = statusCode; }
-
-		public override void SendKnownResponseHeader(int index, string value)
-		{
-			if (index == HeaderLocation) Location = value;
-			if (index == HeaderContentType) ResponseType = value;
-		}
-
+		public override void SendKnownResponseHeader(int index, string value) { ResponseHeaders.Add(GetKnownResponseHeaderName(index), value); }
+		public override void SendUnknownResponseHeader(string name, string value) { ResponseHeaders.Add(name, value); }
 		public override void SendResponseFromMemory(byte[] data, int length) { m_out.Write(data, 0, length); }
 	}
 
 	/// <summary>Runs in the site's application domain.</summary>
 	public class Site : MarshalByRefObject
 	{
-		/// <summary>The answer: status, content type, redirect location and body.</summary>
-		public object[] Process(string page, string query, string verb, string contentType, string userAgent, byte[] body)
+		/// <summary>The answer: status, headers and body.</summary>
+		public object[] Process(string page, string query, string verb, NameValueCollection headers, byte[] body)
 		{
-			var req = new Request(page, query, verb, contentType, userAgent, body);
+			var req = new Request(page, query, verb, headers, body);
 			HttpRuntime.ProcessRequest(req);
-			return new object[] { req.Status, req.ResponseType, req.Location, req.Output };
+			return new object[] { req.Status, req.ResponseHeaders, req.Output };
 		}
 
 		public override object InitializeLifetimeService() { return null; }
@@ -90,11 +79,14 @@ namespace WebHost
 					var body = new MemoryStream();
 					ctx.Request.InputStream.CopyTo(body);
 					string query = ctx.Request.Url.Query.TrimStart('?');
-					object[] res = site.Process(ctx.Request.Url.AbsolutePath.TrimStart('/'), query, ctx.Request.HttpMethod, ctx.Request.ContentType ?? "", ctx.Request.UserAgent ?? "", body.ToArray());
+					object[] res = site.Process(ctx.Request.Url.AbsolutePath.TrimStart('/'), query, ctx.Request.HttpMethod, new NameValueCollection(ctx.Request.Headers), body.ToArray());
 					ctx.Response.StatusCode = (int)res[0];
-					ctx.Response.ContentType = (string)res[1];
-					if (res[2] != null) ctx.Response.RedirectLocation = (string)res[2];
-					byte[] output = (byte[])res[3];
+					var headers = (NameValueCollection)res[1];
+					foreach (string name in headers)
+						foreach (string value in headers.GetValues(name))
+							if (name == "Content-Type") ctx.Response.ContentType = value;
+							else if (name != "Content-Length" && name != "Transfer-Encoding") ctx.Response.AppendHeader(name, value);
+					byte[] output = (byte[])res[2];
 					ctx.Response.OutputStream.Write(output, 0, output.Length);
 				}
 				catch (Exception ex)

@@ -105,6 +105,7 @@ namespace DalteRia.Toolkit.Web
 				DataGridLinkButtonNP dglbButton = new DataGridLinkButtonNP();
 				dglbButton.Text = strText;
 				dglbButton.JavaScriptCommand = strJSCmd;
+				dglbButton.CommandName = CommandName;
 
 				ctlButton = dglbButton;
 
@@ -114,6 +115,7 @@ namespace DalteRia.Toolkit.Web
 				ButtonNP ppButton = new ButtonNP();
 				ppButton.Text = strText;
 				ppButton.JavaScriptCommand = strJSCmd;
+				ppButton.CommandName = CommandName;
 				ctlButton = ppButton;
 			}
 			return ctlButton;
