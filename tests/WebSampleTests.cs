@@ -8,7 +8,7 @@ using Xunit;
 
 namespace DalteRia.Tests
 {
-	/// <summary>The WebSample site served by its web host, as a browser uses it (W1-W13).</summary>
+	/// <summary>The WebSample site served by its web host, as a browser uses it (W1-W14).</summary>
 	public class WebSampleTests
 	{
 		static string Hidden(string html, string name)
@@ -16,7 +16,7 @@ namespace DalteRia.Tests
 			return WebUtility.HtmlDecode(Regex.Match(html, "id=\"" + name + "\" value=\"([^\"]*)\"").Groups[1].Value);
 		}
 
-		/// <summary>The page as a browser gets it, then its form posted back with the values given.</summary>
+		/// <summary>The page as a browser gets it, then its form posted back with the values given, if any.</summary>
 		static void GetAndPost(string page, Action<string> got, string[] posted, Action<string> answered)
 		{
 			string site = Path.Combine(Path.GetDirectoryName(Sample.Dir), "WebSample");
@@ -40,6 +40,8 @@ namespace DalteRia.Tests
 					web.Headers[HttpRequestHeader.UserAgent] = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1)";
 					string html = web.DownloadString(url);
 					got(html);
+					if (posted == null)
+						return;
 					var form = new System.Collections.Specialized.NameValueCollection
 					{
 						{ "__VIEWSTATE", Hidden(html, "__VIEWSTATE") }, { "__EVENTVALIDATION", Hidden(html, "__EVENTVALIDATION") },
@@ -184,6 +186,12 @@ namespace DalteRia.Tests
 				Assert.Contains("name=\"tblFilter$betCUSTNO\"", page);
 			}, new[] { "tblFilter$comCUSTNO", "between", "tblFilter$fldCUSTNO", "1", "tblFilter$betCUSTNO", "2", "tblFilter$comNAME", "<>", "tblFilter$fldNAME", "*Ada*" },
 				answer => Assert.Contains("<span id=\"lblFound\">CUSTNO BETWEEN '1' AND '2' AND NAME NOT LIKE '*Ada*': Blaise Pascal</span>", answer));
+		}
+
+		[Fact]
+		public void PageWithAMasterFindsTheMastersControlByItsID()
+		{
+			GetAndPost("Master.aspx", page => Assert.Contains("<span id=\"ctl00_cphMain_lblFound\">Found lblSite DalteRia sample</span>", page), null, null);
 		}
 	}
 }
