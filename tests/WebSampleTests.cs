@@ -19,6 +19,12 @@ namespace DalteRia.Tests
 		/// <summary>The page as a browser gets it, then its form posted back with the values given, if any.</summary>
 		static void GetAndPost(string page, Action<string> got, string[] posted, Action<string> answered)
 		{
+			GetAndPost(page, got, posted == null ? new (string[], Action<string>)[0] : new[] { (posted, answered) });
+		}
+
+		/// <summary>The page as a browser gets it, then its form posted back once a step, each post from the last answer.</summary>
+		static void GetAndPost(string page, Action<string> got, params (string[] Posted, Action<string> Answered)[] steps)
+		{
 			string site = Path.Combine(Path.GetDirectoryName(Sample.Dir), "WebSample");
 			var free = new TcpListener(IPAddress.Loopback, 0);
 			free.Start();
@@ -40,17 +46,19 @@ namespace DalteRia.Tests
 					web.Headers[HttpRequestHeader.UserAgent] = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1)";
 					string html = web.DownloadString(url);
 					got(html);
-					if (posted == null)
-						return;
-					var form = new System.Collections.Specialized.NameValueCollection
+					foreach (var step in steps)
 					{
-						{ "__VIEWSTATE", Hidden(html, "__VIEWSTATE") }, { "__EVENTVALIDATION", Hidden(html, "__EVENTVALIDATION") },
-					};
-					if (System.Array.IndexOf(posted, "__EVENTTARGET") < 0)
-						form.Add("btnSend", "Send");
-					for (int i = 0; i < posted.Length; i += 2)
-						form.Add(posted[i], posted[i + 1]);
-					answered(System.Text.Encoding.UTF8.GetString(web.UploadValues(url, form)));
+						var form = new System.Collections.Specialized.NameValueCollection
+						{
+							{ "__VIEWSTATE", Hidden(html, "__VIEWSTATE") }, { "__EVENTVALIDATION", Hidden(html, "__EVENTVALIDATION") },
+						};
+						if (System.Array.IndexOf(step.Posted, "__EVENTTARGET") < 0)
+							form.Add("btnSend", "Send");
+						for (int i = 0; i < step.Posted.Length; i += 2)
+							form.Add(step.Posted[i], step.Posted[i + 1]);
+						html = System.Text.Encoding.UTF8.GetString(web.UploadValues(url, form));
+						step.Answered(html);
+					}
 				}
 				finally
 				{
@@ -121,7 +129,7 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
-		public void GridPagesTheCustomersAndRaisesItemSelectedForAClickedRowAndTheListKeysThem()
+		public void GridPagesTheCustomersAndEditsAClickedRowInItsTemplatesAndTheListKeysThem()
 		{
 			GetAndPost("Grid.aspx", page =>
 			{
@@ -129,8 +137,12 @@ namespace DalteRia.Tests
 				Assert.Contains("<tr RowKey=\"2\">", page);
 				Assert.DoesNotContain("<td FieldName=\"NAME\" OnClick=\"__doPostBack(&#39;grdCustomers&#39;,&#39;_SELECTITEM=3&#39;)", page);
 				Assert.Contains("<span id=\"lblKeys\">Keys 1;2;3</span>", page);
-			}, new[] { "__EVENTTARGET", "grdCustomers", "__EVENTARGUMENT", "_SELECTITEM=2" },
-				answer => Assert.Contains("<span id=\"lblSelected\">Selected 2</span>", answer));
+			}, (new[] { "__EVENTTARGET", "grdCustomers", "__EVENTARGUMENT", "_SELECTITEM=2" }, answer =>
+				{
+					Assert.Contains("<span id=\"lblSelected\">Selected 2</span>", answer);
+					Assert.Contains("value=\"Blaise Pascal\" maxlength=\"30\" name=\"grdCustomers$ctl03$fldNAME\"", answer);
+				}),
+				(new[] { "grdCustomers$ctl03$fldNAME", "Blaise P." }, answer => Assert.Contains("<span id=\"lblSelected\">Saved Blaise P.</span>", answer)));
 		}
 
 		[Fact]
