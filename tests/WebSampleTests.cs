@@ -74,6 +74,7 @@ namespace DalteRia.Tests
 			{
 				Assert.Contains("<span id=\"lblName\">Name</span>", page);
 				Assert.Contains("value=\"Ada Lovelace\"", page);
+				Assert.Contains("<input type=\"password\" maxlength=\"20\" name=\"txtPassword\"", page);
 			}, new[] { "txtName", "Ada King" }, answer => Assert.Contains("<span id=\"valName\">Ada King</span>", answer));
 		}
 
@@ -85,7 +86,7 @@ namespace DalteRia.Tests
 				Assert.Contains("clientvalidationfunction=\"DalteRia_ValidateField_CUSTOMER_NAME\"", page);
 				Assert.Contains("function DalteRia_ValidateField_CUSTOMER_NAME(val, args)", page);
 				Assert.Contains("function DalteRia_Valid_CUSTOMER_NAME(ctl, value)", page);
-				Assert.Contains("Page_Validators =  new Array(document.getElementById(\"validatetxtName\"))", page);
+				Assert.Contains("Page_Validators =  new Array(document.getElementById(\"validatetxtName\")", page);
 			}, new[] { "txtName", "" }, answer => Assert.Matches("<span id=\"validatetxtName\"[^>]*>Name: a value is required</span>", answer));
 		}
 

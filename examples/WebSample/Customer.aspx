@@ -19,6 +19,7 @@
 		<dr:FldLabel id="lblName" runat="server" FieldFullName="CUSTOMER.NAME" />
 		<dr:FldTextBox id="txtName" runat="server" FieldFullName="CUSTOMER.NAME" />
 		<dr:FldValue id="valName" runat="server" FieldFullName="CUSTOMER.NAME" />
+		<dr:FldTextBox id="txtPassword" runat="server" FieldFullName="CUSTOMER.PASSWORD" />
 		<dr:FldCheckBox id="chkVip" runat="server" FieldFullName="CUSTOMER.VIP" />
 		<dr:FldValue id="valVip" runat="server" FieldFullName="CUSTOMER.VIP" />
 		<dr:FldCalendar id="calSince" runat="server" FieldFullName="CUSTOMER.SINCE" />
