@@ -165,6 +165,10 @@ namespace DalteRia.Tests
 			GetAndPost("Choices.aspx", page =>
 			{
 				Assert.Contains("<span id=\"atmTitle\">Orders</span>", page);
+				Assert.Contains("<a id=\"atmHome\" href=\"Customer.aspx\">Orders</a>", page);
+				Assert.Contains("name=\"atmOk\" value=\"OK\"", page);
+				Assert.Contains("name=\"atmOkNP\" value=\"OK\"", page);
+				Assert.Matches("<a id=\"atmOkLink\"[^>]*>OK</a>", page);
 				Assert.Contains("<option selected=\"selected\" value=\"A\">Active</option>", page);
 				Assert.Contains("<option value=\"S\">Suspended</option>", page);
 				Assert.Contains("value=\"A\" checked=\"checked\"", page);
