@@ -370,7 +370,7 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
-		public void PropertyPagesRebindTheControlsToTheChosenFieldAndCardGroup()
+		public void PropertyPagesRebindTheControlsToTheChosenFieldCardGroupAndAtom()
 		{
 			Application app = Sample.Start();
 			using (Form frm = ControlForms.DesignBinding(app))
@@ -392,6 +392,14 @@ namespace DalteRia.Tests
 				}
 				DalteRia.Toolkit.CrdGrpFullName cgrp = Find<DataGridViewGInst>(frm, "dgvBound").CardGroupFullName;
 				Assert.Equal(new[] { "CUSTOMERS", "ORDERS" }, new[] { cgrp.CardName, cgrp.CardGroupName });
+
+				Assert.Equal("Orders", Find<Label>(frm, "lblAtom").Text);
+				using (var driver = new FormDriver(FormDriver.Select("comboBoxAtomName", "txtbtnOk"), FormDriver.Click("butOk")))
+				{
+					Find<Button>(frm, "btnAtom").PerformClick();
+					Assert.Null(driver.Error);
+				}
+				Assert.Equal("OK", Find<Label>(frm, "lblAtom").Text);
 			}
 		}
 

@@ -207,7 +207,11 @@ namespace ToolkitSample
 			var field = new Button { Name = "btnField", Text = "Field..." };
 			var lines = new DataGridViewGInst { Name = "dgvBound", CardGroupFullName = new CrdGrpFullName("CUSTOMERS", "CUSTOMER") };
 			var cardGroup = new Button { Name = "btnCardGroup", Text = "Card group..." };
-			Form frm = Customers(app, "T17 Design-time binding", txt, field, lines, cardGroup);
+			// The atom page edits the web Atm controls, the ones that show an atom.
+			var title = new DalteRia.Toolkit.Web.AtmLabel { ID = "atmTitle", AtomFullName = new AtmFullName(AtomType.Effective, "txtfrmMain") };
+			var atom = new Button { Name = "btnAtom", Text = "Atom..." };
+			var shown = new Label { Name = "lblAtom", AutoSize = true, Text = title.Text };
+			Form frm = Customers(app, "T17 Design-time binding", txt, field, lines, cardGroup, atom, shown);
 			frm.Controls.Add(props);
 			props.BringToFront();
 			field.Click += delegate
@@ -220,6 +224,12 @@ namespace ToolkitSample
 			{
 				using (var page = new FormCgrpControlPropPage(lines))
 					page.ShowDialog(frm);
+			};
+			atom.Click += delegate
+			{
+				using (var page = new FormAtmControlPropPage(title))
+					page.ShowDialog(frm);
+				shown.Text = title.Text;
 			};
 			return frm;
 		}

@@ -230,11 +230,11 @@ namespace DalteRia
 			return atom.Texts.Values.FirstOrDefault() ?? name;
 		}
 
-		/// <summary>The names of the atoms of one type, separated by ';'.</summary>
+		/// <summary>The names of the atoms of one type, separated by ','.</summary>
 		public string GetAtomList(AtomType type)
 		{
 			string prefix = (int)type + ":";
-			return string.Join(";", m_atoms.Keys.Where(k => k.StartsWith(prefix)).Select(k => k.Substring(prefix.Length)));
+			return string.Join(",", m_atoms.Keys.Where(k => k.StartsWith(prefix)).Select(k => k.Substring(prefix.Length)));
 		}
 
 		public Field Field(string group, string field)
