@@ -127,7 +127,7 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
-		public void OrderLinesViewSavesAnEditAndKeepsItsBoundsAndColumnWidths()
+		public void OrderLinesViewSavesAnEditAndKeepsItsBoundsPanelAndColumnWidths()
 		{
 			Application app = Sample.Start();
 			string file = System.IO.Path.GetTempFileName();
@@ -142,6 +142,7 @@ namespace DalteRia.Tests
 				grid.EditingControl.Text = "5";
 				Find<Button>(frm, "btnSave").PerformClick();
 				grid.Columns["QTY"].Width = 123;
+				Find<Panel>(frm, "pnlButtons").Height = 77;
 				frm.Width = 650;
 				frm.Close();
 			}
@@ -154,6 +155,7 @@ namespace DalteRia.Tests
 				Assert.Equal("5", grid.GroupInstance.GetFieldValue(app.Groups["ORDLINE"].Fields["QTY"], 0, false));
 				Assert.Equal(123, grid.Columns["QTY"].Width);
 				Assert.Equal(650, frm.Width);
+				Assert.Equal(77, Find<Panel>(frm, "pnlButtons").Height);
 			}
 		}
 

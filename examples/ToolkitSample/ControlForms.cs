@@ -146,10 +146,14 @@ namespace ToolkitSample
 			var grid = new DataGridViewGInst { Name = "dgvLines", Dock = DockStyle.Fill, AutoGenerateColumns = false };
 			foreach (Field fld in lines.Group.Fields)
 				grid.Columns.Add(new DataGridViewTextBoxColumn { Name = fld.Name, DataPropertyName = fld.Name, HeaderText = fld.Prompt });
-			var save = new Button { Name = "btnSave", Text = app.GetAtomText("cmdSave", AtomType.PAT_TEXT), Dock = DockStyle.Bottom };
+			var save = new Button { Name = "btnSave", Text = app.GetAtomText("cmdSave", AtomType.PAT_TEXT), Dock = DockStyle.Top };
+			// T9: the buttons' panel, sized with the splitter above it, keeps its height with the layout.
+			var buttons = new Panel { Name = "pnlButtons", Dock = DockStyle.Bottom, Height = 40 };
+			buttons.Controls.Add(save);
 			var frm = new Form { Name = "frmOrderLines", Text = "T5 Order lines in a grid view", Width = 700, Height = 400 };
 			frm.Controls.Add(grid);
-			frm.Controls.Add(save);
+			frm.Controls.Add(new Splitter { Dock = DockStyle.Bottom });
+			frm.Controls.Add(buttons);
 			grid.GroupInstance = lines;
 			save.Click += delegate
 			{
