@@ -314,14 +314,16 @@ namespace DalteRia.Tests
 			}
 		}
 
-		static string OrderNo(TreeNode node)
+		/// <summary>The node's line's last key: a customer's number or an order's.</summary>
+		static string Key(TreeNode node)
 		{
 			GroupInstance ginst = ((TreeNodeGInst)node).GroupInstance;
-			return ginst.GetFieldValue(ginst.Group.Fields["ORDERNO"], ginst.LineFromBookmark(((TreeNodeGInst)node).LineBookmark), false);
+			Field key = ginst.Group.Fields.Cast<Field>().Last(f => f.IsPrimaryKey);
+			return ginst.GetFieldValue(key, ginst.LineFromBookmark(((TreeNodeGInst)node).LineBookmark), false);
 		}
 
 		[Fact]
-		public void CustomersTreeReadsOrdersOnExpandingAndMovesAnOrderToAnotherCustomer()
+		public void CustomersTreeReadsReferralsAndOrdersOnExpandingAndMovesAndCopiesAnOrder()
 		{
 			Application app = Sample.Start();
 			using (Form frm = ControlForms.CustomersTree(app))
@@ -329,19 +331,28 @@ namespace DalteRia.Tests
 				frm.Show();
 				var tree = Find<TreeViewCInst>(frm, "tvCustomers");
 				Assert.Equal(3, tree.Nodes.Count);
-				TreeNode ada = tree.Nodes[0], blaise = tree.Nodes[1];
+				TreeNode ada = tree.Nodes[0], blaise = tree.Nodes[1], carl = tree.Nodes[2];
 				ada.Expand();
-				Assert.Equal(new[] { "10", "11" }, ada.Nodes.Cast<TreeNode>().Select(OrderNo));
-				tree.SelectedNode = ada.Nodes[1];
+				Assert.Equal(new[] { "2", "10", "11" }, ada.Nodes.Cast<TreeNode>().Select(Key));
+				ada.Nodes[0].Expand();
+				Assert.Equal(new[] { "3", "20" }, ada.Nodes[0].Nodes.Cast<TreeNode>().Select(Key));
+				tree.SelectedNode = ada.Nodes[2];
 				Assert.Equal("11", app.Field("ORDERS", "ORDERNO").Value);
 
-				var order = (TreeNodeGInst)ada.Nodes[1];
+				var order = (TreeNodeGInst)ada.Nodes[2];
 				Assert.Equal(TreeViewCInst.AllowedDropMode.NoDrop, tree.CanDropThere(order, ada));
 				Assert.Equal(TreeViewCInst.AllowedDropMode.ChildDrop, tree.DropNode(order, (TreeNodeGInst)blaise, false));
 				blaise.Expand();
-				Assert.Equal(new[] { "20", "11" }, blaise.Nodes.Cast<TreeNode>().Select(OrderNo));
-				Assert.Equal(new[] { "10" }, ada.Nodes.Cast<TreeNode>().Select(OrderNo));
+				Assert.Equal(new[] { "3", "20", "11" }, blaise.Nodes.Cast<TreeNode>().Select(Key));
+				Assert.Equal(new[] { "2", "10" }, ada.Nodes.Cast<TreeNode>().Select(Key));
 				Assert.Equal(order.Text + " moved from " + ada.Text, Find<Label>(frm, "lblLog").Text);
+
+				var kept = (TreeNodeGInst)ada.Nodes[1];
+				Assert.Equal(TreeViewCInst.AllowedDropMode.ChildDrop, tree.DropNode(kept, (TreeNodeGInst)carl, true));
+				carl.Expand();
+				Assert.Equal(new[] { "10" }, carl.Nodes.Cast<TreeNode>().Select(Key));
+				Assert.Equal(new[] { "2", "10" }, ada.Nodes.Cast<TreeNode>().Select(Key));
+				Assert.Equal(kept.Text + " copied to " + carl.Text, Find<Label>(frm, "lblLog").Text);
 			}
 		}
 

@@ -1,8 +1,8 @@
 -- Seed data of the sample connection, run once when SAMPLE.db is made.
-INSERT INTO CUSTOMER (CUSTNO, NAME, STATUS, VIP, CHANNELS, SINCE, NOTES, PASSWORD, LASTUPD) VALUES
-  ('1', 'Ada Lovelace', 'A', '1', 'W,M', '2020/01/15', 'First customer', 'secret', '2024/01/01 10:00:00'),
-  ('2', 'Blaise Pascal', 'I', '0', 'P', '2021/06/30', NULL, NULL, '2024/01/02 11:00:00'),
-  ('3', 'Carl Gauss', 'S', '0', NULL, '2022/03/01', NULL, NULL, '2024/01/03 12:00:00');
+INSERT INTO CUSTOMER (CUSTNO, NAME, STATUS, VIP, CHANNELS, SINCE, NOTES, PASSWORD, LASTUPD, REFBY) VALUES
+  ('1', 'Ada Lovelace', 'A', '1', 'W,M', '2020/01/15', 'First customer', 'secret', '2024/01/01 10:00:00', NULL),
+  ('2', 'Blaise Pascal', 'I', '0', 'P', '2021/06/30', NULL, NULL, '2024/01/02 11:00:00', '1'),
+  ('3', 'Carl Gauss', 'S', '0', NULL, '2022/03/01', NULL, NULL, '2024/01/03 12:00:00', '2');
 INSERT INTO ORDERS (CUSTNO, ORDERNO, ORDDATE, AMOUNT, STATE) VALUES
   ('1', '10', '2024/02/01', '120.50', 'O'),
   ('1', '11', '2024/02/15', '40.00', 'C'),

@@ -260,6 +260,18 @@ namespace ToolkitSample
 			return frm;
 		}
 
+		/// <summary>T7: a customer's node lists, before its orders, the customers it referred, and theirs below them.</summary>
+		class ReferralNodes : TreeNodeGInst.IGInstChildNodeFactory
+		{
+			public TreeNodeGInst CreateGInstNode(TreeViewCInst treeFather, GroupInstance ginst, int iLineIndex, TreeNodeGInst.IGInstChildNodeFactory childNodeFactory)
+			{
+				var node = new TreeNodeGInst(treeFather, ginst, iLineIndex, childNodeFactory);
+				if (ginst.CardInstance != null && ginst.CardInstance.RootGroupInstance == ginst)
+					node.SetRecursive1Level("WHERE REFBY = :CUSTOMER.CUSTNO", null);
+				return node;
+			}
+		}
+
 		/// <summary>T7: the customers as a tree, their orders and lines read on expanding; an order dragged
 		/// onto another customer moves there (copied with the right button); each drop is logged below.
 		/// T8: customers added, deleted and stepped through as the tree's selection buffer.</summary>
@@ -273,7 +285,7 @@ namespace ToolkitSample
 			var frm = new Form { Text = "T7 Customers tree", Width = 400, Height = 500 };
 			frm.Controls.Add(tree);
 			frm.Controls.Add(log);
-			tree.FillNodes(customers.RootGroupInstance, null);
+			tree.FillNodes(customers.RootGroupInstance, new ReferralNodes());
 			// T8: the tree as the customers' selection buffer.
 			var add = new Button { Name = "btnAdd", Text = "New customer" };
 			var delete = new Button { Name = "btnDelete", Text = app.GetAtomText("cmdDelete", AtomType.PAT_TEXT) };
