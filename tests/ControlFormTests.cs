@@ -234,7 +234,7 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
-		public void WindowMenuArrangesAndClosesTheWindows()
+		public void WindowMenuArrangesMinimisesRestoresAndClosesTheWindows()
 		{
 			Application app = Sample.Start();
 			Form first = ControlForms.TopWindows(app);
@@ -256,9 +256,22 @@ namespace DalteRia.Tests
 						break;
 				}
 			};
-			// Minimising needs a window manager, which Xvfb lacks: only the arrangement and closing are seen.
 			choose("Arrange Vertically");
 			Assert.Equal(3, windows.Select(w => w.Top).Distinct().Count());
+			// Minimising goes through the window manager, which answers in its own time.
+			System.Action<FormWindowState> waitFor = state =>
+			{
+				for (int i = 0; i < 40 && windows.Any(w => w.WindowState != state); i++)
+				{
+					System.Windows.Forms.Application.DoEvents();
+					System.Threading.Thread.Sleep(50);
+				}
+				Assert.All(windows, w => Assert.Equal(state, w.WindowState));
+			};
+			choose("Minimize All");
+			waitFor(FormWindowState.Minimized);
+			choose("Restore All");
+			waitFor(FormWindowState.Normal);
 			choose("Close All");
 			Assert.Empty(ControlForms.Windows.NMDIFormListArray);
 			Assert.All(windows, w => Assert.True(w.IsDisposed));
