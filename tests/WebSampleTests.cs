@@ -123,7 +123,7 @@ namespace DalteRia.Tests
 		[Fact]
 		public void ToolbarRaisesClickForThePostedItem()
 		{
-			GetAndPost("Buttons.aspx", page => Assert.Contains("id=\"tbrMain_Itemprint\"", page),
+			GetAndPost("Buttons.aspx", page => Assert.Contains("id=\"tbrMain_Itemprint\" onclick=\"if(this.State=='Disabled')return;if (typeof(Page_ClientValidate) != 'function' || Page_ClientValidate()) __doPostBack('tbrMain','print')\">", page),
 				new[] { "__EVENTTARGET", "tbrMain", "__EVENTARGUMENT", "print" },
 				answer => Assert.Contains("<span id=\"lblHeard\">Toolbar PrintAll;</span>", answer));
 			Assert.Throws<System.ArgumentOutOfRangeException>(() => new DalteRia.Toolkit.Web.ToolBar.ToolBarItemStyle().CellPadding = -2);

@@ -62,10 +62,11 @@ namespace DalteRia.Toolkit.Web
 			return page.ClientScript.GetPostBackClientHyperlink(ctl, arg);
 		}
 
-		/// <summary>A postback that runs the page's validators first.</summary>
+		/// <summary>A postback that runs the page's validators first, in single quotes only, as it goes in a
+		/// double-quoted attribute.</summary>
 		public static string GetClientValidatedPostback(Page page, ToolBar ctl, string arg)
 		{
-			return page.ClientScript.GetPostBackEventReference(new PostBackOptions(ctl, arg) { PerformValidation = true }, false);
+			return "if (typeof(Page_ClientValidate) != 'function' || Page_ClientValidate()) " + page.ClientScript.GetPostBackEventReference(ctl, arg);
 		}
 
 		public static bool IsClientScriptBlockRegistered(Page page, string key)
