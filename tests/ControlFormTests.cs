@@ -44,6 +44,7 @@ namespace DalteRia.Tests
 				frm.Show();
 				Assert.Equal("Name", Find<FldLabel>(frm, "lblName").Text);
 				Assert.Equal("Ada Lovelace", Find<FldValue>(frm, "valName").Text);
+				Assert.Equal("Name", Find<FldLinkLabel>(frm, "lnkName").Text);
 				Assert.Equal("[? CUSTOMER.NICKNAME ?]", Find<FldLabel>(frm, "lblUnknown").Text);
 			}
 		}
@@ -336,7 +337,7 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
-		public void CustomersTreeReadsReferralsAndOrdersOnExpandingAndMovesAndCopiesAnOrder()
+		public void CustomersTreeReadsReferralsAndOrdersOnExpandingAndMovesAndCopiesAnOrderBesideAProductsTextNode()
 		{
 			Application app = Sample.Start();
 			using (Form frm = ControlForms.CustomersTree(app))
@@ -366,6 +367,10 @@ namespace DalteRia.Tests
 				Assert.Equal(new[] { "10" }, carl.Nodes.Cast<TreeNode>().Select(Key));
 				Assert.Equal(new[] { "2", "10" }, ada.Nodes.Cast<TreeNode>().Select(Key));
 				Assert.Equal(kept.Text + " copied to " + carl.Text, Find<Label>(frm, "lblLog").Text);
+
+				TreeNode products = Find<TreeViewCInst>(frm, "tvCatalog").Nodes[0];
+				products.Expand();
+				Assert.Equal(new[] { "P1", "P2", "P3" }, products.Nodes.Cast<TreeNode>().Select(Key));
 			}
 		}
 

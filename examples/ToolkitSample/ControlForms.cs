@@ -70,12 +70,13 @@ namespace ToolkitSample
 				new FldMonthCalendar { Name = "calSince", FieldFullName = Customer("SINCE") });
 		}
 
-		/// <summary>T2: the name's prompt and value, and a label on a field the program lacks.</summary>
+		/// <summary>T2: the name's prompt and value, its prompt as a link, and a label on a field the program lacks.</summary>
 		public static Form Labels(DalteRia.Application app)
 		{
 			return Customers(app, "T2 Labels",
 				new FldLabel { Name = "lblName", FieldFullName = Customer("NAME") },
 				new FldValue { Name = "valName", FieldFullName = Customer("NAME") },
+				new FldLinkLabel { Name = "lnkName", FieldFullName = Customer("NAME") },
 				new FldLabel { Name = "lblUnknown", FieldFullName = Customer("NICKNAME") });
 		}
 
@@ -286,6 +287,10 @@ namespace ToolkitSample
 			frm.Controls.Add(tree);
 			frm.Controls.Add(log);
 			tree.FillNodes(customers.RootGroupInstance, new ReferralNodes());
+			// Beside it, a text node over the products card's lines.
+			var catalog = new TreeViewCInst { Name = "tvCatalog", Dock = DockStyle.Right, Width = 150 };
+			catalog.Nodes.Add(new TreeNodeText(catalog, "Products", new[] { DataJobs.Read(app, "PRODUCTS").RootGroupInstance }, null));
+			frm.Controls.Add(catalog);
 			// T8: the tree as the customers' selection buffer.
 			var add = new Button { Name = "btnAdd", Text = "New customer" };
 			var delete = new Button { Name = "btnDelete", Text = app.GetAtomText("cmdDelete", AtomType.PAT_TEXT) };
