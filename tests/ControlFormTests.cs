@@ -434,6 +434,63 @@ namespace DalteRia.Tests
 			}
 		}
 
+		/// <summary>Hosts a name editor's drop-down as the property grid does: keeps the names listed and picks one.</summary>
+		sealed class DropDownHost : System.ComponentModel.ITypeDescriptorContext, System.Windows.Forms.Design.IWindowsFormsEditorService
+		{
+			readonly string m_pick;
+			public string[] Listed;
+
+			public DropDownHost(object instance, string pick) { Instance = instance; m_pick = pick; }
+
+			public object Instance { get; private set; }
+			public System.ComponentModel.IContainer Container { get { return null; } }
+			public System.ComponentModel.PropertyDescriptor PropertyDescriptor { get { return null; } }
+			public void OnComponentChanged() { }
+			public bool OnComponentChanging() { return true; }
+			public object GetService(System.Type type) { return type == typeof(System.Windows.Forms.Design.IWindowsFormsEditorService) ? this : null; }
+			public void CloseDropDown() { }
+			public DialogResult ShowDialog(Form dialog) { return dialog.ShowDialog(); }
+
+			public void DropDownControl(Control control)
+			{
+				var list = (ListBox)control;
+				Listed = list.Items.Cast<string>().ToArray();
+				list.SelectedItem = m_pick;
+			}
+
+			/// <summary>The value the property's editor gives.</summary>
+			public object Edit(string property)
+			{
+				var editor = (System.Drawing.Design.UITypeEditor)System.ComponentModel.TypeDescriptor.GetProperties(Instance)[property].GetEditor(typeof(System.Drawing.Design.UITypeEditor));
+				return editor.EditValue(this, this, null);
+			}
+		}
+
+		[Fact]
+		public void NameEditorsListTheSamplesGroupsFieldsCardsAndCardGroups()
+		{
+			Sample.Start();
+			var fld = new DalteRia.Toolkit.FldFullName("CUSTOMER", "NAME");
+			var host = new DropDownHost(fld, "PRODUCT");
+			Assert.Equal("PRODUCT", host.Edit("GroupName"));
+			Assert.Contains("ORDLINE", host.Listed);
+			Assert.Equal("", fld.FieldName);
+			fld.GroupName = "PRODUCT";
+			host = new DropDownHost(fld, "LABEL");
+			Assert.Equal("LABEL", host.Edit("FieldName"));
+			Assert.Equal(new[] { "PRODNO", "LABEL", "PRICE" }, host.Listed);
+
+			var cgrp = new DalteRia.Toolkit.CrdGrpFullName("PRODUCTS", "PRODUCT");
+			host = new DropDownHost(cgrp, "CUSTOMERS");
+			Assert.Equal("CUSTOMERS", host.Edit("CardName"));
+			Assert.Equal(new[] { "CUSTOMERS", "PRODUCTS" }, host.Listed);
+			Assert.Equal("", cgrp.CardGroupName);
+			cgrp.CardName = "CUSTOMERS";
+			host = new DropDownHost(cgrp, "ORDERS");
+			Assert.Equal("ORDERS", host.Edit("CardGroupName"));
+			Assert.Equal(new[] { "CUSTOMER", "ORDERS", "ORDLINE" }, host.Listed.OrderBy(n => n));
+		}
+
 		[Fact]
 		public void DynamicFormLaysOutAPromptAndAControlPerField()
 		{
