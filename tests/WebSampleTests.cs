@@ -192,6 +192,7 @@ namespace DalteRia.Tests
 				Assert.Equal(4, Regex.Matches(page, "<img [^>]*src=\"/menu.gif\"[^>]*getElementById\\(&#39;cmnCustomer&#39;\\)").Count);
 			}, new[] { "__EVENTTARGET", "cmnCustomer", "__EVENTARGUMENT", "delete" },
 				answer => Assert.Contains("<span id=\"lblHeard\">Menu Delete</span>", answer));
+			GetAndPost("menu.gif", image => Assert.StartsWith("GIF8", image), null, null);
 		}
 
 		[Fact]

@@ -41,6 +41,18 @@ namespace WebHost
 		public override void SendKnownResponseHeader(int index, string value) { ResponseHeaders.Add(GetKnownResponseHeaderName(index), value); }
 		public override void SendUnknownResponseHeader(string name, string value) { ResponseHeaders.Add(name, value); }
 		public override void SendResponseFromMemory(byte[] data, int length) { m_out.Write(data, 0, length); }
+
+		/// <summary>A static file's bytes, as the framework's file handler sends them.</summary>
+		public override void SendResponseFromFile(string filename, long offset, long length)
+		{
+			using (var file = File.OpenRead(filename))
+			{
+				file.Position = offset;
+				var data = new byte[length < 0 ? file.Length - offset : length];
+				int read = file.Read(data, 0, data.Length);
+				m_out.Write(data, 0, read);
+			}
+		}
 	}
 
 	/// <summary>Runs in the site's application domain.</summary>
