@@ -100,6 +100,29 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
+		public void CustomersGridEditsTheVipMarkInItsComboColumnAndDatesInADateColumn()
+		{
+			Application app = Sample.Start();
+			using (Form frm = ControlForms.OrderLinesGrid(app))
+			{
+				frm.Show();
+				var grid = Find<DataGrid>(frm, "grdCustomers");
+				GridColumnStylesCollection styles = grid.TableStyles[0].GridColumnStyles;
+				Assert.Equal(DalteRia.Toolkit.Window.DataGridColumn.ColStyleE.CS_DATE, ((DalteRia.Toolkit.Window.DataGridColumn)styles["SINCE"]).ColStyle);
+				var vip = (DalteRia.Toolkit.Window.DataGridColumn)styles["VIP"];
+				Assert.Equal(DalteRia.Toolkit.Window.DataGridColumn.ColStyleE.CS_COMBO, vip.ColStyle);
+				grid.CurrentCell = new DataGridCell(1, styles.IndexOf(vip));
+				grid.BeginEdit(vip, 1);
+				ComboBox combo = grid.Controls.OfType<ComboBox>().Single(c => c.Visible);
+				Assert.Equal(new[] { "No", "Yes" }, combo.Items.Cast<object>().Select(i => i.ToString()));
+				combo.SelectedIndex = 1;
+				grid.EndEdit(vip, 1, false);
+				GroupInstance ginst = app.Groups["CUSTOMER"].ActiveGroupInstance;
+				Assert.Equal("1", ginst.GetFieldValue(app.Groups["CUSTOMER"].Fields["VIP"], 1, false));
+			}
+		}
+
+		[Fact]
 		public void OrderLinesGridKeepsAVetoedOrInvalidLine()
 		{
 			Application app = Sample.Start();

@@ -137,6 +137,10 @@ namespace ToolkitSample
 			table.BeforeSelectingLine += delegate(object sender, BeforeSelectingLineEventArgs e) { e.bCancel = app.Field("ORDLINE", "PRODNO").Value.Length == 0; };
 			frm.Tag = table;
 			frm.Controls.Add(buttons);
+			// Below, the customers: the VIP mark in a combo box column, the date in a date picker column.
+			var customers = new DataGrid { Name = "grdCustomers", Dock = DockStyle.Bottom, Height = 150 };
+			frm.Controls.Add(customers);
+			new GridDataTable(DataJobs.Read(app, "CUSTOMERS").RootGroupInstance, customers, true, true, 40, 200);
 			return frm;
 		}
 

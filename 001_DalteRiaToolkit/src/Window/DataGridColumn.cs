@@ -78,6 +78,9 @@ namespace DalteRia.Toolkit.Window
 		#region DataGridTextBoxColumn
 		override protected void SetDataGridInColumn(DataGrid dataGrid)
 		{
+			// Mono also hands on a table style's grid while the style has none yet (null); .NET never does.
+			if( dataGrid == null )
+				return;
 			if( m_base != null  )
 				m_base.SetDataGridInColumn( dataGrid );
 			else
