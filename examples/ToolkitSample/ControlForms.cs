@@ -137,7 +137,8 @@ namespace ToolkitSample
 			table.BeforeSelectingLine += delegate(object sender, BeforeSelectingLineEventArgs e) { e.bCancel = app.Field("ORDLINE", "PRODNO").Value.Length == 0; };
 			frm.Tag = table;
 			frm.Controls.Add(buttons);
-			// Below, the customers: the VIP mark in a combo box column, the date in a date picker column.
+			// Below, the customers: the VIP mark in a combo box column, the date in a date picker column. They
+			// are read apart, so that moving from row to row there leaves the order lines' customer current.
 			var customers = new DataGrid { Name = "grdCustomers", Dock = DockStyle.Bottom, Height = 150 };
 			frm.Controls.Add(customers);
 			new GridDataTable(DataJobs.Read(app, "CUSTOMERS").RootGroupInstance, customers, true, true, 40, 200);
