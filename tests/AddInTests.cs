@@ -70,9 +70,12 @@ namespace DalteRia.Tests
 			string obsolete = Path.Combine(ti, "I_GCGONE.cs"), user = Path.Combine(ti, "GCGONE.cs");
 			File.WriteAllText(obsolete, File.ReadAllText(Path.Combine(ti, "I_GCORDERS.cs")));
 			File.WriteAllText(user, "// user code");
+			string def = Path.Combine(Application.RepositoryDir, "DEMO.ORDERS.xml");
+			File.WriteAllText(def, File.ReadAllText(def).Replace("<card name=\"PRODUCTS\"", "<card name=\"PRODUCTS\" class=\"Vendor\""));
 
 			WizardHost.Program.Run("addin-sync", "cs", "item", Path.GetDirectoryName(ti));
-			foreach (string f in new[] { "I_CCPRODUCTS", "CCPRODUCTS", "I_GCPRODUCT", "I_GCLOGINFO" })
+			WizardHost.Program.Run("addin-sync", "cs", "item", Path.GetDirectoryName(ti));
+			foreach (string f in new[] { "I_CCVendor", "CCVendor", "I_GCPRODUCT", "I_GCLOGINFO" })
 				Assert.True(File.Exists(Path.Combine(ti, f + ".cs")), f);
 			Assert.False(File.Exists(obsolete));
 			Assert.True(File.Exists(user));

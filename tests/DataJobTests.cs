@@ -73,6 +73,37 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
+		public void GeneratedTypedInstancesCompileAndTheRuntimeMakesAndCopiesThem()
+		{
+			Application app = Sample.Start();
+			string dir = TempDir();
+			var folder = new PlainFolder(dir);
+			TypedInstanceGenBase.SaveConfigInfo(folder, "DEMO", "ORDERS", "SAMPLE", "demo", LanguageCode.Neutral, "CC", "GC", "gi", "fld", "Sample", "", "DalteRia.TypedCardInstanceBase", "DalteRia.TypedGroupInstanceBase", true);
+			new TypedInstanceGenForCS().RegenerateTypedInstance(app, new TextLog(), folder, true);
+			File.WriteAllText(Path.Combine(dir, "AssemblyInfo.cs"), "[assembly: DalteRia.AssemblyIncludeTypes]");
+			var options = new System.CodeDom.Compiler.CompilerParameters(new[] { typeof(Application).Assembly.Location }) { GenerateInMemory = true };
+			var result = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromFile(options, Directory.GetFiles(dir, "*.cs"));
+			Assert.Empty(result.Errors.Cast<System.CodeDom.Compiler.CompilerError>().Where(e => !e.IsWarning).Select(e => e.ToString()));
+
+			CardInstance cinst = Sample.Customers(app);
+			Assert.Equal("Sample.CCCUSTOMERS", cinst.GetType().FullName);
+			dynamic typed = cinst;
+			Assert.Equal("Ada Lovelace", typed.giCUSTOMER.fldNAME.Value);
+			Assert.Equal("10", typed.giORDERS.fldORDERNO.Value);
+
+			dynamic ws = typed.WSSaveToObject();
+			Assert.Equal("Ada Lovelace", ws.CUSTOMER[0].NAME);
+			Assert.Equal(2, ws.CUSTOMER[0].ORDERS[0].ORDLINE.Length);
+			dynamic copy = app.Cards["CUSTOMERS"].CardInstances.Add();
+			ws.CUSTOMER[0].NAME = "Ada King";
+			copy.WSLoadFromObject(ws);
+			Assert.Equal(3, copy.RootGroupInstance.LineCount);
+			copy.RootGroupInstance.SelectLine(0, false, false);
+			Assert.Equal("Ada King", copy.giCUSTOMER.fldNAME.Value);
+			Assert.Equal(2, copy.giORDERS.LineCount);
+		}
+
+		[Fact]
 		public void TypedInstancesRefuseAFolderWithoutItsConfig()
 		{
 			Application app = Sample.Start();

@@ -561,6 +561,12 @@ namespace DalteRia.Toolkit
             string    strGroupPrefix = this.BuildGroupFileName(TYPED_GROUP_INST_PREFIX + strGrpClassPrefix, null, "").ToUpper();
             string    strExt      = strFileExt.ToUpper();
             string[]  arrFiles    = projFolder.GetFileList();
+            // The names the generator gives the files of the cards and groups there are.
+            ArrayList arrNames    = new ArrayList();
+            foreach (Card crd in app.Cards)
+                arrNames.Add(this.BuildCardFileName(TYPED_CARD_INST_PREFIX + strCrdClassPrefix, crd, strFileExt).ToUpper());
+            foreach (Group grp in app.Groups)
+                arrNames.Add(this.BuildGroupFileName(TYPED_GROUP_INST_PREFIX + strGrpClassPrefix, grp, strFileExt).ToUpper());
 
             string strFileNameUpper;
             foreach (string strPath in arrFiles)
@@ -571,10 +577,9 @@ namespace DalteRia.Toolkit
                 {
                     if (IsSignaturePresent(projFolder, strPath))
                     {
-                        strFileNameUpper = strFileNameUpper.Substring(strCardPrefix.Length, strFileNameUpper.Length - strCardPrefix.Length - strExt.Length);
                         // If it's an authoritative card file remaining and does not have a matching 
                         // document/card in Rep++, delete it.
-                        if (app.Cards[strFileNameUpper] == null)
+                        if (!arrNames.Contains(strFileNameUpper))
                         {
                             projFolder.DeleteFile(strPath);
                         }
@@ -584,10 +589,9 @@ namespace DalteRia.Toolkit
                 {
                     if (IsSignaturePresent(projFolder, strPath))
                     {
-                        strFileNameUpper = strFileNameUpper.Substring(strGroupPrefix.Length, strFileNameUpper.Length - strGroupPrefix.Length - strExt.Length);
                         // If it's an authoritative group file remaining and does not have a matching 
                         // group/group in Rep++, delete it.
-                        if (app.Groups[strFileNameUpper] == null)
+                        if (!arrNames.Contains(strFileNameUpper))
                         {
                             projFolder.DeleteFile(strPath);
                         }

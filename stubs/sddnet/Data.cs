@@ -306,7 +306,8 @@ namespace DalteRia
 		/// <summary>A new detached instance of the group, made its active one.</summary>
 		public GroupInstance Create(GroupType type)
 		{
-			var ginst = new GroupInstance(m_grp, null, null, null) { Type = type };
+			GroupInstance ginst = GroupInstance.New(m_grp, null, null, null);
+			ginst.Type = type;
 			m_grp.ActiveGroupInstance = ginst;
 			return ginst;
 		}
@@ -318,6 +319,12 @@ namespace DalteRia
 		readonly List<Line> m_lines = new List<Line>();
 		readonly Stack<int> m_savedPos = new Stack<int>();
 		int m_current = -1;
+
+		/// <summary>A new instance, of the typed class registered for the group where there is one.</summary>
+		internal static GroupInstance New(Group grp, CardInstance cinst, CardGroup cgrp, GroupInstance father)
+		{
+			return TypedInstanceFactory.Of(grp.Application).NewGroupInstance(grp, cinst, cgrp, father);
+		}
 
 		internal GroupInstance(Group grp, CardInstance cinst, CardGroup cgrp, GroupInstance father)
 		{
@@ -558,7 +565,7 @@ namespace DalteRia
 				m_current = line;
 				foreach (CardGroup c in CardGroup.ChildCardGroups)
 				{
-					var child = new GroupInstance(c.Group, CardInstance, c, this);
+					GroupInstance child = New(c.Group, CardInstance, c, this);
 					if (l.State != LineState.Inserted)
 						child.Read(false);
 					l.Children.Add(child);
@@ -783,7 +790,8 @@ namespace DalteRia
 
 		internal CardInstances(Card card) { m_card = card; }
 
-		public CardInstance Add() { return new CardInstance(m_card); }
+		/// <summary>A new instance, of the typed class registered for the card where there is one.</summary>
+		public CardInstance Add() { return TypedInstanceFactory.Of(m_card.Application).NewCardInstance(m_card); }
 	}
 
 	/// <summary>An instance of a card: the lines of its root card group and, under each, its children's.</summary>
@@ -795,7 +803,7 @@ namespace DalteRia
 			if (card.ChildCardGroups.Count > 0)
 			{
 				CardGroup root = card.ChildCardGroups[0];
-				RootGroupInstance = new GroupInstance(root.Group, this, root, null);
+				RootGroupInstance = GroupInstance.New(root.Group, this, root, null);
 				root.Group.ActiveGroupInstance = RootGroupInstance;
 			}
 		}
@@ -803,6 +811,15 @@ namespace DalteRia
 		public Card Card { get; private set; }
 		public Application Application { get { return Card.Application; } }
 		public GroupInstance RootGroupInstance { get; private set; }
+
+		/// <summary>The instance of the card group under the current lines of the groups above it; null where one has none.</summary>
+		public GroupInstance GetCurrentGroupInstance(CardGroup cgrp)
+		{
+			if (cgrp.Parent == null)
+				return RootGroupInstance;
+			GroupInstance father = GetCurrentGroupInstance(cgrp.Parent);
+			return father == null ? null : father.GetChild(cgrp.ChildId, false, false);
+		}
 
 		public void ReadFromDb() { ReadFromDb(false); }
 

@@ -561,12 +561,6 @@ namespace DalteRia
 	public class CardGroupDefinition { }
 	public class FieldDefinition { }
 
-	/// <summary>Base of the generated typed card instances.</summary>
-	public class TypedCardInstanceBase { }
-
-	/// <summary>Base of the generated typed group instances.</summary>
-	public class TypedGroupInstanceBase { }
-
 	/// <summary>Reads a program definition file into the application's model.</summary>
 	static class Definition
 	{

@@ -30,8 +30,11 @@ namespace DalteRia.Toolkit.Web
 
 		public string GenerateGroupClassName(CardGroup cgrp, Group grp) { return "WS" + (cgrp != null ? cgrp.ClassName : grp.ClassName); }
 
-		/// <summary>The adapter group classes derive from nothing.</summary>
-		public string GenerateGroupBaseClassName(CardGroup cgrp, string strTypedInstGrpClassPrefix) { return ""; }
+		/// <summary>A card group's adapter class derives from its group's, nested in the group's typed-instance class.</summary>
+		public string GenerateGroupBaseClassName(CardGroup cgrp, string strTypedInstGrpClassPrefix)
+		{
+			return strTypedInstGrpClassPrefix + cgrp.Group.ClassName + "." + GenerateGroupClassName(null, cgrp.Group);
+		}
 
 		public string GenerateFieldPropName(Field fld) { return fld.PropertyName; }
 
