@@ -44,7 +44,7 @@ namespace DalteRia.Tests
 			}
 			Assert.Equal("Orders", title);
 			Assert.Contains("<h1>Customers</h1>", shown);
-			Assert.Contains("Ada Lovelace", shown);
+			Assert.Contains("<td>Ada Lovelace</td><td>Active</td>", shown);
 		}
 
 		[Fact]
@@ -160,6 +160,7 @@ namespace DalteRia.Tests
 		public void DataTableHasARowPerLineAndKeepsInStepWithTheGroupInstance()
 		{
 			Application app = Sample.Start();
+			DataJobs.Filter(app, "1", "1", "");
 			string[] rows = DataJobs.DataTable(app).Trim().Replace("\r", "").Split('\n');
 			Assert.Equal(1 + 3 + 2, rows.Length);
 			Assert.Contains("Ada Lovelace", rows[1]);

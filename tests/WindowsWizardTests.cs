@@ -31,6 +31,21 @@ namespace DalteRia.Tests
 
 		static Func<bool> FinishWindows() { return Finish("cmdFinish"); }
 
+		/// <summary>
+		/// The errors of a generated C# designer file compiled as the form's other half, with the
+		/// names it takes from the window framework (not built here) declared as it uses them.
+		/// </summary>
+		static string[] CompileDesigner(string dir, string form)
+		{
+			string framework = "namespace DalteRia { public class DalteRiaInfo : System.ComponentModel.Component { public DalteRiaInfo(System.ComponentModel.IContainer c) { } } }"
+				+ " namespace DalteRia.Framework.Window { public class CardGroupToolbar : System.Windows.Forms.Control { public enum ToolBarSize { Small } public ToolBarSize ToolBarButtonSize; } }"
+				+ " namespace " + Path.GetFileName(dir) + " { partial class " + form + " : System.Windows.Forms.Form { } }";
+			var options = new System.CodeDom.Compiler.CompilerParameters(new[] { "System.dll", "System.Windows.Forms.dll", "System.Drawing.dll", typeof(Application).Assembly.Location });
+			var provider = new Microsoft.CSharp.CSharpCodeProvider();
+			var result = provider.CompileAssemblyFromSource(options, File.ReadAllText(Path.Combine(dir, form + ".Designer.cs")), framework);
+			return result.Errors.Cast<System.CodeDom.Compiler.CompilerError>().Where(e => !e.IsWarning).Select(e => e.ToString()).ToArray();
+		}
+
 		[Theory]
 		[InlineData("cs")]
 		[InlineData("vb")]
@@ -67,6 +82,7 @@ namespace DalteRia.Tests
 				.Concat(new[] { Select("cboCards", "PRODUCTS"), Select("cboSBCards", "CUSTOMERS"), Click("cmdNext"), SelectForm(), Click("cmdNext"), Click("cmdNext"), FinishWindows() }).ToArray());
 			Assert.Empty(driver.Messages);
 			Assert.Contains("fldLABEL", File.ReadAllText(Path.Combine(dir, "frmPRODUCT.Designer.cs")));
+			Assert.Empty(CompileDesigner(dir, "frmPRODUCT"));
 			Assert.Contains("frmPRODUCTMain", File.ReadAllText(Path.Combine(dir, "Program.cs")));
 		}
 

@@ -144,6 +144,8 @@ namespace ToolkitSample
 				filter.SetFilter(SBFilterBase.AndOrE.AND);
 				CardInstance cinst = app.Cards["CUSTOMERS"].CardInstances.Add();
 				filter.ReadCardUsingFilterV(cinst, null, filter);
+				// The filter stays on the card as the selection buffer's; this job shows it once.
+				cinst.Card.ChildCardGroups[0].SetSelectSqlWhere("");
 				var sb = new StringBuilder(filter.WhereClause + Environment.NewLine + filter.FilterClause + Environment.NewLine);
 				for (int i = 0; i < cinst.RootGroupInstance.LineCount; i++)
 				{

@@ -38,7 +38,8 @@ namespace DalteRia
 		{
 			base.OnCreateControl();
 			Field fld = Field;
-			switch (ControlType)
+			// None: the field's own kind of control.
+			switch (ControlType == CtlType.None && fld != null ? fld.ControlType : ControlType)
 			{
 			case CtlType.Check:
 				m_inner = new CheckBox { Text = fld == null ? "" : fld.Prompt };

@@ -22,7 +22,7 @@ namespace DalteRia
 	public enum FieldType
 	{
 		String = 0, Char = String, Character = String, CharacterType = String,
-		char_type = String, FIELD_ALPHA = String, sdFTString = String, Choice = String,
+		char_type = String, FIELD_ALPHA = String, sdFTString = String, Choice = String, Varchar = String,
 		UpperString = 1, CHAR = UpperString,
 		Memo = 2, ExtString = Memo, PPFT_THICK_STRING = Memo, WP_ANSI = Memo, sdFldText = Memo, StringType = Memo,
 		Integer = 3, Int = Integer, int_type = Integer, SignedInt = Integer, NumericIntType = Integer,
@@ -37,6 +37,7 @@ namespace DalteRia
 		bit_type = Boolean, UnicodeChar = Boolean,
 		MultipleChoice = 10, PPFT_CHAR_SET = MultipleChoice, FIELD_ALPHA_MULTIPLE_CHOICE = MultipleChoice,
 		CommaSepString = MultipleChoice, MultiListView = MultipleChoice, DataSetName = MultipleChoice, PhoneType = MultipleChoice,
+		NVarchar = MultipleChoice,
 
 		// Spellings with no field kind of their own in the sample.
 		badmm = 100, real_type, smallint_type, tinyint_type, money, bigint_type, varchar, nchar_type,
@@ -47,13 +48,14 @@ namespace DalteRia
 		ModifDateTimeType, AutoDateType,
 		AutoDateTimesecType, ModifUserType, ActionCounterType, AutoCounterType, MoneyType, QuantityType,
 		PercentageType, IdoDate, LogicalDate, TimeStamp, COBOLDateTime,
-		SignedBinary, BinaryUInt8, UnsignedAsciiFloat, SignedCOBOLFloat, UnsignedCOBOLFloat, Varchar,
-		NVarchar, FileName, sdFldCollection, sdFldCollectionRef, sdFldRow, sdFldRowRef,
+		SignedBinary, BinaryUInt8, UnsignedAsciiFloat, SignedCOBOLFloat, UnsignedCOBOLFloat,
+		FileName, sdFldCollection, sdFldCollectionRef, sdFldRow, sdFldRowRef,
 	}
 
 	public enum CtlType
 	{
-		Text = 0, PPCT_TEXT_BOX = Text, sdCtlText = Text,
+		None = -1, sdCtlNone = None,
+		Text = 0, PPCT_TEXT_BOX = Text, sdCtlText = Text, sdCtlEdit = Text,
 		SimpleText = 15, sdCtlSimpleText = SimpleText,
 		LongText = 1, sdCtlLongText = LongText,
 		Dropdown = 2, PPCT_COMBO_BOX = Dropdown, CT_DPDL = Dropdown, PP_CTL_DROPDOWNLIST = Dropdown,

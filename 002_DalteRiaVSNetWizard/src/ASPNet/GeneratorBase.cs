@@ -964,7 +964,7 @@ namespace DalteRia.VSNetWizard.ASPNet
 					// 프로젝트내에 새로운 파일을 생성해서 쓴다.
 					// 선택적으로 해당 파일을 프로젝트에 추가한다
 					strCardGrpName = m_app.Cards[strCardName].ChildCardGroups[0].Group.Name;
-					strSBGrpName = m_app.Cards[strSBCardName].ChildCardGroups[0].Group.Name;
+					strSBGrpName = (strSBCardName == null || strSBCardName == string.Empty) ? string.Empty : m_app.Cards[strSBCardName].ChildCardGroups[0].Group.Name;
 					strClassName = Utility.GetFileNameWithoutExtension (Path.GetFileName (strCurPath));
 					this.GenASPNetFileUsingTemplate (
 						strPrjName, 
@@ -1017,7 +1017,7 @@ namespace DalteRia.VSNetWizard.ASPNet
 			// add web.config
 			using (srWebConfig = new StreamReader (typeof (GeneratorBase).Assembly.GetManifestResourceStream ("WebConfig.xml")))
 				strWebConfig = srWebConfig.ReadToEnd ();
-			string strPath = Path.Combine (Utility.GetProjectDirectoryName (project), "Web.Config");
+			string strPath = Path.Combine (Utility.GetProjectDirectoryName (project), "Web.config");
 			using (sw = Utility.CreateTextFile (strPath, Utility.ReplaceFileModeE.sdReplaceWithoutAsk))
 				sw.Write (strWebConfig);
 			project.ProjectItems.AddFromFile (strPath);
@@ -1030,7 +1030,7 @@ namespace DalteRia.VSNetWizard.ASPNet
 			string strCulture,
 			string strPublicToken)
 		{
-			string strPath = Path.Combine (Utility.GetProjectDirectoryName (project), "Web.Config");
+			string strPath = Path.Combine (Utility.GetProjectDirectoryName (project), "Web.config");
 			if (! File.Exists (strPath))
 				AddWebConfigFile (project);
 			
@@ -1107,7 +1107,8 @@ namespace DalteRia.VSNetWizard.ASPNet
 			
 			using (cardInst)
 			{
-				strSBRootGroupName = this.m_app.Cards[strSBCardName].ChildCardGroups[0].Group.Name;
+				if (strSBCardName != null && strSBCardName != string.Empty)
+					strSBRootGroupName = this.m_app.Cards[strSBCardName].ChildCardGroups[0].Group.Name;
 
                 GenerateChildEditorPage(project, cardInst.RootGroupInstance, strSBCardName, strSBRootGroupName, true);
 			}

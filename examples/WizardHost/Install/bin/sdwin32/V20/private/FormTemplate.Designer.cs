@@ -1,3 +1,6 @@
+using System.Drawing;
+using System.Windows.Forms;
+
 namespace [!output SAFE_NAMESPACE_NAME]
 {
 	partial class [!output SAFE_CLASS_NAME]
