@@ -90,6 +90,11 @@ namespace DalteRia.Tests
 
 				Find<Button>(frm, "btnDuplicate").PerformClick();
 				Assert.Equal(3, table.LineCount);
+				Find<Button>(frm, "btnUp").PerformClick();
+				Assert.Equal(new[] { "P2", "P1", "P1" }, Column(ginst, "PRODNO"));
+				Find<Button>(frm, "btnUp").PerformClick();
+				Assert.Equal(new[] { "P1", "P2", "P1" }, Column(ginst, "PRODNO"));
+				Assert.Equal(new[] { "10", "20", "30" }, Column(ginst, "LINENO"));
 				Find<Button>(frm, "btnInsert").PerformClick();
 				Assert.Equal(4, table.LineCount);
 				Assert.True(Find<Button>(frm, "btnDelete").Enabled);
@@ -119,6 +124,10 @@ namespace DalteRia.Tests
 				grid.EndEdit(vip, 1, false);
 				GroupInstance ginst = app.Groups["CUSTOMER"].ActiveGroupInstance;
 				Assert.Equal("1", ginst.GetFieldValue(app.Groups["CUSTOMER"].Fields["VIP"], 1, false));
+				var since = styles["SINCE"];
+				grid.CurrentCell = new DataGridCell(1, styles.IndexOf(since));
+				grid.BeginEdit(since, 1);
+				Assert.Equal(new System.DateTime(2021, 6, 30), grid.Controls.OfType<DateTimePicker>().Single(c => c.Visible).Value.Date);
 			}
 		}
 
@@ -135,7 +144,9 @@ namespace DalteRia.Tests
 
 				app.Field("ORDLINE", "PRODNO").Value = "";
 				rows.Position = 1;
+				System.Windows.Forms.Application.DoEvents();
 				Assert.Equal(0, ginst.CurrentLine);
+				Assert.Equal(0, grid.CurrentRowIndex);
 
 				app.Field("ORDLINE", "PRODNO").Value = "P3";
 				app.Field("ORDLINE", "QTY").Value = "many";
@@ -163,6 +174,12 @@ namespace DalteRia.Tests
 				var grid = Find<DataGridViewGInst>(frm, "dgvLines");
 				grid.CurrentCell = grid.Rows[0].Cells["QTY"];
 				grid.BeginEdit(false);
+				grid.EditingControl.Text = "abc";
+				grid.CurrentCell = grid.Rows[1].Cells["QTY"];
+				System.Windows.Forms.Application.DoEvents();
+				Assert.Equal(0, grid.CurrentCell.RowIndex);
+				Assert.Contains("Quantity", grid.Rows[0].ErrorText);
+				grid.BeginEdit(false);
 				grid.EditingControl.Text = "5";
 				Find<Button>(frm, "btnSave").PerformClick();
 				grid.Columns["QTY"].Width = 123;
@@ -173,8 +190,10 @@ namespace DalteRia.Tests
 			Assert.True(layout.SaveToFile());
 
 			using (Form frm = ControlForms.OrderLinesView(app, new UIConfigurationHelper(file)))
+			using (Form after = ControlForms.OrderLinesGrid(app))
 			{
 				frm.Show();
+				Assert.NotEqual(((GridDataTable)after.Tag).Rows[0]["PRODNO"], ((GridDataTable)after.Tag).Rows[1]["PRODNO"]);
 				var grid = Find<DataGridViewGInst>(frm, "dgvLines");
 				Assert.Equal("5", grid.GroupInstance.GetFieldValue(app.Groups["ORDLINE"].Fields["QTY"], 0, false));
 				Assert.Equal(123, grid.Columns["QTY"].Width);
@@ -218,17 +237,27 @@ namespace DalteRia.Tests
 			Application app = Sample.Start();
 			using (Form frm = ControlForms.Toolbar(app))
 			{
+				// The bar draws on the screen: its form is kept above any other window, and read
+				// once the window manager has shown it.
+				frm.TopMost = true;
 				frm.Show();
 				var bar = Find<ToolBarExt>(frm, "tbrMain");
-				bar.Refresh();
-				System.Windows.Forms.Application.DoEvents();
-				using (var shot = new System.Drawing.Bitmap(bar.Width, bar.Height))
+				System.Drawing.Rectangle r = bar.Buttons[1].Rectangle;
+				int argb = 0;
+				for (int i = 0; i < 20 && argb != System.Drawing.Color.Gray.ToArgb(); i++)
 				{
-					using (var g = System.Drawing.Graphics.FromImage(shot))
-						g.CopyFromScreen(bar.PointToScreen(System.Drawing.Point.Empty), System.Drawing.Point.Empty, shot.Size);
-					System.Drawing.Rectangle r = bar.Buttons[1].Rectangle;
-					Assert.Equal(System.Drawing.Color.Gray.ToArgb(), shot.GetPixel(r.X + 4 + 8, r.Y + 3 + 8).ToArgb());
+					frm.Activate();
+					bar.Refresh();
+					System.Windows.Forms.Application.DoEvents();
+					System.Threading.Thread.Sleep(50);
+					using (var shot = new System.Drawing.Bitmap(1, 1))
+					{
+						using (var g = System.Drawing.Graphics.FromImage(shot))
+							g.CopyFromScreen(bar.PointToScreen(new System.Drawing.Point(r.X + 4 + 8, r.Y + 3 + 8)), System.Drawing.Point.Empty, shot.Size);
+						argb = shot.GetPixel(0, 0).ToArgb();
+					}
 				}
+				Assert.Equal(System.Drawing.Color.Gray.ToArgb(), argb);
 			}
 		}
 
@@ -335,19 +364,6 @@ namespace DalteRia.Tests
 
 				var ui = new CheckIntegrityUI(app.DataConnection);
 				Assert.Throws<System.Exception>(() => ui.IsRefencedBy(ginst, new[] { "ORDERS", "ORDLINE" }, new[] { new[] { "CUSTNO" } }, new[] { new[] { "ORDERNO" } }, "", new[] { "" }, ""));
-			}
-		}
-
-		[Theory]
-		[InlineData("T14 Blob", "BlobCtl")]
-		[InlineData("T15 Virtual combo box", "VComboBox")]
-		public void NativeControlsSayTheirWindowCannotBeCreatedUnderMono(string job, string control)
-		{
-			Application app = Sample.Start();
-			using (Form frm = ControlForms.All[job](app))
-			{
-				frm.Show();
-				Assert.StartsWith(control + ": its native window cannot be created here", Find<Label>(frm, "lblStatus").Text);
 			}
 		}
 

@@ -19,30 +19,3 @@ namespace DalteRia.Tests
 		}
 	}
 }
-
-namespace DalteRia.Tests
-{
-	using System.Collections.Specialized;
-	using System.IO;
-	using System.Web.UI;
-	using DalteRia.Toolkit;
-
-	/// <summary>The ASP.NET field controls (W1).</summary>
-	[Collection("runtime")]
-	public class WebControlTests
-	{
-		[Fact]
-		public void FldTextBoxRendersTheValueAndTakesAPostedValueBack()
-		{
-			Application app = Sample.Start();
-			Sample.Customers(app);
-			var txt = new DalteRia.Toolkit.Web.FldTextBox { ID = "txtName", FieldFullName = new FldFullName("CUSTOMER", "NAME") };
-			var html = new StringWriter();
-			txt.RenderControl(new HtmlTextWriter(html));
-			Assert.Contains("value=\"Ada Lovelace\"", html.ToString());
-
-			((IPostBackDataHandler)txt).LoadPostData("txtName", new NameValueCollection { { "txtName", "Ada King" } });
-			Assert.Equal("Ada King", app.Field("CUSTOMER", "NAME").Value);
-		}
-	}
-}

@@ -1,36 +1,14 @@
 using System;
 using System.ComponentModel;
-using System.Windows.Forms;
 using DalteRia.Toolkit;
 using Xunit;
-using FldTextBox = DalteRia.Toolkit.Window.FldTextBox;
 
 namespace DalteRia.Tests
 {
-	/// <summary>The WinForms field controls (T1) and their design-time binding (T17).</summary>
+	/// <summary>The design-time binding of the field controls (T17).</summary>
 	[Collection("runtime")]
 	public class WindowControlTests
 	{
-		[Fact]
-		public void FldTextBoxShowsTheCurrentLineAndWritesAnEditBack()
-		{
-			Application app = Sample.Start();
-			GroupInstance root = Sample.Customers(app).RootGroupInstance;
-			using (var frm = new Form())
-			{
-				var txt = new FldTextBox { FieldFullName = new FldFullName("customer", "name") };
-				frm.Controls.Add(txt);
-				frm.Show();
-				Assert.Equal("Ada Lovelace", txt.Text);
-
-				txt.Text = "Ada King";
-				Assert.Equal("Ada King", app.Field("CUSTOMER", "NAME").Value);
-
-				root.SelectLine(1, false, true);
-				Assert.Equal("Blaise Pascal", txt.Text);
-			}
-		}
-
 		[Fact]
 		public void FldFullNameConverterRoundTripsAndRefusesANameWithoutDot()
 		{

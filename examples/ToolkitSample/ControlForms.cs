@@ -110,7 +110,9 @@ namespace ToolkitSample
 			CardInstance customers = DataJobs.Read(app, "CUSTOMERS");
 			GroupInstance orders = customers.RootGroupInstance.GetChild(0, false, false);
 			orders.Select(false, false);
-			return orders.GetChild(0, false, false);
+			GroupInstance lines = orders.GetChild(0, false, false);
+			lines.Select(false, false);
+			return lines;
 		}
 
 		/// <summary>T4: an order's lines in a DataGrid: keys protected, lines moved up and down and numbered

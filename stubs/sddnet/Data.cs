@@ -493,14 +493,17 @@ namespace DalteRia
 			SelectLine(Math.Min(m_current, m_lines.Count - 1), false, true);
 		}
 
-		public void MoveLineTo(int line)
+		/// <summary>Moves the current line after the given line (-1: to the top); it stays current.</summary>
+		public void MoveLineTo(int afterLine)
 		{
-			if (m_current < 0 || line < 0 || line >= m_lines.Count)
+			if (m_current < 0 || afterLine < -1 || afterLine >= m_lines.Count || afterLine == m_current)
 				return;
 			Line l = m_lines[m_current];
 			m_lines.RemoveAt(m_current);
-			m_lines.Insert(line, l);
-			m_current = line;
+			if (afterLine > m_current)
+				afterLine--;
+			m_lines.Insert(afterLine + 1, l);
+			m_current = afterLine + 1;
 		}
 
 		public void Empty()

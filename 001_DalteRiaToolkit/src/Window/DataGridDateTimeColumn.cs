@@ -88,7 +88,7 @@ namespace DalteRia.Toolkit.Window
             else
                 {
                 m_dateTimePicker.IsNull = false;
-                m_dateTimePicker.Text = m_fld.Value.ToString();
+                m_dateTimePicker.Value = DateTime.Parse(m_fld.Value.ToString());
                 }
 
             m_dateTimePicker.m_bStartEditing = false;

@@ -290,6 +290,24 @@ namespace DalteRia.Toolkit.Window
 		}
 
 		/// <summary>
+		/// Mono's grid never raises RowValidating: there the row left is validated here, as the
+		/// current cell moves to another row, and a row refused stays current.
+		/// </summary>
+		protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
+		{
+			if(Type.GetType("Mono.Runtime") != null && CurrentCell != null && rowIndex >= 0 && rowIndex != CurrentCell.RowIndex)
+			{
+				DataGridViewCellCancelEventArgs e = new DataGridViewCellCancelEventArgs(CurrentCell.ColumnIndex, CurrentCell.RowIndex);
+				if(!EndEdit())
+					return false;
+				OnRowValidating(e);
+				if(e.Cancel)
+					return false;
+			}
+			return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
+		}
+
+		/// <summary>
 		/// when the control loose focus and the data has been updated, we need to validate the changes with the model
 		/// </summary>
 		protected override void	OnRowValidating(DataGridViewCellCancelEventArgs e)

@@ -1033,19 +1033,24 @@ namespace DalteRia.Toolkit.Window
                                     }
                                     else
                                     {
-                                        if (iColPos != -1)
+                                        // The cell or row is set back once the grid's change
+                                        // event has returned (a grid ignores it set from inside).
+                                        // That re-enters this method through the grid's change
+                                        // events; the row then maps to m_iCurLine again, so that
+                                        // call does nothing further.
+                                        int iRow = iNeutralPos, iCol = iColPos;
+                                        m_dataGrid.BeginInvoke(new MethodInvoker(delegate
                                         {
-                                            // Setting the cell or row can re-enter this method
-                                            // through the grid's change events. The row then maps
-                                            // to m_iCurLine again, so that call does nothing
-                                            // further.
-                                            m_dataGrid.CurrentCell = new DataGridCell(
-                                                iNeutralPos, iColPos);
-                                        }
-                                        else
-                                        {
-                                            m_dataGrid.CurrentRowIndex = iNeutralPos;
-                                        }
+                                            if (iCol != -1)
+                                            {
+                                                m_dataGrid.CurrentCell = new DataGridCell(
+                                                    iRow, iCol);
+                                            }
+                                            else
+                                            {
+                                                m_dataGrid.CurrentRowIndex = iRow;
+                                            }
+                                        }));
                                         iNewLine = m_iCurLine;
                                     }
                                 }
