@@ -46,6 +46,8 @@ namespace DalteRia.Tests
 				Assert.Equal("Ada Lovelace", Find<FldValue>(frm, "valName").Text);
 				Assert.Equal("Name", Find<FldLinkLabel>(frm, "lnkName").Text);
 				Assert.Equal("[? CUSTOMER.NICKNAME ?]", Find<FldLabel>(frm, "lblUnknown").Text);
+				app.Field("CUSTOMER", "NAME").Value = "Ada King";
+				Assert.Equal("Ada King", Find<FldValue>(frm, "valName").Text);
 			}
 		}
 
@@ -385,10 +387,18 @@ namespace DalteRia.Tests
 				var tree = Find<TreeViewCInst>(frm, "tvCustomers");
 				Assert.Equal(3, tree.Nodes.Count);
 				TreeNode ada = tree.Nodes[0], blaise = tree.Nodes[1], carl = tree.Nodes[2];
+				Assert.Equal("Ada Lovelace", ada.Text);
+				Assert.True(tree.AllowDrop);
+				bool moved = false;
+				tree.MouseMove += delegate { moved = true; };
+				typeof(Control).GetMethod("OnMouseMove", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.Invoke(tree, new object[] { new MouseEventArgs(MouseButtons.Left, 0, 5, 5, 0) });
+				Assert.True(moved);
 				ada.Expand();
 				Assert.Equal(new[] { "2", "10", "11" }, ada.Nodes.Cast<TreeNode>().Select(Key));
 				ada.Nodes[0].Expand();
 				Assert.Equal(new[] { "3", "20" }, ada.Nodes[0].Nodes.Cast<TreeNode>().Select(Key));
+				Assert.Equal("10", ada.Nodes[1].Text);
 				tree.SelectedNode = ada.Nodes[2];
 				Assert.Equal("11", app.Field("ORDERS", "ORDERNO").Value);
 
@@ -431,6 +441,9 @@ namespace DalteRia.Tests
 				Find<Button>(frm, "btnNext").PerformClick();
 				Assert.Same(tree.Nodes[1], tree.SelectedNode);
 				Assert.Equal("Blaise Pascal", app.Field("CUSTOMER", "NAME").Value);
+				app.Field("CUSTOMER", "NAME").Value = "B. Pascal";
+				Find<Button>(frm, "btnRefresh").PerformClick();
+				Assert.Equal("B. Pascal", tree.Nodes[1].Text);
 
 				Find<Button>(frm, "btnDelete").PerformClick();
 				Assert.Equal(3, tree.Nodes.Count);
@@ -518,6 +531,8 @@ namespace DalteRia.Tests
 			host = new DropDownHost(fld, "LABEL");
 			Assert.Equal("LABEL", host.Edit("FieldName"));
 			Assert.Equal(new[] { "PRODNO", "LABEL", "PRICE" }, host.Listed);
+			fld.FieldName = "LABEL";
+			Assert.Equal("LABEL", new DropDownHost(fld, null).Edit("FieldName"));
 
 			var cgrp = new DalteRia.Toolkit.CrdGrpFullName("PRODUCTS", "PRODUCT");
 			host = new DropDownHost(cgrp, "CUSTOMERS");
@@ -544,6 +559,9 @@ namespace DalteRia.Tests
 				var tops = panel.Controls.OfType<DalteRiaField>().Select(c => c.Top).ToArray();
 				Assert.Equal(tops.OrderBy(t => t), tops);
 				Assert.Equal(tops.Length, tops.Distinct().Count());
+				ListBox channels = panel.Controls.OfType<DalteRiaField>().Single(c => c.FieldName == "CHANNELS").Controls.OfType<ListBox>().Single();
+				Assert.Equal(new[] { "W", "M" }, channels.SelectedItems.Cast<string>());
+				Assert.Equal('*', panel.Controls.OfType<DalteRiaField>().Single(c => c.FieldName == "PASSWORD").Controls.OfType<TextBox>().Single().PasswordChar);
 			}
 		}
 	}

@@ -592,7 +592,7 @@ namespace DalteRia.Toolkit{
           if (editorService != null && application != null)
           {
             FldFullName fldFullName = context.Instance as FldFullName;
-            objRet = fldFullName.GroupName;
+            objRet = fldFullName.FieldName;
             PopupListBox listBox = new PopupListBox(editorService);
 
             listBox.Location = new Point(0, 0);

@@ -74,10 +74,10 @@ namespace ToolkitSample
 		public static Form Labels(DalteRia.Application app)
 		{
 			return Customers(app, "T2 Labels",
-				new FldLabel { Name = "lblName", FieldFullName = Customer("NAME") },
-				new FldValue { Name = "valName", FieldFullName = Customer("NAME") },
-				new FldLinkLabel { Name = "lnkName", FieldFullName = Customer("NAME") },
-				new FldLabel { Name = "lblUnknown", FieldFullName = Customer("NICKNAME") });
+				new FldLabel { Name = "lblName", Width = 240, FieldFullName = Customer("NAME") },
+				new FldValue { Name = "valName", Width = 240, FieldFullName = Customer("NAME") },
+				new FldLinkLabel { Name = "lnkName", Width = 240, FieldFullName = Customer("NAME") },
+				new FldLabel { Name = "lblUnknown", Width = 240, FieldFullName = Customer("NICKNAME") });
 		}
 
 		/// <summary>T3: Check marks the controls of every field that fails validation; Clear takes the marks away.</summary>
@@ -154,7 +154,7 @@ namespace ToolkitSample
 			var grid = new DataGridViewGInst { Name = "dgvLines", Dock = DockStyle.Fill, AutoGenerateColumns = false };
 			foreach (Field fld in lines.Group.Fields)
 				grid.Columns.Add(new DataGridViewTextBoxColumn { Name = fld.Name, DataPropertyName = fld.Name, HeaderText = fld.Prompt });
-			var save = new Button { Name = "btnSave", Text = app.GetAtomText("cmdSave", AtomType.PAT_TEXT), Dock = DockStyle.Top };
+			var save = new Button { Name = "btnSave", Text = app.GetAtomText("cmdSave", AtomType.Gui), Dock = DockStyle.Top };
 			// T9: the buttons' panel, sized with the splitter above it, keeps its height with the layout.
 			var buttons = new Panel { Name = "pnlButtons", Dock = DockStyle.Bottom, Height = 40 };
 			buttons.Controls.Add(save);
@@ -215,17 +215,22 @@ namespace ToolkitSample
 		public static Form DesignBinding(DalteRia.Application app)
 		{
 			var txt = new FldTextBox { Name = "txtBound", FieldFullName = Customer("NAME") };
-			var props = new PropertyGrid { Name = "pgProps", Dock = DockStyle.Fill, SelectedObject = txt };
+			var props = new PropertyGrid { Name = "pgProps", Dock = DockStyle.Right, Width = 300, SelectedObject = txt };
 			var field = new Button { Name = "btnField", Text = "Field..." };
 			var lines = new DataGridViewGInst { Name = "dgvBound", CardGroupFullName = new CrdGrpFullName("CUSTOMERS", "CUSTOMER") };
-			var cardGroup = new Button { Name = "btnCardGroup", Text = "Card group..." };
+			var cardGroup = new Button { Name = "btnCardGroup", Text = "Card group...", AutoSize = true };
 			// The atom page edits the web Atm controls, the ones that show an atom.
 			var title = new DalteRia.Toolkit.Web.AtmLabel { ID = "atmTitle", AtomFullName = new AtmFullName(AtomType.Effective, "txtfrmMain") };
 			var atom = new Button { Name = "btnAtom", Text = "Atom..." };
 			var shown = new Label { Name = "lblAtom", AutoSize = true, Text = title.Text };
 			Form frm = Customers(app, "T17 Design-time binding", txt, field, lines, cardGroup, atom, shown);
+			// Beside the controls, the text box's properties and the grid view's (bound to a card group).
+			var linesProps = new PropertyGrid { Name = "pgLines", Dock = DockStyle.Right, Width = 300, SelectedObject = lines };
 			frm.Controls.Add(props);
-			props.BringToFront();
+			frm.Controls.Add(linesProps);
+			props.SendToBack();
+			linesProps.SendToBack();
+			frm.Width = 1300;
 			field.Click += delegate
 			{
 				using (var page = new FormFldControlPropPage(txt))
@@ -260,9 +265,9 @@ namespace ToolkitSample
 		{
 			var images = new ImageList();
 			images.Images.AddRange(new Image[] { Square(Color.Green), Square(Color.Red), Square(Color.Silver), Square(Color.Gray) });
-			var bar = new ToolBarExt { Name = "tbrMain", ImageList = images };
-			bar.Buttons.Add(new ToolBarButton { Text = app.GetAtomText("cmdSave", AtomType.PAT_TEXT), ImageIndex = 0 });
-			bar.Buttons.Add(new ToolBarButton { Text = app.GetAtomText("cmdDelete", AtomType.PAT_TEXT), ImageIndex = 1, Enabled = false });
+			var bar = new ToolBarExt { Name = "tbrMain", ImageList = images, TextAlign = ToolBarTextAlign.Right };
+			bar.Buttons.Add(new ToolBarButton { Text = app.GetAtomText("cmdSave", AtomType.Gui), ImageIndex = 0 });
+			bar.Buttons.Add(new ToolBarButton { Text = app.GetAtomText("cmdDelete", AtomType.Gui), ImageIndex = 1, Enabled = false });
 			var frm = new Form { Text = "T16 Toolbar", Width = 400, Height = 200 };
 			frm.Controls.Add(bar);
 			return frm;
@@ -286,7 +291,7 @@ namespace ToolkitSample
 		public static Form CustomersTree(DalteRia.Application app)
 		{
 			CardInstance customers = DataJobs.Read(app, "CUSTOMERS");
-			var tree = new TreeViewCInst { Name = "tvCustomers", Dock = DockStyle.Fill, AutoDragDrop = true };
+			var tree = new TreeViewCInst { Name = "tvCustomers", Dock = DockStyle.Fill, AutoDragDrop = true, AllowDrop = true };
 			var log = new Label { Name = "lblLog", Dock = DockStyle.Bottom, Height = 40 };
 			tree.AfterNodeMoved += delegate(object sender, TreeViewCInst.AfterNodeMovedEventArgs e) { log.Text = e.MovedNode.Text + " moved from " + e.OldFatherNode.Text; };
 			tree.AfterNodeCopied += delegate(object sender, TreeViewCInst.AfterNodeCopiedEventArgs e) { log.Text = e.OriginalNode.Text + " copied to " + e.NewNode.Parent.Text; };
@@ -300,10 +305,11 @@ namespace ToolkitSample
 			frm.Controls.Add(catalog);
 			// T8: the tree as the customers' selection buffer.
 			var add = new Button { Name = "btnAdd", Text = "New customer" };
-			var delete = new Button { Name = "btnDelete", Text = app.GetAtomText("cmdDelete", AtomType.PAT_TEXT) };
+			var delete = new Button { Name = "btnDelete", Text = app.GetAtomText("cmdDelete", AtomType.Gui) };
 			var next = new Button { Name = "btnNext", Text = "Next" };
+			var refresh = new Button { Name = "btnRefresh", Text = "Refresh" };
 			var buttons = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 32 };
-			buttons.Controls.AddRange(new Control[] { add, delete, next });
+			buttons.Controls.AddRange(new Control[] { add, delete, next, refresh });
 			frm.Controls.Add(buttons);
 			GroupInstance root = customers.RootGroupInstance;
 			add.Click += delegate
@@ -318,6 +324,8 @@ namespace ToolkitSample
 			};
 			delete.Click += delegate { tree.DeleteItemFromSelectionBuffer(true); };
 			next.Click += delegate { tree.SelectItem(tree.GetCurrentItem() + 1); };
+			// The selected customer's node shows its line anew, as after an edit elsewhere.
+			refresh.Click += delegate { tree.RefreshItemInSelectionBuffer(root); };
 			return frm;
 		}
 
@@ -375,7 +383,7 @@ namespace ToolkitSample
 		/// dialog lists (a click on the list tells which list below); Check tells whether the customer's number is taken.</summary>
 		public static Form Integrity(DalteRia.Application app)
 		{
-			var delete = new Button { Name = "btnDelete", Text = app.GetAtomText("cmdDelete", AtomType.PAT_TEXT) };
+			var delete = new Button { Name = "btnDelete", Text = app.GetAtomText("cmdDelete", AtomType.Gui) };
 			var check = new Button { Name = "btnCheck", Text = "Check" };
 			var picked = new Label { Name = "lblPicked", AutoSize = true };
 			Form frm = Customers(app, "T12 Integrity", new FldTextBox { Name = "txtNo", FieldFullName = Customer("CUSTNO") },

@@ -45,8 +45,19 @@ namespace DalteRia
 				m_inner = new CheckBox { Text = fld == null ? "" : fld.Prompt };
 				((CheckBox)m_inner).CheckedChanged += delegate { Write(((CheckBox)m_inner).Checked ? fld.ChoiceList.GetValue(1) : fld.ChoiceList.GetValue(0)); };
 				break;
-			case CtlType.Dropdown:
 			case CtlType.ListBox:
+				// Several choices: the field holds their values separated by commas.
+				var lst = new ListBox { SelectionMode = SelectionMode.MultiSimple };
+				if (fld != null)
+					for (int i = 0; i < fld.ChoiceList.Count; i++)
+						lst.Items.Add(fld.ChoiceList.GetCode(i));
+				lst.SelectedIndexChanged += delegate
+				{
+					Write(string.Join(",", lst.SelectedIndices.Cast<int>().Select(i => fld.ChoiceList.GetValue(i))));
+				};
+				m_inner = lst;
+				break;
+			case CtlType.Dropdown:
 			case CtlType.Radio:
 				var cbo = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
 				if (fld != null)
@@ -57,6 +68,8 @@ namespace DalteRia
 				break;
 			default:
 				var txt = new TextBox { Multiline = Multiline, ScrollBars = ScrollBars, BorderStyle = BorderStyle, TextAlign = TextAlign, HideSelection = HideSelection };
+				if (fld != null && fld.IsPassword)
+					txt.PasswordChar = '*';
 				txt.Validated += delegate { Write(txt.Text); };
 				m_inner = txt;
 				break;
@@ -95,6 +108,14 @@ namespace DalteRia
 			m_filling = true;
 			if (m_inner is CheckBox)
 				((CheckBox)m_inner).Checked = fld.ChoiceList.FindValue(fld.Value) == 1;
+			else if (m_inner is ListBox)
+			{
+				var lst = (ListBox)m_inner;
+				lst.ClearSelected();
+				foreach (string v in fld.Value.Split(','))
+					if (fld.ChoiceList.FindValue(v) >= 0)
+						lst.SetSelected(fld.ChoiceList.FindValue(v), true);
+			}
 			else if (m_inner is ComboBox)
 				((ComboBox)m_inner).SelectedIndex = fld.ChoiceList.FindValue(fld.Value);
 			else

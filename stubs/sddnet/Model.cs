@@ -586,6 +586,7 @@ namespace DalteRia
 					fld.Prompt = (string)xf.Attribute("prompt") ?? name;
 					fld.IsSelectable = (bool?)xf.Attribute("selectable") ?? true;
 					fld.IsVisible = (bool?)xf.Attribute("visible") ?? true;
+					fld.IsUserFlagOn = (bool?)xf.Attribute("userflag") ?? false;
 					fld.InputMask = (string)xf.Attribute("mask");
 					fld.ControlType = Application.ParseEnum((string)xf.Attribute("ctl"), CtlType.Text);
 					foreach (XElement xc in xf.Elements("choice"))

@@ -263,6 +263,7 @@ namespace DalteRia.Toolkit.Window
 				switch(e.FldEvent)
 				{
 					case FldEvent.Prompt:
+					case FldEvent.Value:
 						m_strText = null;
 						Invalidate();
 						break;

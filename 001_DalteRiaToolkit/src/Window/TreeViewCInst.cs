@@ -498,6 +498,7 @@ namespace DalteRia.Toolkit.Window
 					m_toolTip.SetToolTip(this, "");
 				}
 			}
+			base.OnMouseMove(e);
 		}
 
 		protected override void OnBeforeExpand(TreeViewCancelEventArgs e)
