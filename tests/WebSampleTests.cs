@@ -11,6 +11,19 @@ namespace DalteRia.Tests
 	/// <summary>The WebSample site served by its web host, as a browser uses it (W1-W14).</summary>
 	public class WebSampleTests
 	{
+		/// <summary>A client that sends back the cookies it was given, as a browser does.</summary>
+		class CookieClient : WebClient
+		{
+			readonly CookieContainer m_cookies = new CookieContainer();
+
+			protected override WebRequest GetWebRequest(Uri address)
+			{
+				var request = (HttpWebRequest)base.GetWebRequest(address);
+				request.CookieContainer = m_cookies;
+				return request;
+			}
+		}
+
 		static string Hidden(string html, string name)
 		{
 			return WebUtility.HtmlDecode(Regex.Match(html, "id=\"" + name + "\" value=\"([^\"]*)\"").Groups[1].Value);
@@ -41,7 +54,7 @@ namespace DalteRia.Tests
 				{
 					Assert.StartsWith("Listening", host.StandardOutput.ReadLine());
 					string url = "http://localhost:" + port + "/" + page;
-					var web = new WebClient();
+					var web = new CookieClient();
 					// A browser that Mono's browser list knows to run the validators' scripts.
 					web.Headers[HttpRequestHeader.UserAgent] = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1)";
 					string html = web.DownloadString(url);
@@ -142,7 +155,9 @@ namespace DalteRia.Tests
 				{
 					Assert.Contains("<span id=\"lblSelected\">Selected 2</span>", answer);
 					Assert.Contains("value=\"Blaise Pascal\" maxlength=\"30\" name=\"grdCustomers$ctl03$fldNAME\"", answer);
+					Assert.Contains("fldNAME_0\">Ada Lovelace</span>", answer);
 				}),
+				(new[] { "grdCustomers$ctl03$fldNAME", "" }, answer => Assert.DoesNotContain("Saved", answer)),
 				(new[] { "grdCustomers$ctl03$fldNAME", "Blaise P." }, answer => Assert.Contains("<span id=\"lblSelected\">Saved Blaise P.</span>", answer)));
 		}
 
@@ -150,11 +165,16 @@ namespace DalteRia.Tests
 		public void GridSortsOnAClickedTitleAndItsButtonColumnRaisesTheColumnsCommand()
 		{
 			GetAndPost("Grid.aspx", page => Assert.Contains("grdCustomers$ctl01$ctl04&#39;,&#39;&#39;)\">VIP</a>", page),
-				new[] { "__EVENTTARGET", "grdCustomers$ctl01$ctl04", "__EVENTARGUMENT", "" }, answer =>
+				(new[] { "__EVENTTARGET", "grdCustomers$ctl01$ctl04", "__EVENTARGUMENT", "" }, answer =>
 				{
 					Assert.Matches("<tr RowKey=\"2\">[\\s\\S]*<tr RowKey=\"3\">", answer);
 					Assert.DoesNotContain("<tr RowKey=\"1\">", answer);
-				});
+				}),
+				(new[] { "__EVENTTARGET", "grdCustomers", "__EVENTARGUMENT", "_SELECTITEM=3" }, answer =>
+				{
+					Assert.Contains("PageIndex=\"0\"", answer);
+					Assert.Contains("value=\"Carl Gauss\" maxlength=\"30\"", answer);
+				}));
 			GetAndPost("Grid.aspx", page => { }, new[] { "__EVENTTARGET", "grdCustomers$ctl03$ctl00", "__EVENTARGUMENT", "" },
 				answer => Assert.Contains("<span id=\"lblSelected\">Command Orders 2</span>", answer));
 		}
@@ -169,16 +189,16 @@ namespace DalteRia.Tests
 				Assert.Contains("name=\"atmOk\" value=\"OK\"", page);
 				Assert.Contains("name=\"atmOkNP\" value=\"OK\"", page);
 				Assert.Matches("<a id=\"atmOkLink\"[^>]*>OK</a>", page);
-				Assert.Contains("<option selected=\"selected\" value=\"A\">Active</option>", page);
-				Assert.Contains("<option value=\"S\">Suspended</option>", page);
-				Assert.Contains("value=\"A\" checked=\"checked\"", page);
-				Assert.Matches("id=\"lstStatus\">\\s*<option selected=\"selected\" value=\"A\">", page);
 				Assert.Contains("name=\"cblStatus$0\" checked=\"checked\" value=\"A\"", page);
-			}, new[] { "ddlStatus", "I", "rblStatus", "I", "lstStatus", "I", "cblStatus$1", "on" }, answer =>
+				Assert.Contains("value=\"1\" checked=\"checked\"", page);
+				Assert.Contains("<option selected=\"selected\" value=\"O\">Open</option>", page);
+				Assert.Matches("id=\"lstState\">\\s*<option value=\"O\">Open</option>\\s*<option selected=\"selected\" value=\"C\">", page);
+			}, new[] { "cblStatus$1", "I", "rblVip", "0", "ddlState", "C", "lstState", "O" }, answer =>
 			{
 				Assert.Contains("<span id=\"valStatus\">I</span>", answer);
-				Assert.Contains("<option selected=\"selected\" value=\"I\">Inactive</option>", answer);
-				Assert.Contains("name=\"cblStatus$1\" checked=\"checked\" value=\"I\"", answer);
+				Assert.Contains("<span id=\"valVip\">0</span>", answer);
+				Assert.Contains("<span id=\"valState0\">C</span>", answer);
+				Assert.Contains("<span id=\"valState1\">O</span>", answer);
 			});
 		}
 
@@ -189,6 +209,7 @@ namespace DalteRia.Tests
 			{
 				Assert.Contains("onclick=\"alert(&#39;Edit&#39;);\"", page);
 				Assert.Contains("<td title=\"Delete the customer\">Delete</td>", page);
+				Assert.Matches("<div [^>]*style=\"background-color:White;[^\"]*position:absolute;display:none;\"", page);
 				Assert.Equal(4, Regex.Matches(page, "<img [^>]*src=\"/menu.gif\"[^>]*getElementById\\(&#39;cmnCustomer&#39;\\)").Count);
 			}, new[] { "__EVENTTARGET", "cmnCustomer", "__EVENTARGUMENT", "delete" },
 				answer => Assert.Contains("<span id=\"lblHeard\">Menu Delete</span>", answer));
@@ -204,12 +225,17 @@ namespace DalteRia.Tests
 				Assert.Contains("name=\"tblFilter$betCUSTNO\"", page);
 			}, new[] { "tblFilter$comCUSTNO", "between", "tblFilter$fldCUSTNO", "1", "tblFilter$betCUSTNO", "2", "tblFilter$comNAME", "<>", "tblFilter$fldNAME", "*Ada*" },
 				answer => Assert.Contains("<span id=\"lblFound\">CUSTNO BETWEEN '1' AND '2' AND NAME NOT LIKE '*Ada*': Blaise Pascal</span>", answer));
+			GetAndPost("Filter.aspx", page => { },
+				(new[] { "tblFilter$comVIP", "=", "tblFilter$fldVIP", "0", "tblFilter$comSINCE", "between", "tblFilter$fldSINCE", "2021/01/01", "tblFilter$betSINCE", "2022/12/31" },
+					answer => Assert.Contains(": Blaise Pascal Carl Gauss</span>", answer)),
+				(new[] { "tblFilter$comCHANNELS", "=", "tblFilter$fldCHANNELS", "P" }, answer => Assert.Contains("<span id=\"lblFound\">", answer)));
 		}
 
 		[Fact]
 		public void PageWithAMasterFindsTheMastersControlByItsID()
 		{
-			GetAndPost("Master.aspx", page => Assert.Contains("<span id=\"ctl00_cphMain_lblFound\">Found lblSite DalteRia sample</span>", page), null, null);
+			GetAndPost("Master.aspx", page => Assert.Contains("<span id=\"ctl00_cphMain_lblFound\">Found lblSite DalteRia sample; lblFound; missing True</span>", page),
+				new string[0], answer => Assert.Contains("; lblFound; missing True</span>", answer));
 		}
 	}
 }

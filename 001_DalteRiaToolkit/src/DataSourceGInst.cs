@@ -7,7 +7,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Linq;
 
 namespace DalteRia.Toolkit
 {
@@ -18,6 +17,7 @@ namespace DalteRia.Toolkit
 
 		readonly Dictionary<int, DataRowGInst> m_rows = new Dictionary<int, DataRowGInst>();
 		string m_strSort;
+		ShowDescriptionE m_eShowDescription;
 
 		/// <summary>The row of the line being added, until its edit ends.</summary>
 		internal DataRowGInst m_ginstRowNewLine;
@@ -27,7 +27,11 @@ namespace DalteRia.Toolkit
 			ShowDescription = ShowDescriptionE.NotOnEdit;
 		}
 
-		public ShowDescriptionE ShowDescription { get; set; }
+		public ShowDescriptionE ShowDescription
+		{
+			get { return m_eShowDescription; }
+			set { m_eShowDescription = value; }
+		}
 
 		public event ListChangedEventHandler ListChanged;
 
@@ -37,7 +41,12 @@ namespace DalteRia.Toolkit
 			get
 			{
 				Group grp = Group;
-				return grp == null ? new Field[0] : grp.Fields.Cast<Field>().ToArray();
+				if (grp == null)
+					return new Field[0];
+				Field[] arrFlds = new Field[grp.Fields.Count];
+				for (int i = 0; i < arrFlds.Length; i++)
+					arrFlds[i] = grp.Fields[i];
+				return arrFlds;
 			}
 		}
 
@@ -68,27 +77,53 @@ namespace DalteRia.Toolkit
 			}
 		}
 
+		/// <summary>
+		/// The bookmarks of the lines not deleted, in the order they are listed. A sort orders the
+		/// group instance's lines themselves (a stable sort), so that a row's position in the list
+		/// is its line's among the lines not deleted, as the grids' paging takes it.
+		/// </summary>
 		List<int> Bookmarks()
 		{
 			GroupInstance ginst = GroupInstance;
-			var bmks = new List<int>();
+			List<int> arrBmks = new List<int>();
 			if (ginst == null)
-				return bmks;
+				return arrBmks;
 			for (int i = 0; i < ginst.LineCount; i++)
 				if (ginst.ThisLineState(i) != LineState.Deleted)
-					bmks.Add(ginst.LineBookmark(i));
-			if (!string.IsNullOrEmpty(m_strSort))
+					arrBmks.Add(ginst.LineBookmark(i));
+			Field fld = (m_strSort == null || m_strSort.Trim() == string.Empty) ? null : Group.Fields.Find(m_strSort.Trim().Split(' ')[0]);
+			if (fld == null)
+				return arrBmks;
+			string[] arrParts = m_strSort.Trim().Split(' ');
+			int iSign = (arrParts.Length > 1 && string.Compare(arrParts[1], "DESC", true) == 0) ? -1 : 1;
+			List<int> arrSorted = new List<int>(arrBmks);
+			for (int i = 1; i < arrSorted.Count; i++)
 			{
-				string[] parts = m_strSort.Trim().Split(' ');
-				Field fld = Group.Fields.Find(parts[0]);
-				if (fld != null)
+				for (int j = i; j > 0 && iSign * string.CompareOrdinal(
+					ginst.GetFieldValue(fld, ginst.LineFromBookmark(arrSorted[j - 1]), false),
+					ginst.GetFieldValue(fld, ginst.LineFromBookmark(arrSorted[j]), false)) > 0; j--)
 				{
-					bool desc = parts.Length > 1 && parts[1].Equals("DESC", StringComparison.OrdinalIgnoreCase);
-					Func<int, string> key = b => ginst.GetFieldValue(fld, ginst.LineFromBookmark(b), false);
-					bmks = (desc ? bmks.OrderByDescending(key, StringComparer.Ordinal) : bmks.OrderBy(key, StringComparer.Ordinal)).ToList();
+					int iBmk = arrSorted[j];
+					arrSorted[j] = arrSorted[j - 1];
+					arrSorted[j - 1] = iBmk;
 				}
 			}
-			return bmks;
+			bool bSameOrder = true;
+			for (int i = 0; i < arrSorted.Count; i++)
+				bSameOrder = bSameOrder && arrSorted[i] == arrBmks[i];
+			if (!bSameOrder)
+			{
+				// Each line in turn goes after the last one; the current position stays, as if the
+				// lines had been read in that order.
+				int iCurLine = ginst.CurrentLine;
+				foreach (int iBmk in arrSorted)
+				{
+					ginst.SelectLine(ginst.LineFromBookmark(iBmk), false, false);
+					ginst.MoveLineTo(ginst.LineCount - 1);
+				}
+				ginst.SelectLine(iCurLine, false, false);
+			}
+			return arrSorted;
 		}
 
 		DataRowGInst Row(int bmk)
@@ -109,7 +144,11 @@ namespace DalteRia.Toolkit
 
 		public int IndexOf(DataRowGInst row) { return Bookmarks().IndexOf(row.Bookmark); }
 
-		public int IndexOf(object value) { DataRowGInst row = value as DataRowGInst; return row == null ? -1 : IndexOf(row); }
+		public int IndexOf(object value)
+		{
+			DataRowGInst row = value as DataRowGInst;
+			return row == null ? -1 : IndexOf(row);
+		}
 
 		public bool Contains(object value) { return IndexOf(value) >= 0; }
 
@@ -157,7 +196,12 @@ namespace DalteRia.Toolkit
 			OnListChanged(new ListChangedEventArgs(ListChangedType.ItemDeleted, index));
 		}
 
-		public void Remove(object value) { DataRowGInst row = value as DataRowGInst; if (row != null) Remove(row); }
+		public void Remove(object value)
+		{
+			DataRowGInst row = value as DataRowGInst;
+			if (row != null)
+				Remove(row);
+		}
 
 		public void RemoveAt(int index) { Remove((DataRowGInst)this[index]); }
 
@@ -177,13 +221,17 @@ namespace DalteRia.Toolkit
 		public PropertyDescriptorCollection GetItemProperties(PropertyDescriptor[] listAccessors)
 		{
 			Field[] flds = Fields;
-			var props = new PropertyDescriptor[flds.Length];
+			PropertyDescriptor[] props = new PropertyDescriptor[flds.Length];
 			for (int i = 0; i < flds.Length; i++)
 				props[i] = new DataRowGInstPropertyDescriptor(flds[i].Name, flds[i].Prompt, i, typeof(string), false);
 			return new PropertyDescriptorCollection(props);
 		}
 
-		public string GetListName(PropertyDescriptor[] listAccessors) { Group grp = Group; return grp == null ? "" : grp.Name; }
+		public string GetListName(PropertyDescriptor[] listAccessors)
+		{
+			Group grp = Group;
+			return grp == null ? "" : grp.Name;
+		}
 
 		public bool AllowEdit { get { return true; } }
 		public bool AllowNew { get { return GroupInstance != null; } }
@@ -199,7 +247,13 @@ namespace DalteRia.Toolkit
 		public bool IsSynchronized { get { return false; } }
 		public object SyncRoot { get { return this; } }
 
-		public IEnumerator GetEnumerator() { return Bookmarks().Select(Row).ToList().GetEnumerator(); }
+		public IEnumerator GetEnumerator()
+		{
+			ArrayList arrRows = new ArrayList();
+			foreach (int iBmk in Bookmarks())
+				arrRows.Add(Row(iBmk));
+			return arrRows.GetEnumerator();
+		}
 		public void CopyTo(Array array, int index) { foreach (object row in this) array.SetValue(row, index++); }
 		public int Add(object value) { throw new NotSupportedException(); }
 		public void Clear() { throw new NotSupportedException(); }

@@ -36,7 +36,7 @@
 
 	protected void Page_Init(object sender, EventArgs e)
 	{
-		var form = new FilterForm { ID = "tblFilter", Option = DynamicFormTable.OptionE.OPT_ADD_OPERATOR_COMBO | DynamicFormTable.OptionE.OPT_ADD_BETWEEN_FIELD };
+		var form = new FilterForm { ID = "tblFilter", Option = DynamicFormTable.OptionE.OPT_ADD_OPERATOR_COMBO | DynamicFormTable.OptionE.OPT_ADD_BETWEEN_FIELD | DynamicFormTable.OptionE.OPT_NO_CHECK };
 		m_filter = new CustomerFilter(form);
 		m_filter.ParamGroupInstance.Select(false, false);
 		m_filter.ParamGroupInstance.AddBlankLine();

@@ -41,6 +41,9 @@
 
 	protected void Save(object sender, EventArgs e)
 	{
+		// Saved only when the posted values pass the validators.
+		if (!IsValid)
+			return;
 		m_cinst.UpdateToDb();
 		lblSelected.Text = "Saved " + DalteRia.Application.GetApplication().Field("CUSTOMER", "NAME").Value;
 	}

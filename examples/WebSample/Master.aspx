@@ -1,12 +1,12 @@
 <%@ Page Language="C#" MasterPageFile="~/Site.master" Inherits="DalteRia.Toolkit.Web.PagePreInit" %>
 <script runat="server">
-	// W14: a control of the master page found from the page by its ID. Mono's FindControl asks the
-	// naming container above for an ID it does not hold, which leads back here for any ID the
-	// master lacks, so this page only looks up the master's own.
+	// W14: controls found from the page by their IDs: the master's own, one of this page's content,
+	// and an ID that nothing holds.
 	protected void Page_Load(object sender, EventArgs e)
 	{
 		Control found = FindControl("lblSite");
 		lblFound.Text = "Found " + (found == null ? "nothing" : found.ID + " " + ((Label)found).Text);
+		lblFound.Text += "; " + FindControl("lblFound").ID + "; missing " + (FindControl("lblMissing") == null);
 	}
 </script>
 <asp:Content ContentPlaceHolderID="cphMain" runat="server">

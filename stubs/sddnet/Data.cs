@@ -28,6 +28,7 @@ namespace DalteRia
 		/// <summary>Opens <name>.db, creates the groups' missing tables and, on a new file, runs <name>.sql.</summary>
 		internal static Connection Open(Application app, string name)
 		{
+			CharToDate.Register();
 			string file = Application.FindFile(name + ".db") ?? Path.Combine(Application.RepositoryDir, name + ".db");
 			bool isNew = !File.Exists(file);
 			var conn = new Connection { Application = app, Name = name };
@@ -94,6 +95,44 @@ namespace DalteRia
 			if (m_db != null)
 				m_db.Dispose();
 			m_db = null;
+		}
+	}
+
+	/// <summary>
+	/// The SQL conversions SD_CHAR_TO_DATE, SD_CHAR_TO_TIMESTAMP and SD_CHAR_TO_TIME: a text to the
+	/// form the runtime stores dates, times and timestamps in (text it cannot read is left as it is).
+	/// </summary>
+	class CharToDate : SqliteFunction
+	{
+		static bool s_registered;
+		readonly string m_format;
+
+		CharToDate(string format) { m_format = format; }
+
+		[SqliteFunction(Name = "SD_CHAR_TO_DATE", Arguments = 1, FuncType = FunctionType.Scalar)]
+		class Date : CharToDate { public Date() : base("yyyy/MM/dd") { } }
+
+		[SqliteFunction(Name = "SD_CHAR_TO_TIMESTAMP", Arguments = 1, FuncType = FunctionType.Scalar)]
+		class TimeStamp : CharToDate { public TimeStamp() : base("yyyy/MM/dd HH:mm:ss") { } }
+
+		[SqliteFunction(Name = "SD_CHAR_TO_TIME", Arguments = 1, FuncType = FunctionType.Scalar)]
+		class Time : CharToDate { public Time() : base("HH:mm:ss") { } }
+
+		internal static void Register()
+		{
+			if (s_registered)
+				return;
+			RegisterFunction(typeof(Date));
+			RegisterFunction(typeof(TimeStamp));
+			RegisterFunction(typeof(Time));
+			s_registered = true;
+		}
+
+		public override object Invoke(object[] args)
+		{
+			DateTime dt;
+			string text = Convert.ToString(args[0], CultureInfo.InvariantCulture);
+			return DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out dt) ? dt.ToString(m_format, CultureInfo.InvariantCulture) : text;
 		}
 	}
 
@@ -824,7 +863,12 @@ namespace DalteRia
 			return father == null ? null : father.GetChild(cgrp.ChildId, false, false);
 		}
 
-		public void ReadFromDb() { ReadFromDb(false); }
+		/// <summary>Reads the root lines from the database; a failed read throws, with the connection's message.</summary>
+		public void ReadFromDb()
+		{
+			if (ReadFromDb(false) != 0)
+				throw new ApplicationException(Application.DataConnection.ErrorMessage);
+		}
 
 		/// <summary>Reads the root lines from the database (added to those held when append); 0 on success.</summary>
 		public int ReadFromDb(bool append)

@@ -31,6 +31,7 @@ namespace DalteRia.Toolkit.Web
 	public class ContextMenu : WebControl, INamingContainer, IPostBackEventHandler
 	{
 		readonly ContextMenuItemCollection m_items = new ContextMenuItemCollection();
+		Color m_colorRollover;
 
 		public ContextMenu() : base(HtmlTextWriterTag.Div)
 		{
@@ -40,7 +41,11 @@ namespace DalteRia.Toolkit.Web
 		[PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public ContextMenuItemCollection Items { get { return m_items; } }
 
-		public Color RolloverColor { get; set; }
+		public Color RolloverColor
+		{
+			get { return m_colorRollover; }
+			set { m_colorRollover = value; }
+		}
 
 		/// <summary>Raised on the postback of an item without a script; the sender is the item.</summary>
 		public event CommandEventHandler ItemClick;
@@ -48,18 +53,27 @@ namespace DalteRia.Toolkit.Web
 		protected override void CreateChildControls()
 		{
 			Controls.Clear();
-			var panel = new Panel();
+			Panel panel = new Panel();
 			panel.Style["position"] = "absolute";
 			panel.Style["display"] = "none";
+			// The menu stands over the page: it hides what lies below it.
+			panel.BackColor = BackColor.IsEmpty ? Color.White : BackColor;
+			panel.BorderStyle = BorderStyle.Solid;
+			panel.BorderWidth = Unit.Pixel(1);
+			panel.BorderColor = Color.Gray;
 			panel.Attributes["onmouseleave"] = "this.style.display='none';";
-			var table = new Table { CellPadding = 2, CellSpacing = 0 };
+			Table table = new Table();
+			table.CellPadding = 2;
+			table.CellSpacing = 0;
 			foreach (ContextMenuItem item in m_items)
 			{
 				if (!item.Visible)
 					continue;
-				var row = new TableRow();
-				var cell = new TableCell { Text = item.Text, ToolTip = item.Tooltip };
-				string script = !string.IsNullOrEmpty(item.JavaScriptCommand) ? item.JavaScriptCommand
+				TableRow row = new TableRow();
+				TableCell cell = new TableCell();
+				cell.Text = item.Text;
+				cell.ToolTip = item.Tooltip;
+				string script = (item.JavaScriptCommand != null && item.JavaScriptCommand != string.Empty) ? item.JavaScriptCommand
 					: Page == null ? "" : Page.ClientScript.GetPostBackEventReference(this, item.Id ?? item.Text);
 				row.Attributes["onclick"] = script;
 				row.Attributes["onmouseover"] = "this.style.backgroundColor='" + ColorTranslator.ToHtml(RolloverColor) + "';";
@@ -89,12 +103,23 @@ namespace DalteRia.Toolkit.Web
 	/// <summary>An image that opens the named ContextMenu where it is clicked.</summary>
 	public class ContextMenuLink : WebControl
 	{
+		string m_strImageUrl;
+		string m_strContextMenuToOpen;
+
 		public ContextMenuLink() : base(HtmlTextWriterTag.Img) { }
 
-		public string ImageUrl { get; set; }
+		public string ImageUrl
+		{
+			get { return m_strImageUrl; }
+			set { m_strImageUrl = value; }
+		}
 
 		/// <summary>The ID of the ContextMenu to open.</summary>
-		public string ContextMenuToOpen { get; set; }
+		public string ContextMenuToOpen
+		{
+			get { return m_strContextMenuToOpen; }
+			set { m_strContextMenuToOpen = value; }
+		}
 
 		protected override void AddAttributesToRender(HtmlTextWriter writer)
 		{

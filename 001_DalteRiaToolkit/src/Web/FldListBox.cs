@@ -234,6 +234,16 @@ namespace DalteRia.Toolkit.Web
 			} while (pos != -1);
 		}  //
 
+		/// <summary>
+		/// Mono's list box reads the selection of its items before it asks for them: they are
+		/// filled from the field first.
+		/// </summary>
+		protected override bool LoadPostData(string postDataKey, System.Collections.Specialized.NameValueCollection postCollection)
+		{
+			ListItemCollection items = Items;
+			return base.LoadPostData(postDataKey, postCollection);
+		}
+
 		// -----------------------------------------------------------------
 		/// <summary> Items, filled from the attached field </summary>
 		// -----------------------------------------------------------------

@@ -5,8 +5,17 @@ using System.Web.UI.WebControls;
 
 namespace DalteRia.Toolkit.Web {
     public class PagePreInit : Page {
+        bool m_bFinding;
+
         public override Control FindControl(string id) {
             Control ctlFind;
+            if(m_bFinding) {
+                // Mono's master page asks its page back for an ID it lacks: the page's own
+                // search answers, so the lookup ends.
+                return base.FindControl(id);
+            }
+            m_bFinding = true;
+            try {
             if(string.Compare(this.ID,id,true) == 0) {
                 ctlFind = this;
             } else {
@@ -18,6 +27,9 @@ namespace DalteRia.Toolkit.Web {
                         ctlFind = WebUtil.FindControlUsingID(Master.Controls,id);
                     }
                 }
+            }
+            } finally {
+                m_bFinding = false;
             }
             return ctlFind;
         }

@@ -134,7 +134,18 @@ namespace DalteRia.Toolkit.Web
 			}
 			ctl.FieldFullName = new FldFullName(m_fld.Group.Name, m_fld.Name);
 			((Control)ctl).ID = "fld" + m_fld.Name;
+			// Each row's control shows and edits the line of its row.
+			((Control)ctl).DataBinding += new EventHandler(OnDataBinding);
 			container.Controls.Add((Control)ctl);
+		}
+
+		/// <summary>Attaches the control to the line of the row it is bound with.</summary>
+		void OnDataBinding(object sender, EventArgs e)
+		{
+			Control ctl = (Control)sender;
+			DataRowGInst row = DataBinder.GetDataItem(ctl.NamingContainer) as DataRowGInst;
+			if (row != null)
+				ctl.GetType().GetProperty("AttachedLine").SetValue(ctl, row.GroupInstance.LineFromBookmark(row.Bookmark), null);
 		}
 	}
 }
