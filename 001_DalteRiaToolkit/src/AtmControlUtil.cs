@@ -14,19 +14,28 @@ namespace DalteRia.Toolkit
 	[TypeConverter(typeof(ExpandableObjectConverter))]
 	public class AtmFullName
 	{
+		readonly AtomType m_eAtomType;
+		readonly string m_strAtomName;
+
 		public AtmFullName(AtomType eType, string strName)
 		{
-			AtomType = eType;
-			AtomName = strName == null ? "" : strName;
+			m_eAtomType = eType;
+			m_strAtomName = strName == null ? "" : strName;
 		}
 
 		public AtmFullName() : this(AtomType.Effective, "")
 		{
 		}
 
-		public AtomType AtomType { get; private set; }
+		public AtomType AtomType
+		{
+			get { return m_eAtomType; }
+		}
 
-		public string AtomName { get; private set; }
+		public string AtomName
+		{
+			get { return m_strAtomName; }
+		}
 
 		public override string ToString() { return AtomName; }
 	}

@@ -126,19 +126,19 @@ namespace DalteRia.Toolkit
 			return arrSorted;
 		}
 
-		DataRowGInst Row(int bmk)
+		DataRowGInst Row(int iBmk)
 		{
 			DataRowGInst row;
-			if (!m_rows.TryGetValue(bmk, out row))
-				m_rows[bmk] = row = new DataRowGInst(this, bmk);
+			if (!m_rows.TryGetValue(iBmk, out row))
+				m_rows[iBmk] = row = new DataRowGInst(this, iBmk);
 			return row;
 		}
 
 		public int Count { get { return Bookmarks().Count; } }
 
-		public object this[int index]
+		public object this[int iIndex]
 		{
-			get { return Row(Bookmarks()[index]); }
+			get { return Row(Bookmarks()[iIndex]); }
 			set { throw new NotSupportedException(); }
 		}
 
@@ -186,14 +186,14 @@ namespace DalteRia.Toolkit
 		public void Remove(DataRowGInst row)
 		{
 			GroupInstance ginst = GroupInstance;
-			int index = IndexOf(row);
-			int line = ginst.LineFromBookmark(row.Bookmark);
-			if (line < 0)
+			int iIndex = IndexOf(row);
+			int iLine = ginst.LineFromBookmark(row.Bookmark);
+			if (iLine < 0)
 				return;
-			ginst.SelectLine(line, false, false);
+			ginst.SelectLine(iLine, false, false);
 			ginst.DeleteLine();
 			m_rows.Remove(row.Bookmark);
-			OnListChanged(new ListChangedEventArgs(ListChangedType.ItemDeleted, index));
+			OnListChanged(new ListChangedEventArgs(ListChangedType.ItemDeleted, iIndex));
 		}
 
 		public void Remove(object value)
@@ -203,7 +203,7 @@ namespace DalteRia.Toolkit
 				Remove(row);
 		}
 
-		public void RemoveAt(int index) { Remove((DataRowGInst)this[index]); }
+		public void RemoveAt(int iIndex) { Remove((DataRowGInst)this[iIndex]); }
 
 		/// <summary>Checks the current line's fields; those in error go into the table with their message.</summary>
 		public bool IsLineValid(Hashtable hashFldInError)
@@ -220,11 +220,11 @@ namespace DalteRia.Toolkit
 
 		public PropertyDescriptorCollection GetItemProperties(PropertyDescriptor[] listAccessors)
 		{
-			Field[] flds = Fields;
-			PropertyDescriptor[] props = new PropertyDescriptor[flds.Length];
-			for (int i = 0; i < flds.Length; i++)
-				props[i] = new DataRowGInstPropertyDescriptor(flds[i].Name, flds[i].Prompt, i, typeof(string), false);
-			return new PropertyDescriptorCollection(props);
+			Field[] arrFlds = Fields;
+			PropertyDescriptor[] arrProps = new PropertyDescriptor[arrFlds.Length];
+			for (int i = 0; i < arrFlds.Length; i++)
+				arrProps[i] = new DataRowGInstPropertyDescriptor(arrFlds[i].Name, arrFlds[i].Prompt, i, typeof(string), false);
+			return new PropertyDescriptorCollection(arrProps);
 		}
 
 		public string GetListName(PropertyDescriptor[] listAccessors)

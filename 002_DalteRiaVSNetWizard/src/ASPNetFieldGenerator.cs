@@ -5,8 +5,6 @@ using DalteRia.Toolkit;
 
 namespace DalteRia.VSNetWizard
 {
-	//相关常量定义。
-
 	/// <summary>
 	/// 字段生成器（用于ASP.NET编程模式）。
 	/// </summary>

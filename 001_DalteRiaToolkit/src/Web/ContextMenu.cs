@@ -73,9 +73,9 @@ namespace DalteRia.Toolkit.Web
 				TableCell cell = new TableCell();
 				cell.Text = item.Text;
 				cell.ToolTip = item.Tooltip;
-				string script = (item.JavaScriptCommand != null && item.JavaScriptCommand != string.Empty) ? item.JavaScriptCommand
+				string strScript = (item.JavaScriptCommand != null && item.JavaScriptCommand != string.Empty) ? item.JavaScriptCommand
 					: Page == null ? "" : Page.ClientScript.GetPostBackEventReference(this, item.Id ?? item.Text);
-				row.Attributes["onclick"] = script;
+				row.Attributes["onclick"] = strScript;
 				row.Attributes["onmouseover"] = "this.style.backgroundColor='" + ColorTranslator.ToHtml(RolloverColor) + "';";
 				row.Attributes["onmouseout"] = "this.style.backgroundColor='';";
 				row.Cells.Add(cell);
@@ -125,10 +125,10 @@ namespace DalteRia.Toolkit.Web
 		{
 			base.AddAttributesToRender(writer);
 			writer.AddAttribute(HtmlTextWriterAttribute.Src, ResolveUrl(ImageUrl ?? ""));
-			Control menu = NamingContainer == null ? null : WebUtil.FindControlUsingID(Page != null ? Page.Controls : NamingContainer.Controls, ContextMenuToOpen);
-			string id = menu == null ? ContextMenuToOpen : menu.ClientID;
+			Control ctlMenu = NamingContainer == null ? null : WebUtil.FindControlUsingID(Page != null ? Page.Controls : NamingContainer.Controls, ContextMenuToOpen);
+			string strId = ctlMenu == null ? ContextMenuToOpen : ctlMenu.ClientID;
 			writer.AddAttribute(HtmlTextWriterAttribute.Onclick,
-				"var m=document.getElementById('" + id + "').firstElementChild;m.style.left=event.clientX+'px';m.style.top=event.clientY+'px';m.style.display='block';return false;");
+				"var m=document.getElementById('" + strId + "').firstElementChild;m.style.left=event.clientX+'px';m.style.top=event.clientY+'px';m.style.display='block';return false;");
 		}
 	}
 }

@@ -9,11 +9,22 @@ namespace DalteRia.Toolkit.Web
 		/// <summary>Prefix of the generated save/load methods.</summary>
 		public string WEB_SERV_METHOD_PREFIX { get { return "WS"; } }
 
+		bool m_bAllPropertiesAsString;
+		bool m_bAddLineState;
+
 		/// <summary>True to type every generated property as a string.</summary>
-		public bool AllPropertiesAsString { get; set; }
+		public bool AllPropertiesAsString
+		{
+			get { return m_bAllPropertiesAsString; }
+			set { m_bAllPropertiesAsString = value; }
+		}
 
 		/// <summary>True to give each group class a line-state property.</summary>
-		public bool AddLineState { get; set; }
+		public bool AddLineState
+		{
+			get { return m_bAddLineState; }
+			set { m_bAddLineState = value; }
+		}
 
 		public abstract string GenerateCardClass(Card crd, int iIndent, string strCardBaseClass, string strGroupBaseClass, string strTypedInstGrpClassPrefix);
 		public abstract string GenerateCardSerializationFunctions(string strContainerClassName, Card crd, int iIndent);

@@ -3,7 +3,6 @@
  * CSS text, the encoding of a row key, and the web control type that shows a field.
  */
 using System;
-using System.Linq;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -33,7 +32,10 @@ namespace DalteRia.Toolkit.Web
 		/// <summary>Joins the values with '|', each '\' and '|' escaped by '\' (DecodeStringArray in the browser reverses it).</summary>
 		public static string EncodeStringArray(string[] arr)
 		{
-			return string.Join("|", arr.Select(s => (s ?? "").Replace("\\", "\\\\").Replace("|", "\\|")));
+			string[] arrEncoded = new string[arr.Length];
+			for (int i = 0; i < arr.Length; i++)
+				arrEncoded[i] = (arr[i] == null ? "" : arr[i]).Replace("\\", "\\\\").Replace("|", "\\|");
+			return string.Join("|", arrEncoded);
 		}
 
 		public static void RegisterEncodeFunctions(Page page)
@@ -49,7 +51,10 @@ namespace DalteRia.Toolkit.Web
 		public static string RenderStyleInString(WebControl ctl, Style style)
 		{
 			CssStyleCollection css = style.GetStyleAttributes(ctl);
-			return string.Concat(css.Keys.Cast<string>().Select(k => k + ":" + css[k] + ";"));
+			string strCss = "";
+			foreach (string strKey in css.Keys)
+				strCss += strKey + ":" + css[strKey] + ";";
+			return strCss;
 		}
 
 		public static string GetPostBackEventReference(Page page, WebControl ctl, string arg)

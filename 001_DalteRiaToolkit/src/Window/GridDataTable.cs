@@ -1038,19 +1038,9 @@ namespace DalteRia.Toolkit.Window
                                         // That re-enters this method through the grid's change
                                         // events; the row then maps to m_iCurLine again, so that
                                         // call does nothing further.
-                                        int iRow = iNeutralPos, iCol = iColPos;
-                                        m_dataGrid.BeginInvoke(new MethodInvoker(delegate
-                                        {
-                                            if (iCol != -1)
-                                            {
-                                                m_dataGrid.CurrentCell = new DataGridCell(
-                                                    iRow, iCol);
-                                            }
-                                            else
-                                            {
-                                                m_dataGrid.CurrentRowIndex = iRow;
-                                            }
-                                        }));
+                                        m_iPutBackRow = iNeutralPos;
+                                        m_iPutBackCol = iColPos;
+                                        m_dataGrid.BeginInvoke(new MethodInvoker(PutBackCursorv));
                                         iNewLine = m_iCurLine;
                                     }
                                 }
@@ -1088,6 +1078,22 @@ namespace DalteRia.Toolkit.Window
                 // to be raised!!!
             }
             Trace(TraceTypeE.TT_EXIT, TraceCatE.TC_GRIDSINK, "SCGridDataTable::ChangeCurrentLinev");
+        }
+
+        /// <summary>
+        /// Puts the grid's cursor back on the row (and column, if not -1) that ChangeCurrentLinev
+        /// kept.
+        /// </summary>
+        private void PutBackCursorv()
+        {
+            if (m_iPutBackCol != -1)
+            {
+                m_dataGrid.CurrentCell = new DataGridCell(m_iPutBackRow, m_iPutBackCol);
+            }
+            else
+            {
+                m_dataGrid.CurrentRowIndex = m_iPutBackRow;
+            }
         }
 
         /// <summary>
@@ -1643,6 +1649,9 @@ namespace DalteRia.Toolkit.Window
         /// Defaults to showing user flag fields.
         /// </summary>
         protected bool m_bShowUserFlagFld = true;
+
+        /// <summary>Row and column ChangeCurrentLinev puts the cursor back on.</summary>
+        private int m_iPutBackRow, m_iPutBackCol;
         // Up and down button to move a grid lines up and down.
         protected Button m_butUp = null;
         protected Button m_butDown = null;

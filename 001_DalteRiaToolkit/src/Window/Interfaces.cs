@@ -64,17 +64,22 @@ namespace DalteRia.Toolkit.Window
 	{
 		Control m_ctl;
 
+		static Field s_fldCurrent;
+
 		public FieldSelector(Control ctl) { m_ctl = ctl; }
 
 		/// <summary>The field whose control has the focus, if any.</summary>
-		public static Field Current { get; private set; }
+		public static Field Current
+		{
+			get { return s_fldCurrent; }
+		}
 
 		public void Select(Field fld, bool bSelect)
 		{
 			if (bSelect)
-				Current = fld;
-			else if (Current == fld)
-				Current = null;
+				s_fldCurrent = fld;
+			else if (s_fldCurrent == fld)
+				s_fldCurrent = null;
 		}
 
 		public void Dispose() { m_ctl = null; }
@@ -96,9 +101,14 @@ namespace DalteRia.Toolkit.Window
 	/// <summary>A list-view item for one line of a group instance.</summary>
 	public class ListViewLineItem : ListViewItem
 	{
-		public ListViewLineItem(int iLineBookmark) { LineBookmark = iLineBookmark; }
+		readonly int m_iLineBookmark;
 
-		public int LineBookmark { get; private set; }
+		public ListViewLineItem(int iLineBookmark) { m_iLineBookmark = iLineBookmark; }
+
+		public int LineBookmark
+		{
+			get { return m_iLineBookmark; }
+		}
 	}
 
 	/// <summary>A list view over the lines of a group instance, a column per visible field.</summary>
@@ -112,8 +122,14 @@ namespace DalteRia.Toolkit.Window
 			FullRowSelect = true;
 		}
 
+		Field m_fldAutoRenum;
+
 		/// <summary>The field renumbered by 10 when lines come into this list.</summary>
-		public Field AutoRenumField { get; set; }
+		public Field AutoRenumField
+		{
+			get { return m_fldAutoRenum; }
+			set { m_fldAutoRenum = value; }
+		}
 
 		public GroupInstance GroupInstance
 		{
@@ -144,7 +160,7 @@ namespace DalteRia.Toolkit.Window
 		public void InsertItem(int iPos, bool bSelect)
 		{
 			int iLine = m_ginst.CurrentLine;
-			var item = new ListViewLineItem(m_ginst.LineBookmark(iLine));
+			ListViewLineItem item = new ListViewLineItem(m_ginst.LineBookmark(iLine));
 			bool bFirst = true;
 			foreach (Field fld in m_ginst.Group.Fields)
 				if (fld.IsVisible)

@@ -117,7 +117,7 @@ namespace DalteRia.VSNetWizard.ASPNet
 
 		public override void Generate()
 		{
-			var param = new Utility.GenTypedInstParam(m_frmStep3.GenTypedInstance, m_frmStep3.Namespace, string.Empty,
+			Utility.GenTypedInstParam param = new Utility.GenTypedInstParam(m_frmStep3.GenTypedInstance, m_frmStep3.Namespace, string.Empty,
 				m_frmStep3.CardInstanceBaseClass, m_frmStep3.GroupInstanceBaseClass, m_frmStep3.CardInstanceClassPrefix,
 				m_frmStep3.GroupInstanceClassPrefix, m_frmStep3.GroupInstancePropertyPrefix, m_frmStep3.FieldPropertyPrefix);
 			GeneratorBase generator = m_eLang == ProgramLanguageE.sdVisualBasic
@@ -141,19 +141,52 @@ namespace DalteRia.VSNetWizard.ASPNet
 	/// <summary>The template description file, by default the installation's CardEditor.xml of the language.</summary>
 	internal class frmStepTemplate : frmStepBase
 	{
-		readonly TextBox txtTemplate = new TextBox { Name = "txtTemplate", Left = 16, Top = 40, Width = 380 };
+		private System.Windows.Forms.Label lblTemplate;
+		private System.Windows.Forms.TextBox txtTemplate;
 
 		public frmStepTemplate(frmMainBase frmMain) : base(frmMain)
 		{
-			pnlStep.Controls.Add(new Label { Text = "Template description file", Left = 16, Top = 16, Width = 380 });
-			pnlStep.Controls.Add(txtTemplate);
+			InitializeComponent();
 			txtTemplate.Text = Path.Combine(Utility.GetDalteRiaDir(), @"ASPNetTemplates\"
 				+ (frmMain.ProgramLanguage == ProgramLanguageE.sdVisualBasic ? "VisualBasic" : "CSharp") + @"\CardEditor.xml");
-			txtTemplate.TextChanged += delegate { m_frmMain.NextButton.Enabled = ValidateB(); };
+			txtTemplate.TextChanged += new System.EventHandler(this.OnTemplateChanged);
 		}
 
 		public string TemplateFile { get { return txtTemplate.Text.Trim(); } }
 
 		public override bool ValidateB() { return TemplateFile != string.Empty; }
+
+		private void OnTemplateChanged(object sender, System.EventArgs e)
+		{
+			m_frmMain.NextButton.Enabled = ValidateB();
+		}
+
+		private void InitializeComponent()
+		{
+			this.lblTemplate = new System.Windows.Forms.Label();
+			this.txtTemplate = new System.Windows.Forms.TextBox();
+			this.pnlStep.SuspendLayout();
+			this.SuspendLayout();
+			//
+			// lblTemplate
+			//
+			this.lblTemplate.Location = new System.Drawing.Point(16, 16);
+			this.lblTemplate.Name = "lblTemplate";
+			this.lblTemplate.Size = new System.Drawing.Size(380, 23);
+			this.lblTemplate.Text = "Template description file";
+			//
+			// txtTemplate
+			//
+			this.txtTemplate.Location = new System.Drawing.Point(16, 40);
+			this.txtTemplate.Name = "txtTemplate";
+			this.txtTemplate.Size = new System.Drawing.Size(380, 20);
+			//
+			// pnlStep
+			//
+			this.pnlStep.Controls.Add(this.lblTemplate);
+			this.pnlStep.Controls.Add(this.txtTemplate);
+			this.pnlStep.ResumeLayout(false);
+			this.ResumeLayout(false);
+		}
 	}
 }

@@ -589,20 +589,20 @@ namespace DalteRia.VSNetWizard.Windows
 						}
 						else
 						{
-						alFormNames.Add( cboCards.Text);
-						alFormNames.Add( cboSBCards.Text);
+							alFormNames.Add( cboCards.Text);
+							alFormNames.Add( cboSBCards.Text);
 
-						string[] sCardInst = Utility.GetGroupNameList(m_app.Cards[cboCards.Text]);
-						alInstNames.AddRange(sCardInst);
+							string[] sCardInst = Utility.GetGroupNameList(m_app.Cards[cboCards.Text]);
+							alInstNames.AddRange(sCardInst);
 
-						sCardInst = Utility.GetGroupNameList(m_app.Cards[cboSBCards.Text]);
-						foreach (string sName in sCardInst)
-						{
-							if(!alInstNames.Contains(sName))
+							sCardInst = Utility.GetGroupNameList(m_app.Cards[cboSBCards.Text]);
+							foreach (string sName in sCardInst)
 							{
-								alInstNames.Add(sName);
+								if(!alInstNames.Contains(sName))
+								{
+									alInstNames.Add(sName);
+								}
 							}
-						}
 						}
 
 						if (!Utility.CheckForTypedInstNameClash(
