@@ -181,6 +181,8 @@ namespace DalteRia.Tests
 				System.Windows.Forms.Application.DoEvents();
 				Assert.Equal(0, grid.CurrentCell.RowIndex);
 				Assert.Contains("Quantity", grid.Rows[0].ErrorText);
+				Find<Button>(frm, "btnSave").PerformClick();
+				Assert.Equal("Not saved: a value of this line is not valid", grid.Rows[0].ErrorText);
 				grid.BeginEdit(false);
 				grid.EditingControl.Text = "5";
 				Find<Button>(frm, "btnSave").PerformClick();

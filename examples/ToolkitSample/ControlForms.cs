@@ -166,6 +166,16 @@ namespace ToolkitSample
 			save.Click += delegate
 			{
 				grid.CommitEdit();
+				// Only valid lines are saved: a line in error is marked on its row.
+				for (int i = 0; i < lines.LineCount; i++)
+				{
+					lines.SelectLine(i, false, false);
+					if (lines.ThisLineState(i) != LineState.Deleted && lines.ValidActiveLine(false) != 0)
+					{
+						grid.Rows[i].ErrorText = "Not saved: a value of this line is not valid";
+						return;
+					}
+				}
 				if (lines.CardInstance.UpdateToDb() != 0)
 					MessageBox.Show(app.DataConnection.ErrorMessage, frm.Text);
 			};
