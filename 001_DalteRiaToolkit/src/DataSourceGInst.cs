@@ -91,21 +91,26 @@ namespace DalteRia.Toolkit
 			for (int i = 0; i < ginst.LineCount; i++)
 				if (ginst.ThisLineState(i) != LineState.Deleted)
 					arrBmks.Add(ginst.LineBookmark(i));
-			Field fld = (m_strSort == null || m_strSort.Trim() == string.Empty) ? null : Group.Fields.Find(m_strSort.Trim().Split(' ')[0]);
+			string[] arrParts = (m_strSort == null) ? new string[0] : m_strSort.Trim().Split(' ');
+			Field fld = (arrParts.Length == 0 || arrParts[0] == string.Empty) ? null : Group.Fields.Find(arrParts[0]);
 			if (fld == null)
 				return arrBmks;
-			string[] arrParts = m_strSort.Trim().Split(' ');
 			int iSign = (arrParts.Length > 1 && string.Compare(arrParts[1], "DESC", true) == 0) ? -1 : 1;
+			// The keys are read once, then sorted with their bookmarks.
 			List<int> arrSorted = new List<int>(arrBmks);
+			List<string> arrKeys = new List<string>(arrBmks.Count);
+			foreach (int iBmk in arrBmks)
+				arrKeys.Add(ginst.GetFieldValue(fld, ginst.LineFromBookmark(iBmk), false));
 			for (int i = 1; i < arrSorted.Count; i++)
 			{
-				for (int j = i; j > 0 && iSign * string.CompareOrdinal(
-					ginst.GetFieldValue(fld, ginst.LineFromBookmark(arrSorted[j - 1]), false),
-					ginst.GetFieldValue(fld, ginst.LineFromBookmark(arrSorted[j]), false)) > 0; j--)
+				for (int j = i; j > 0 && iSign * string.CompareOrdinal(arrKeys[j - 1], arrKeys[j]) > 0; j--)
 				{
 					int iBmk = arrSorted[j];
 					arrSorted[j] = arrSorted[j - 1];
 					arrSorted[j - 1] = iBmk;
+					string strKey = arrKeys[j];
+					arrKeys[j] = arrKeys[j - 1];
+					arrKeys[j - 1] = strKey;
 				}
 			}
 			bool bSameOrder = true;

@@ -556,7 +556,7 @@ namespace DalteRia.Toolkit
 
         void CleanObsoleteTypeFiles(Application app, IProjectFolder projFolder, string strFileExt, string strCrdClassPrefix, string strGrpClassPrefix)
         {
-            // Generated files are named I_<prefix><name><ext>: the name lies between the two.
+            // Generated files are named I_<prefix><name><ext>.
             string    strCardPrefix  = this.BuildCardFileName(TYPED_CARD_INST_PREFIX + strCrdClassPrefix, null, "").ToUpper();
             string    strGroupPrefix = this.BuildGroupFileName(TYPED_GROUP_INST_PREFIX + strGrpClassPrefix, null, "").ToUpper();
             string    strExt      = strFileExt.ToUpper();
@@ -573,24 +573,13 @@ namespace DalteRia.Toolkit
             {
                 strFileNameUpper = strPath.ToUpper();
 
-                if (strFileNameUpper.StartsWith(strCardPrefix) && strFileNameUpper.EndsWith(strExt))
+                if ((strFileNameUpper.StartsWith(strCardPrefix) || strFileNameUpper.StartsWith(strGroupPrefix))
+                    && strFileNameUpper.EndsWith(strExt))
                 {
                     if (IsSignaturePresent(projFolder, strPath))
                     {
-                        // If it's an authoritative card file remaining and does not have a matching 
-                        // document/card in Rep++, delete it.
-                        if (!arrNames.Contains(strFileNameUpper))
-                        {
-                            projFolder.DeleteFile(strPath);
-                        }
-                    }
-                }
-                else if (strFileNameUpper.StartsWith(strGroupPrefix) && strFileNameUpper.EndsWith(strExt))
-                {
-                    if (IsSignaturePresent(projFolder, strPath))
-                    {
-                        // If it's an authoritative group file remaining and does not have a matching 
-                        // group/group in Rep++, delete it.
+                        // If it's an authoritative card or group file remaining that no card or
+                        // group in Rep++ gives, delete it.
                         if (!arrNames.Contains(strFileNameUpper))
                         {
                             projFolder.DeleteFile(strPath);

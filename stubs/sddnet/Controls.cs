@@ -112,9 +112,8 @@ namespace DalteRia
 			{
 				var lst = (ListBox)m_inner;
 				lst.ClearSelected();
-				foreach (string v in fld.Value.Split(','))
-					if (fld.ChoiceList.FindValue(v) >= 0)
-						lst.SetSelected(fld.ChoiceList.FindValue(v), true);
+				foreach (int i in fld.Value.Split(',').Select(v => fld.ChoiceList.FindValue(v)).Where(i => i >= 0))
+					lst.SetSelected(i, true);
 			}
 			else if (m_inner is ComboBox)
 				((ComboBox)m_inner).SelectedIndex = fld.ChoiceList.FindValue(fld.Value);

@@ -94,7 +94,11 @@ namespace DalteRia
 		/// <summary>Takes the typed classes of the assemblies loaded since the last look.</summary>
 		void Scan()
 		{
-			foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+			// Assemblies are never unloaded: as many as seen means none new.
+			Assembly[] arrAsm = AppDomain.CurrentDomain.GetAssemblies();
+			if (arrAsm.Length == m_scanned.Count)
+				return;
+			foreach (Assembly asm in arrAsm)
 			{
 				if (!m_scanned.Add(asm) || asm.IsDynamic || !asm.IsDefined(typeof(AssemblyIncludeTypesAttribute), false))
 					continue;
