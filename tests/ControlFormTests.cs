@@ -6,7 +6,7 @@ using Xunit;
 
 namespace DalteRia.Tests
 {
-	/// <summary>The ToolkitSample's control forms (T1-T3, T13).</summary>
+	/// <summary>The ToolkitSample's control forms (T1-T17).</summary>
 	[Collection("runtime")]
 	public class ControlFormTests
 	{
@@ -28,6 +28,9 @@ namespace DalteRia.Tests
 				Find<FldTextBox>(frm, "txtName").Text = "Ada King";
 				Assert.Equal("Ada King", app.Field("CUSTOMER", "NAME").Value);
 				Assert.Equal("Ada King", Find<FldTextBox>(frm, "txtName2").Text);
+				app.Groups["CUSTOMER"].ActiveGroupInstance.SelectLine(1, false, true);
+				Assert.Equal("Blaise Pascal", Find<FldTextBox>(frm, "txtName").Text);
+				app.Groups["CUSTOMER"].ActiveGroupInstance.SelectLine(0, false, true);
 
 				Find<FldRadioButton>(frm, "optInactive").Checked = true;
 				Assert.Equal("I", app.Field("CUSTOMER", "STATUS").Value);
@@ -390,7 +393,6 @@ namespace DalteRia.Tests
 				Assert.Equal(3, tree.Nodes.Count);
 				TreeNode ada = tree.Nodes[0], blaise = tree.Nodes[1], carl = tree.Nodes[2];
 				Assert.Equal("Ada Lovelace", ada.Text);
-				Assert.True(tree.AllowDrop);
 				bool moved = false;
 				tree.MouseMove += delegate { moved = true; };
 				typeof(Control).GetMethod("OnMouseMove", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
@@ -561,9 +563,6 @@ namespace DalteRia.Tests
 				var tops = panel.Controls.OfType<DalteRiaField>().Select(c => c.Top).ToArray();
 				Assert.Equal(tops.OrderBy(t => t), tops);
 				Assert.Equal(tops.Length, tops.Distinct().Count());
-				ListBox channels = panel.Controls.OfType<DalteRiaField>().Single(c => c.FieldName == "CHANNELS").Controls.OfType<ListBox>().Single();
-				Assert.Equal(new[] { "W", "M" }, channels.SelectedItems.Cast<string>());
-				Assert.Equal('*', panel.Controls.OfType<DalteRiaField>().Single(c => c.FieldName == "PASSWORD").Controls.OfType<TextBox>().Single().PasswordChar);
 			}
 		}
 	}

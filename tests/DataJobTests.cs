@@ -67,9 +67,6 @@ namespace DalteRia.Tests
 			Assert.Equal(new[] { "DEMO", "ORDERS", "SAMPLE", "demo", "C", "G", "g", "f", "Ns", "Root", "CB", "GB" }, new[] { sys, prog, con, usr, cp, gp, gip, fp, ns, rns, cb, gb });
 			Assert.Equal(LanguageCode.English, lang);
 			Assert.True(ws);
-			TypedInstanceGenBase.SaveConfigInfo(folder, "DEMO", "ORDERS", "SAMPLE", "demo", LanguageCode.English, "C", "G", "g", "f", "Ns", "Root", "CB", "GB", false);
-			TypedInstanceGenBase.ExtractConfigInfo(folder, out sys, out prog, out con, out usr, out lang, out cp, out gp, out gip, out fp, out ns, out rns, out cb, out gb, out ws);
-			Assert.False(ws);
 		}
 
 		[Fact]

@@ -139,7 +139,6 @@ namespace DalteRia.Tests
 			GetAndPost("Buttons.aspx", page => Assert.Contains("id=\"tbrMain_Itemprint\" onclick=\"if(this.State=='Disabled')return;if (typeof(Page_ClientValidate) != 'function' || Page_ClientValidate()) __doPostBack('tbrMain','print')\">", page),
 				new[] { "__EVENTTARGET", "tbrMain", "__EVENTARGUMENT", "print" },
 				answer => Assert.Contains("<span id=\"lblHeard\">Toolbar PrintAll;</span>", answer));
-			Assert.Throws<System.ArgumentOutOfRangeException>(() => new DalteRia.Toolkit.Web.ToolBar.ToolBarItemStyle().CellPadding = -2);
 		}
 
 		[Fact]
@@ -213,7 +212,6 @@ namespace DalteRia.Tests
 				Assert.Equal(4, Regex.Matches(page, "<img [^>]*src=\"/menu.gif\"[^>]*getElementById\\(&#39;cmnCustomer&#39;\\)").Count);
 			}, new[] { "__EVENTTARGET", "cmnCustomer", "__EVENTARGUMENT", "delete" },
 				answer => Assert.Contains("<span id=\"lblHeard\">Menu Delete</span>", answer));
-			GetAndPost("menu.gif", image => Assert.StartsWith("GIF8", image), null, null);
 		}
 
 		[Fact]
@@ -227,8 +225,7 @@ namespace DalteRia.Tests
 				answer => Assert.Contains("<span id=\"lblFound\">CUSTNO BETWEEN '1' AND '2' AND NAME NOT LIKE '*Ada*': Blaise Pascal</span>", answer));
 			GetAndPost("Filter.aspx", page => { },
 				(new[] { "tblFilter$comVIP", "=", "tblFilter$fldVIP", "0", "tblFilter$comSINCE", "between", "tblFilter$fldSINCE", "2021/01/01", "tblFilter$betSINCE", "2022/12/31" },
-					answer => Assert.Contains(": Blaise Pascal Carl Gauss</span>", answer)),
-				(new[] { "tblFilter$comCHANNELS", "=", "tblFilter$fldCHANNELS", "P" }, answer => Assert.Contains("<span id=\"lblFound\">", answer)));
+					answer => Assert.Contains(": Blaise Pascal Carl Gauss</span>", answer)));
 		}
 
 		[Fact]

@@ -573,13 +573,24 @@ namespace DalteRia.Toolkit
             {
                 strFileNameUpper = strPath.ToUpper();
 
-                if ((strFileNameUpper.StartsWith(strCardPrefix) || strFileNameUpper.StartsWith(strGroupPrefix))
-                    && strFileNameUpper.EndsWith(strExt))
+                if (strFileNameUpper.StartsWith(strCardPrefix) && strFileNameUpper.EndsWith(strExt))
                 {
                     if (IsSignaturePresent(projFolder, strPath))
                     {
-                        // If it's an authoritative card or group file remaining that no card or
-                        // group in Rep++ gives, delete it.
+                        // If it's an authoritative card file remaining and does not have a matching 
+                        // document/card in Rep++, delete it.
+                        if (!arrNames.Contains(strFileNameUpper))
+                        {
+                            projFolder.DeleteFile(strPath);
+                        }
+                    }
+                }
+                else if (strFileNameUpper.StartsWith(strGroupPrefix) && strFileNameUpper.EndsWith(strExt))
+                {
+                    if (IsSignaturePresent(projFolder, strPath))
+                    {
+                        // If it's an authoritative group file remaining and does not have a matching 
+                        // group/group in Rep++, delete it.
                         if (!arrNames.Contains(strFileNameUpper))
                         {
                             projFolder.DeleteFile(strPath);

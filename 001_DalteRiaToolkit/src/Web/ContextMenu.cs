@@ -53,36 +53,36 @@ namespace DalteRia.Toolkit.Web
 		protected override void CreateChildControls()
 		{
 			Controls.Clear();
-			Panel panel = new Panel();
-			panel.Style["position"] = "absolute";
-			panel.Style["display"] = "none";
+			Panel pnlMenu = new Panel();
+			pnlMenu.Style["position"] = "absolute";
+			pnlMenu.Style["display"] = "none";
 			// The menu stands over the page: it hides what lies below it.
-			panel.BackColor = BackColor.IsEmpty ? Color.White : BackColor;
-			panel.BorderStyle = BorderStyle.Solid;
-			panel.BorderWidth = Unit.Pixel(1);
-			panel.BorderColor = Color.Gray;
-			panel.Attributes["onmouseleave"] = "this.style.display='none';";
-			Table table = new Table();
-			table.CellPadding = 2;
-			table.CellSpacing = 0;
+			pnlMenu.BackColor = BackColor.IsEmpty ? Color.White : BackColor;
+			pnlMenu.BorderStyle = BorderStyle.Solid;
+			pnlMenu.BorderWidth = Unit.Pixel(1);
+			pnlMenu.BorderColor = Color.Gray;
+			pnlMenu.Attributes["onmouseleave"] = "this.style.display='none';";
+			Table tblMenu = new Table();
+			tblMenu.CellPadding = 2;
+			tblMenu.CellSpacing = 0;
 			foreach (ContextMenuItem item in m_items)
 			{
 				if (!item.Visible)
 					continue;
-				TableRow row = new TableRow();
-				TableCell cell = new TableCell();
-				cell.Text = item.Text;
-				cell.ToolTip = item.Tooltip;
+				TableRow trItem = new TableRow();
+				TableCell tdItem = new TableCell();
+				tdItem.Text = item.Text;
+				tdItem.ToolTip = item.Tooltip;
 				string strScript = (item.JavaScriptCommand != null && item.JavaScriptCommand != string.Empty) ? item.JavaScriptCommand
 					: Page == null ? "" : Page.ClientScript.GetPostBackEventReference(this, item.Id ?? item.Text);
-				row.Attributes["onclick"] = strScript;
-				row.Attributes["onmouseover"] = "this.style.backgroundColor='" + ColorTranslator.ToHtml(RolloverColor) + "';";
-				row.Attributes["onmouseout"] = "this.style.backgroundColor='';";
-				row.Cells.Add(cell);
-				table.Rows.Add(row);
+				trItem.Attributes["onclick"] = strScript;
+				trItem.Attributes["onmouseover"] = "this.style.backgroundColor='" + ColorTranslator.ToHtml(RolloverColor) + "';";
+				trItem.Attributes["onmouseout"] = "this.style.backgroundColor='';";
+				trItem.Cells.Add(tdItem);
+				tblMenu.Rows.Add(trItem);
 			}
-			panel.Controls.Add(table);
-			Controls.Add(panel);
+			pnlMenu.Controls.Add(tblMenu);
+			Controls.Add(pnlMenu);
 		}
 
 		protected override void Render(HtmlTextWriter writer)

@@ -15,7 +15,6 @@ namespace DalteRia.Toolkit.Web {
                 return base.FindControl(id);
             }
             m_bFinding = true;
-            try {
             if(string.Compare(this.ID,id,true) == 0) {
                 ctlFind = this;
             } else {
@@ -28,9 +27,7 @@ namespace DalteRia.Toolkit.Web {
                     }
                 }
             }
-            } finally {
-                m_bFinding = false;
-            }
+            m_bFinding = false;
             return ctlFind;
         }
     }

@@ -28,7 +28,7 @@ namespace DalteRia.Toolkit.Web
 													"{0}''' The adapter object\r\n" +
 													"{0}''' </return>\r\n" +
 													"{0}Public Overridable Function {2}SaveToObject(bExtValue As Boolean, eLineType As DalteRia.WebServicesUtil.LineTypes) As {1}\r\n" +
-										            "{0}    Return CType(WebServicesUtil.SaveCInstToObject(Me, bExtValue, eLineType, GetType({1})), {1})\r\n" +
+										            "{0}    Return CType(DalteRia.WebServicesUtil.SaveCInstToObject(Me, bExtValue, eLineType, GetType({1})), {1})\r\n" +
 													"{0}End Function\r\n" +
 													"\r\n" +
 													"{0}'''<summary>\r\n" +
@@ -52,7 +52,7 @@ namespace DalteRia.Toolkit.Web
 													"{0}''' The adapter object\r\n" +
 													"{0}''' </return>\r\n" +
 													"{0}Public Overridable Function {2}SaveToObject(bExtValue As Boolean, eLineType As DalteRia.WebServicesUtil.LineTypes, type AS Type) As object\r\n" +
-										            "{0}    Return WebServicesUtil.SaveCInstToObject(Me, bExtValue, eLineType, type)\r\n" +
+										            "{0}    Return DalteRia.WebServicesUtil.SaveCInstToObject(Me, bExtValue, eLineType, type)\r\n" +
 													"{0}End Function\r\n" +
 													"\r\n" +
 													"{0}'''<summary>\r\n" +
@@ -72,7 +72,7 @@ namespace DalteRia.Toolkit.Web
 													"{0}Public Overridable Sub {2}LoadFromObject(obj As object, bExtValue As Boolean, bAppend As Boolean)\r\n" +
                                                     "{0}    Dim fldInError As DalteRia.Field = Nothing\r\n" +
                                                     "\r\n" +
-										            "{0}    If Not WebServicesUtil.LoadCInstFromObject(Me, bExtValue, bAppend, obj, fldInError)\r\n" +
+										            "{0}    If Not DalteRia.WebServicesUtil.LoadCInstFromObject(Me, bExtValue, bAppend, obj, fldInError)\r\n" +
 													"{0}        throw new System.ApplicationException(\"Error in deserialization. Field in error is '\" + fldInError.Group.Name + \".\" + fldInError.Name + \"'\")\r\n" +
 													"{0}    End If\r\n" +
 													"{0}End Sub\r\n";
@@ -97,7 +97,7 @@ namespace DalteRia.Toolkit.Web
 													"{0}''' The adapter object\r\n" +
 													"{0}''' </return>\r\n" +
 													"{0}Public Overridable Function {2}SaveToArrayOfObject(bExtValue As Boolean, eLineType As DalteRia.WebServicesUtil.LineTypes) As {1}()\r\n" +
-										            "{0}    Return CType(WebServicesUtil.SaveGInstToArrayOfObject(Me, bExtValue, eLineType, GetType({1})), {1}())\r\n" +
+										            "{0}    Return CType(DalteRia.WebServicesUtil.SaveGInstToArrayOfObject(Me, bExtValue, eLineType, GetType({1})), {1}())\r\n" +
 													"{0}End Function\r\n" +
 													"\r\n" +
 													"{0}'''<summary>\r\n" +
@@ -121,7 +121,7 @@ namespace DalteRia.Toolkit.Web
 													"{0}''' The adapter object\r\n" +
 													"{0}''' </return>\r\n" +
 													"{0}Public Overridable Function {2}SaveToArrayOfObject(bExtValue As Boolean, eLineType AS DalteRia.WebServicesUtil.LineTypes, type AS Type) As object()\r\n" +
-										            "{0}    Return WebServicesUtil.SaveGInstToArrayOfObject(Me, bExtValue, eLineType, type)\r\n" +
+										            "{0}    Return DalteRia.WebServicesUtil.SaveGInstToArrayOfObject(Me, bExtValue, eLineType, type)\r\n" +
 													"{0}End Function\r\n" +
 													"\r\n" +
 													"{0}'''<summary>\r\n" +
@@ -141,7 +141,7 @@ namespace DalteRia.Toolkit.Web
 													"{0}Public Overridable Sub {2}LoadFromArrayOfObject(arrObj() As object, bExtValue As Boolean, bAppend As Boolean)\r\n" +
                                                     "{0}    Dim fldInError As DalteRia.Field = Nothing\r\n" +
                                                     "\r\n" +
-										            "{0}    if Not WebServicesUtil.LoadGInstFromArrayOfObject(Me, bExtValue, bAppend, arrObj, fldInError)\r\n" +
+										            "{0}    if Not DalteRia.WebServicesUtil.LoadGInstFromArrayOfObject(Me, bExtValue, bAppend, arrObj, fldInError)\r\n" +
 													"{0}        throw new System.ApplicationException(\"Error in deserialization. Field in error is '\" + fldInError.Group.Name + \".\" + fldInError.Name + \"'\")\r\n" +
 													"{0}    End If\r\n" +
 													"{0}End Sub\r\n" +
@@ -166,7 +166,7 @@ namespace DalteRia.Toolkit.Web
 													"{0}''' The adapter object\r\n" +
 													"{0}''' </return>\r\n" +
 													"{0}Public Overridable Function {2}SaveLineToObject(iLineIndex As Integer, bExtValue As Boolean) As {1}\r\n" +
-										            "{0}    Return CType(WebServicesUtil.SaveLineToObject(Me, bExtValue, iLineIndex, GetType({1})), {1})\r\n" +
+										            "{0}    Return CType(DalteRia.WebServicesUtil.SaveLineToObject(Me, bExtValue, iLineIndex, GetType({1})), {1})\r\n" +
 													"{0}End Function\r\n" +
 													"\r\n" +
 													"{0}'''<summary>\r\n" +
@@ -178,7 +178,7 @@ namespace DalteRia.Toolkit.Web
 													"{0}''' The adapter object\r\n" +
 													"{0}''' </return>\r\n" +
 													"{0}Public Overridable Function {2}SaveLineToObject(iLineIndex As Integer, type As Type) As object\r\n" +
-										            "{0}    Return WebServicesUtil.SaveLineToObject(Me, False, iLineIndex, type)\r\n" +
+										            "{0}    Return DalteRia.WebServicesUtil.SaveLineToObject(Me, False, iLineIndex, type)\r\n" +
 													"{0}End Function\r\n" +
 													"\r\n" +
 													"{0}'''<summary>\r\n" +
@@ -191,7 +191,7 @@ namespace DalteRia.Toolkit.Web
 													"{0}''' The adapter object\r\n" +
 													"{0}''' </return>\r\n" +
 													"{0}Public Overridable Function {2}SaveLineToObject(iLineIndex As Integer, bExtValue As Boolean, type As Type) As object\r\n" +
-										            "{0}    Return WebServicesUtil.SaveLineToObject(Me, bExtValue, iLineIndex, type)\r\n" +
+										            "{0}    Return DalteRia.WebServicesUtil.SaveLineToObject(Me, bExtValue, iLineIndex, type)\r\n" +
 													"{0}End Function\r\n" +
 													"\r\n" +
 													"{0}'''<summary>\r\n" +
@@ -216,7 +216,7 @@ namespace DalteRia.Toolkit.Web
 													"{0}''' Line state\r\n" +
 													"{0}''' </return>\r\n" +
 													"{0}public Overridable Function {2}LoadLineFromObject(obj As object, iLineIndex As Integer, bExtValue As Boolean) As DalteRia.LineState\r\n" +
-													"{0}    Return WebServicesUtil.LoadLineFromObject(Me, bExtValue, iLineIndex, obj)\r\n" +
+													"{0}    Return DalteRia.WebServicesUtil.LoadLineFromObject(Me, bExtValue, iLineIndex, obj)\r\n" +
 													"{0}End Function\r\n";
 
 		public WebServicesGenForVB()

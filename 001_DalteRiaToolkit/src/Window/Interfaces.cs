@@ -64,22 +64,22 @@ namespace DalteRia.Toolkit.Window
 	{
 		Control m_ctl;
 
-		static Field s_fldCurrent;
+		static Field m_fldCurrent;
 
 		public FieldSelector(Control ctl) { m_ctl = ctl; }
 
 		/// <summary>The field whose control has the focus, if any.</summary>
 		public static Field Current
 		{
-			get { return s_fldCurrent; }
+			get { return m_fldCurrent; }
 		}
 
 		public void Select(Field fld, bool bSelect)
 		{
 			if (bSelect)
-				s_fldCurrent = fld;
-			else if (s_fldCurrent == fld)
-				s_fldCurrent = null;
+				m_fldCurrent = fld;
+			else if (m_fldCurrent == fld)
+				m_fldCurrent = null;
 		}
 
 		public void Dispose() { m_ctl = null; }
