@@ -68,6 +68,18 @@ namespace DalteRia.Tests
 				Assert.Equal("", provider.GetError(Find<FldTextBox>(frm, "txtSince")));
 				Find<Button>(frm, "btnClear").PerformClick();
 				Assert.Equal("", provider.GetError(Find<FldTextBox>(frm, "txtName")));
+				// A date typed a character at a time, with T1's picker on the same field.
+				using (Form t1 = ControlForms.FieldControls(app))
+				{
+					t1.Show();
+					var since = Find<FldTextBox>(frm, "txtSince");
+					foreach (string typed in new[] { "2", "2019/1", "2019/11/", "2019/11/05" })
+						since.Text = typed;
+					Assert.Equal(new System.DateTime(2019, 11, 5), Find<FldDateTimePicker>(t1, "dtpSince").Value.Date);
+					since.Text = "2019/13/45";
+					Find<Button>(frm, "btnCheck").PerformClick();
+					Assert.Equal("Customer since: not a date", provider.GetError(since));
+				}
 			}
 		}
 
@@ -132,7 +144,11 @@ namespace DalteRia.Tests
 				var since = styles["SINCE"];
 				grid.CurrentCell = new DataGridCell(1, styles.IndexOf(since));
 				grid.BeginEdit(since, 1);
-				Assert.Equal(new System.DateTime(2021, 6, 30), grid.Controls.OfType<DateTimePicker>().Single(c => c.Visible).Value.Date);
+				DateTimePicker picker = grid.Controls.OfType<DateTimePicker>().Single(c => c.Visible);
+				Assert.Equal(new System.DateTime(2021, 6, 30), picker.Value.Date);
+				picker.Value = new System.DateTime(2023, 7, 13);
+				grid.EndEdit(since, 1, false);
+				Assert.Equal("2023/07/13", ginst.GetFieldValue(app.Groups["CUSTOMER"].Fields["SINCE"], 1, false));
 			}
 		}
 
@@ -188,6 +204,12 @@ namespace DalteRia.Tests
 				Assert.Equal("Not saved: a value of this line is not valid", grid.Rows[0].ErrorText);
 				grid.BeginEdit(false);
 				grid.EditingControl.Text = "5";
+				grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["PRODNO"];
+				grid.BeginEdit(false);
+				grid.EditingControl.Text = "P3";
+				grid.CurrentCell = grid.Rows[2].Cells["QTY"];
+				grid.BeginEdit(false);
+				grid.EditingControl.Text = "4";
 				Find<Button>(frm, "btnSave").PerformClick();
 				grid.Columns["QTY"].Width = 123;
 				Find<Panel>(frm, "pnlButtons").Height = 77;
@@ -203,6 +225,7 @@ namespace DalteRia.Tests
 				Assert.NotEqual(((GridDataTable)after.Tag).Rows[0]["PRODNO"], ((GridDataTable)after.Tag).Rows[1]["PRODNO"]);
 				var grid = Find<DataGridViewGInst>(frm, "dgvLines");
 				Assert.Equal("5", grid.GroupInstance.GetFieldValue(app.Groups["ORDLINE"].Fields["QTY"], 0, false));
+				Assert.Equal(new[] { "30", "P3", "4" }, new[] { "LINENO", "PRODNO", "QTY" }.Select(f => grid.GroupInstance.GetFieldValue(app.Groups["ORDLINE"].Fields[f], 2, false)));
 				Assert.Equal(123, grid.Columns["QTY"].Width);
 				Assert.Equal(650, frm.Width);
 				Assert.Equal(77, Find<Panel>(frm, "pnlButtons").Height);

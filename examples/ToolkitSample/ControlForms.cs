@@ -163,6 +163,19 @@ namespace ToolkitSample
 			frm.Controls.Add(new Splitter { Dock = DockStyle.Bottom });
 			frm.Controls.Add(buttons);
 			grid.GroupInstance = lines;
+			// A line added from the grid's new row is numbered on by 10, as T4 and T6 number theirs.
+			((DataSourceGInst)grid.DataSource).ListChanged += delegate(object sender, System.ComponentModel.ListChangedEventArgs e)
+			{
+				if (e.ListChangedType != System.ComponentModel.ListChangedType.ItemAdded)
+					return;
+				Field lineNo = lines.Group.Fields["LINENO"];
+				int last = 0;
+				for (int i = 0; i < lines.LineCount; i++)
+					if (lines.GetFieldValue(lineNo, i, false).Length > 0)
+						last = Math.Max(last, int.Parse(lines.GetFieldValue(lineNo, i, false)));
+				if (lineNo.Value.Length == 0)
+					lineNo.Value = (last + 10).ToString();
+			};
 			save.Click += delegate
 			{
 				grid.CommitEdit();

@@ -317,6 +317,8 @@ namespace DalteRia
 		static int s_bookmark;
 		public readonly Dictionary<string, string> Values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		public readonly Dictionary<string, string> Original = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+		/// <summary>External values set that are not of their field's type (a date being typed): kept apart from the values.</summary>
+		public readonly Dictionary<string, string> Typed = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		public LineState State;
 		public readonly int Bookmark = ++s_bookmark;
 		public List<GroupInstance> Children;
@@ -401,7 +403,7 @@ namespace DalteRia
 			set { if (m_current >= 0) m_lines[m_current].State = value; }
 		}
 
-		public LineState ThisLineState(int line) { return m_lines[line].State; }
+		public LineState ThisLineState(int line) { return line < 0 || line >= m_lines.Count ? LineState.NotUsed : m_lines[line].State; }
 
 		public int LineBookmark(int line) { return m_lines[line].Bookmark; }
 
@@ -446,7 +448,7 @@ namespace DalteRia
 				return 0;
 			foreach (Field f in Group.Fields)
 			{
-				string err = f.CheckValue(GetFieldValue(f, m_current, false));
+				string err = f.CheckValue(GetFieldValue(f, m_current, true));
 				if (err != null)
 				{
 					if (notify)
@@ -462,15 +464,26 @@ namespace DalteRia
 			if (line < 0 || line >= m_lines.Count)
 				return "";
 			string v;
+			if (ext && m_lines[line].Typed.TryGetValue(fld.Name, out v))
+				return v;
 			return m_lines[line].Values.TryGetValue(fld.Name, out v) ? v ?? "" : "";
 		}
 
+		/// <summary>Sets the value; an external value is stored in the field's own form, or kept apart when it is not of the field's type.</summary>
 		public void SetFieldValue(Field fld, int line, bool ext, SetFieldOpt opt, string value)
 		{
 			if (line < 0 || line >= m_lines.Count)
 				return;
 			value = value ?? "";
 			Line l = m_lines[line];
+			l.Typed.Remove(fld.Name);
+			string typed = ext ? fld.ToInternal(value) : value;
+			if (typed == null)
+			{
+				l.Typed[fld.Name] = value;
+				return;
+			}
+			value = typed;
 			if (GetFieldValue(fld, line, false) == value)
 				return;
 			l.Values[fld.Name] = value;

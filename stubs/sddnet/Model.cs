@@ -249,7 +249,32 @@ namespace DalteRia
 			}
 		}
 
-		public string ExtValue { get { return Value; } set { Value = value; } }
+		/// <summary>The value as typed or shown; set, it is stored in the field's own form (a date as yyyy/MM/dd).</summary>
+		public string ExtValue
+		{
+			get { return Active == null ? "" : Active.GetFieldValue(this, Active.CurrentLine, true); }
+			set
+			{
+				GroupInstance ginst = Active;
+				if (ginst == null)
+					return;
+				if (ginst.CurrentLine < 0)
+					ginst.AddBlankLine();
+				ginst.SetFieldValue(this, ginst.CurrentLine, true, SetFieldOpt.None, value);
+			}
+		}
+
+		/// <summary>An external value in the field's own form; null when it is not of the field's type.</summary>
+		internal string ToInternal(string ext)
+		{
+			DateTime dt;
+			if ((Type != FieldType.Date && Type != FieldType.Time && Type != FieldType.DateTime) || ext.Length == 0)
+				return ext;
+			if (DateTime.TryParse(ext, CultureInfo.CurrentCulture, DateTimeStyles.None, out dt)
+				|| DateTime.TryParse(ext, CultureInfo.InvariantCulture, DateTimeStyles.None, out dt))
+				return dt.ToString(Type == FieldType.Date ? "yyyy/MM/dd" : "yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
+			return null;
+		}
 
 		public bool IsNull { get { return Value.Length == 0; } }
 
@@ -275,7 +300,7 @@ namespace DalteRia
 		/// <summary>Checks the current value against the field's definition; 0 when valid.</summary>
 		public int Validate(ref string strErr)
 		{
-			strErr = CheckValue(Value);
+			strErr = CheckValue(ExtValue);
 			IsValid = strErr == null;
 			if (!IsValid)
 				Application.RaiseFldOnError(this, strErr);

@@ -154,7 +154,7 @@ namespace DalteRia.Toolkit.Window
                 strVal = m_dateTimePicker.IsNull ? string.Empty :
                             m_dateTimePicker.Value.ToString( m_dateTimePicker.CustomFormat);
                 
-                if ( strVal != m_fld.Value.ToString() )
+                if ( strVal != (m_fld.IsNull ? string.Empty : DateTime.Parse(m_fld.Value.ToString()).ToString( m_dateTimePicker.CustomFormat)) )
                     {
                     BindingManagerBase binder = m_gridDataTable.AttachedDataGrid.BindingContext[m_gridDataTable];
                     if (binder == null || binder.Position == iRowNum)

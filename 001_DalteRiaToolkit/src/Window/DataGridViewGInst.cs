@@ -419,6 +419,16 @@ namespace DalteRia.Toolkit.Window
 		/// <summary>Event which is fired when a line is selected inside the list</summary>
 		public event LineSelectedInListEventHandler LineSelectedInList;
 
+		/// <summary>
+		/// Mono's grid also takes the row of the line its new row has just added for its new row:
+		/// that row adds no other line.
+		/// </summary>
+		protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
+		{
+			if(GetGInstLineFromRowIndex(NewRowIndex) == -1)
+				base.OnUserAddedRow(e);
+		}
+
 		protected override void OnRowEnter(DataGridViewCellEventArgs e)
 		{
 			int iPrevLine = -1;
