@@ -371,6 +371,7 @@ namespace DalteRia.Tests
 				frm.Show();
 				GroupInstance ginst = app.Groups["CUSTOMER"].ActiveGroupInstance;
 				string[] listed = null;
+				Find<FldTextBox>(frm, "txtNo").Text = "3";
 				using (var driver = new FormDriver(FormDriver.Do(() =>
 				{
 					var box = System.Windows.Forms.Application.OpenForms.OfType<CheckIntegrityUI>().Single().Controls.Find("pnlMain", true)[0].Controls.OfType<ListBox>().Single();
@@ -476,6 +477,9 @@ namespace DalteRia.Tests
 				Assert.Equal(3, tree.Nodes.Count);
 				Assert.Equal(3, root.UndelLineCount);
 				Assert.Equal("Carl Gauss", app.Field("CUSTOMER", "NAME").Value);
+
+				tree.DropNode((TreeNodeGInst)tree.Nodes[1], (TreeNodeGInst)tree.Nodes[0], false);
+				Assert.Equal("Carl Gauss moved from the top", Find<Label>(frm, "lblLog").Text);
 			}
 		}
 

@@ -34,7 +34,7 @@ namespace ToolkitSample
 			{ "T12 Integrity", Integrity },
 			{ "T13 Dynamic form", Dynamic },
 			{ "T14 Blob", app => Native("T14 Blob", () => new BlobCtl()) },
-			{ "T15 Virtual combo box", app => Native("T15 Virtual combo box", () => new VComboBox()) },
+			{ "T15 Virtual combo box", app => Native("T15 Virtual combo box", () => CustomersCombo(app)) },
 			{ "T16 Toolbar", Toolbar },
 			{ "T17 Design-time binding", DesignBinding },
 		};
@@ -232,6 +232,15 @@ namespace ToolkitSample
 			return frm;
 		}
 
+		/// <summary>T15: the customers' names in a virtual combo box, each item's text asked of their group instance.</summary>
+		static VComboBox CustomersCombo(DalteRia.Application app)
+		{
+			GroupInstance ginst = DataJobs.Read(app, "CUSTOMERS").RootGroupInstance;
+			var combo = new VComboBox { ItemCount = ginst.LineCount };
+			combo.GetItemText += delegate(object sender, VComboBox.ItemTextArg e) { e.Text = ginst.GetFieldValue(ginst.Group.Fields["NAME"], e.Index, false); };
+			return combo;
+		}
+
 		/// <summary>T17: a field control in a property grid; Field... opens its field page, as the
 		/// designer's editor does, and the control follows the field chosen there; Card group... does
 		/// the same for a grid view's card group.</summary>
@@ -253,7 +262,7 @@ namespace ToolkitSample
 			frm.Controls.Add(linesProps);
 			props.SendToBack();
 			linesProps.SendToBack();
-			frm.Width = 1300;
+			frm.Width = 1200;
 			field.Click += delegate
 			{
 				using (var page = new FormFldControlPropPage(txt))
@@ -316,8 +325,8 @@ namespace ToolkitSample
 			CardInstance customers = DataJobs.Read(app, "CUSTOMERS");
 			var tree = new TreeViewCInst { Name = "tvCustomers", Dock = DockStyle.Fill, AutoDragDrop = true, AllowDrop = true };
 			var log = new Label { Name = "lblLog", Dock = DockStyle.Bottom, Height = 40 };
-			tree.AfterNodeMoved += delegate(object sender, TreeViewCInst.AfterNodeMovedEventArgs e) { log.Text = e.MovedNode.Text + " moved from " + e.OldFatherNode.Text; };
-			tree.AfterNodeCopied += delegate(object sender, TreeViewCInst.AfterNodeCopiedEventArgs e) { log.Text = e.OriginalNode.Text + " copied to " + e.NewNode.Parent.Text; };
+			tree.AfterNodeMoved += delegate(object sender, TreeViewCInst.AfterNodeMovedEventArgs e) { log.Text = e.MovedNode.Text + " moved from " + (e.OldFatherNode == null ? "the top" : e.OldFatherNode.Text); };
+			tree.AfterNodeCopied += delegate(object sender, TreeViewCInst.AfterNodeCopiedEventArgs e) { log.Text = e.OriginalNode.Text + " copied to " + (e.NewNode.Parent == null ? "the top" : e.NewNode.Parent.Text); };
 			var frm = new Form { Text = "T7 Customers tree", Width = 400, Height = 500 };
 			frm.Controls.Add(tree);
 			frm.Controls.Add(log);
@@ -414,6 +423,10 @@ namespace ToolkitSample
 			GroupInstance ginst = app.Groups["CUSTOMER"].ActiveGroupInstance;
 			delete.Click += delegate
 			{
+				// The customer checked and deleted is the one read: a number typed over it is dropped.
+				int line = ginst.CurrentLine;
+				ginst.CardInstance.ReadFromDb(false);
+				ginst.SelectLine(line, false, true);
 				using (var ui = new CheckIntegrityUI(app.DataConnection))
 				{
 					ui.IntegrityClick += delegate(object sender, CheckIntegrityUI.IntegrityEventArgs e) { picked.Text = e.ListBoxIntegrity.Items.Count + " orders in list " + e.IndexIntegrity; };
