@@ -166,13 +166,21 @@ namespace DalteRia.Tests
 			GetAndPost("Grid.aspx", page => Assert.Contains("grdCustomers$ctl01$ctl04&#39;,&#39;&#39;)\">VIP</a>", page),
 				(new[] { "__EVENTTARGET", "grdCustomers$ctl01$ctl04", "__EVENTARGUMENT", "" }, answer =>
 				{
-					Assert.Matches("<tr RowKey=\"2\">[\\s\\S]*<tr RowKey=\"3\">", answer);
-					Assert.DoesNotContain("<tr RowKey=\"1\">", answer);
+					// Ada, the current customer, is last by VIP mark: the grid shows her page.
+					Assert.Contains("<tr RowKey=\"1\">", answer);
+					Assert.DoesNotContain("<tr RowKey=\"2\">", answer);
 				}),
+				(new[] { "__EVENTTARGET", "grdCustomers$ctl04$ctl00", "__EVENTARGUMENT", "" }, answer => Assert.Matches("<tr RowKey=\"2\">[\\s\\S]*<tr RowKey=\"3\">", answer)),
 				(new[] { "__EVENTTARGET", "grdCustomers", "__EVENTARGUMENT", "_SELECTITEM=3" }, answer =>
 				{
 					Assert.Contains("PageIndex=\"0\"", answer);
 					Assert.Contains("value=\"Carl Gauss\" maxlength=\"30\"", answer);
+				}),
+				(new[] { "grdCustomers$ctl03$fldNAME", "" }, answer => Assert.DoesNotContain("Saved", answer)),
+				(new[] { "grdCustomers$ctl03$fldNAME", "Carl G." }, answer =>
+				{
+					Assert.Contains("PageIndex=\"0\"", answer);
+					Assert.Contains("<span id=\"lblSelected\">Saved Carl G.</span>", answer);
 				}));
 			GetAndPost("Grid.aspx", page => { }, new[] { "__EVENTTARGET", "grdCustomers$ctl03$ctl00", "__EVENTARGUMENT", "" },
 				answer => Assert.Contains("<span id=\"lblSelected\">Command Orders 2</span>", answer));
@@ -192,13 +200,17 @@ namespace DalteRia.Tests
 				Assert.Contains("value=\"1\" checked=\"checked\"", page);
 				Assert.Contains("<option selected=\"selected\" value=\"O\">Open</option>", page);
 				Assert.Matches("id=\"lstState\">\\s*<option value=\"O\">Open</option>\\s*<option selected=\"selected\" value=\"C\">", page);
-			}, new[] { "cblStatus$1", "I", "rblVip", "0", "ddlState", "C", "lstState", "O" }, answer =>
+			}, (new[] { "cblStatus$1", "I", "rblVip", "0", "ddlState", "C", "lstState", "O" }, answer =>
 			{
 				Assert.Contains("<span id=\"valStatus\">I</span>", answer);
 				Assert.Contains("<span id=\"valVip\">0</span>", answer);
 				Assert.Contains("<span id=\"valState0\">C</span>", answer);
 				Assert.Contains("<span id=\"valState1\">O</span>", answer);
-			});
+			}), (new[] { "cblStatus$1", "I", "rblVip", "0", "ddlState", "C", "lstState", "O" }, answer =>
+			{
+				Assert.Contains("<span id=\"valStatus\">I</span>", answer);
+				Assert.Contains("name=\"cblStatus$1\" checked=\"checked\" value=\"I\"", answer);
+			}));
 		}
 
 		[Fact]

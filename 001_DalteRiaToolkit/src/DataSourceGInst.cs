@@ -118,15 +118,14 @@ namespace DalteRia.Toolkit
 				bSameOrder = bSameOrder && arrSorted[i] == arrBmks[i];
 			if (!bSameOrder)
 			{
-				// Each line in turn goes after the last one; the current position stays, as if the
-				// lines had been read in that order.
-				int iCurLine = ginst.CurrentLine;
+				// Each line in turn goes after the last one; the current line stays the same line.
+				int iCurBmk = ginst.CurrentLine < 0 ? -1 : ginst.LineBookmark(ginst.CurrentLine);
 				foreach (int iBmk in arrSorted)
 				{
 					ginst.SelectLine(ginst.LineFromBookmark(iBmk), false, false);
 					ginst.MoveLineTo(ginst.LineCount - 1);
 				}
-				ginst.SelectLine(iCurLine, false, false);
+				ginst.SelectLine(ginst.LineFromBookmark(iCurBmk), false, false);
 			}
 			return arrSorted;
 		}

@@ -481,6 +481,17 @@ namespace DalteRia.Toolkit.Web
 			}
 		}
 
+		/// <summary>The field, which the page may have read afresh, takes the ticks kept in the view state; a post changes it from there</summary>
+		protected override void LoadViewState(object savedState)
+		{
+			base.LoadViewState(savedState);
+			Field fld = m_fldControlUtil.Field;
+			if (fld != null && fld.Type == FieldType.FIELD_ALPHA)
+				SetFieldValueUsingAlphaItems(fld, base.Items);
+			else if (fld != null && fld.Type == FieldType.FIELD_NUMERIC)
+				SetFieldValueUsingNumItems(fld, base.Items);
+		}
+
 		/// <summary>Updates the field when the selection changes</summary>
 		protected override void OnSelectedIndexChanged(EventArgs e)
 		{
