@@ -31,18 +31,13 @@ namespace DalteRia.Tests
 
 		static Func<bool> FinishWindows() { return Finish("cmdFinish"); }
 
-		/// <summary>
-		/// The errors of a generated C# designer file compiled as the form's other half, with the
-		/// names it takes from the window framework (not built here) declared as it uses them.
-		/// </summary>
-		static string[] CompileDesigner(string dir, string form)
+		/// <summary>The errors of a generated C# project compiled against the references the wizard writes into it.</summary>
+		static string[] CompileProject(string dir)
 		{
-			string framework = "namespace DalteRia { public class DalteRiaInfo : System.ComponentModel.Component { public DalteRiaInfo(System.ComponentModel.IContainer c) { } } }"
-				+ " namespace DalteRia.Framework.Window { public class CardGroupToolbar : System.Windows.Forms.Control { public enum ToolBarSize { Small } public ToolBarSize ToolBarButtonSize; } }"
-				+ " namespace " + Path.GetFileName(dir) + " { partial class " + form + " : System.Windows.Forms.Form { } }";
-			var options = new System.CodeDom.Compiler.CompilerParameters(new[] { "System.dll", "System.Windows.Forms.dll", "System.Drawing.dll", typeof(Application).Assembly.Location });
+			var options = new System.CodeDom.Compiler.CompilerParameters(new[] { "System.dll", "System.Data.dll", "System.Windows.Forms.dll", "System.Drawing.dll",
+				typeof(Application).Assembly.Location, typeof(DalteRia.Toolkit.Window.FldTextBox).Assembly.Location, typeof(DalteRia.Framework.Window.CardGroupHandler).Assembly.Location });
 			var provider = new Microsoft.CSharp.CSharpCodeProvider();
-			var result = provider.CompileAssemblyFromSource(options, File.ReadAllText(Path.Combine(dir, form + ".Designer.cs")), framework);
+			var result = provider.CompileAssemblyFromFile(options, Directory.GetFiles(dir, "*.cs", SearchOption.AllDirectories));
 			return result.Errors.Cast<System.CodeDom.Compiler.CompilerError>().Where(e => !e.IsWarning).Select(e => e.ToString()).ToArray();
 		}
 
@@ -66,6 +61,8 @@ namespace DalteRia.Tests
 			Assert.True(File.Exists(Path.Combine(dir, "TypedInstances", "TypedConfig.xml")));
 			string main = lang == "cs" ? File.ReadAllText(Path.Combine(dir, "Program.cs")) : File.ReadAllText(Path.Combine(dir, "My Project", "Application.myapp"));
 			Assert.Contains("frmCUSTOMERMain", main);
+			if (lang == "cs")
+				Assert.Empty(CompileProject(dir));
 		}
 
 		static string WindowsProject(string lang)
@@ -82,7 +79,7 @@ namespace DalteRia.Tests
 				.Concat(new[] { Select("cboCards", "PRODUCTS"), Select("cboSBCards", "CUSTOMERS"), Click("cmdNext"), SelectForm(), Click("cmdNext"), Click("cmdNext"), FinishWindows() }).ToArray());
 			Assert.Empty(driver.Messages);
 			Assert.Contains("fldLABEL", File.ReadAllText(Path.Combine(dir, "frmPRODUCT.Designer.cs")));
-			Assert.Empty(CompileDesigner(dir, "frmPRODUCT"));
+			Assert.Empty(CompileProject(dir));
 			Assert.Contains("frmPRODUCTMain", File.ReadAllText(Path.Combine(dir, "Program.cs")));
 		}
 

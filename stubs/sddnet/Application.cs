@@ -118,6 +118,41 @@ namespace DalteRia
 			return s_app = new Application();
 		}
 
+		/// <summary>
+		/// An application started on the program and connection of the project's DalteRiaInfo resources: embedded in
+		/// the entry assembly (…DalteRiaInfo.resources), else the file App_GlobalResources/DalteRiaInfo.resx beside it
+		/// or in the current folder.
+		/// </summary>
+		public static Application CreateFromRes()
+		{
+			var values = new System.Collections.Generic.Dictionary<string, string>();
+			System.Reflection.Assembly asm = System.Reflection.Assembly.GetEntryAssembly();
+			string res = asm == null ? null : asm.GetManifestResourceNames().FirstOrDefault(n => n.EndsWith("DalteRiaInfo.resources"));
+			System.Collections.IDictionaryEnumerator e;
+			if (res != null)
+				e = new System.Resources.ResourceReader(asm.GetManifestResourceStream(res)).GetEnumerator();
+			else
+			{
+				string file = new[] { AppDomain.CurrentDomain.BaseDirectory, Environment.CurrentDirectory }
+					.Select(d => Path.Combine(d, "App_GlobalResources", "DalteRiaInfo.resx")).FirstOrDefault(File.Exists);
+				if (file == null)
+					throw new FileNotFoundException("DalteRiaInfo resources not found");
+				e = new System.Resources.ResXResourceReader(file).GetEnumerator();
+			}
+			while (e.MoveNext())
+				values[(string)e.Key] = Convert.ToString(e.Value);
+			Func<string, string> v = k => values.ContainsKey(k) ? values[k] : "";
+			Application app = Create();
+			int lang;
+			int.TryParse(v("Language"), out lang);
+			if (app.Init(v("SysName"), v("PrgName"), v("ConnName"), v("UserName"), v("Pwd"), (LanguageCode)lang, 0) != 0)
+				throw new ApplicationException("The program " + v("SysName") + "." + v("PrgName") + " could not be started");
+			return app;
+		}
+
+		/// <summary>The factory of the typed card and group instances.</summary>
+		public TypedInstanceFactory TypedInstance { get { return TypedInstanceFactory.Of(this); } }
+
 		/// <summary>The application of this process, or null before Create.</summary>
 		public static Application GetApplication() { return s_app; }
 

@@ -1,5 +1,5 @@
 // Stand-in for the DalteRia runtime (sddnet): the field and static-text controls, the connection
-// dialog and the file-security helper.
+// dialog, the file-security helper and the DalteRiaInfo component of generated forms.
 using System;
 using System.Drawing;
 using System.IO;
@@ -21,7 +21,7 @@ namespace DalteRia
 		public bool AutoHScroll { get; set; }
 		public bool AutoVScroll { get; set; }
 		public BorderStyle BorderStyle { get; set; }
-		public ComboBoxStyle ComboBoxStyle { get; set; }
+		public ComboBoxStyle ComboBoxStyle { get; set; } = ComboBoxStyle.DropDownList;
 		public bool HideSelection { get; set; }
 		public bool LeftText { get; set; }
 		public bool Multiline { get; set; }
@@ -59,7 +59,7 @@ namespace DalteRia
 				break;
 			case CtlType.Dropdown:
 			case CtlType.Radio:
-				var cbo = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
+				var cbo = new ComboBox { DropDownStyle = ComboBoxStyle };
 				if (fld != null)
 					for (int i = 0; i < fld.ChoiceList.Count; i++)
 						cbo.Items.Add(fld.ChoiceList.GetCode(i));
@@ -133,7 +133,12 @@ namespace DalteRia
 		public string FieldName { get; set; }
 		public string GroupName { get; set; }
 		public bool Prefix { get; set; }
-		public new HorizontalAlignment TextAlign { get; set; }
+		/// <summary>The text's alignment, set on the label's middle line.</summary>
+		public new HorizontalAlignment TextAlign
+		{
+			get { return base.TextAlign == ContentAlignment.MiddleRight ? HorizontalAlignment.Right : base.TextAlign == ContentAlignment.MiddleCenter ? HorizontalAlignment.Center : HorizontalAlignment.Left; }
+			set { base.TextAlign = value == HorizontalAlignment.Right ? ContentAlignment.MiddleRight : value == HorizontalAlignment.Center ? ContentAlignment.MiddleCenter : ContentAlignment.MiddleLeft; }
+		}
 
 		protected override void OnCreateControl()
 		{
@@ -195,6 +200,19 @@ namespace DalteRia.Dispenser
 		{
 			Console.Error.WriteLine("SCFileSecurity: ACLs are Windows-only; no rights granted to " + account + " on " + path);
 			return false;
+		}
+	}
+}
+
+namespace DalteRia
+{
+	/// <summary>The component a generated form holds: it marks the form as one over the program of its project's DalteRiaInfo.resx.</summary>
+	public class DalteRiaInfo : System.ComponentModel.Component
+	{
+		public DalteRiaInfo(System.ComponentModel.IContainer container)
+		{
+			if (container != null)
+				container.Add(this);
 		}
 	}
 }

@@ -137,6 +137,9 @@ namespace DalteRia
 				m_priority[type] = int.MaxValue;
 		}
 
+		/// <summary>Registers the typed classes of the AssemblyIncludeTypes assemblies loaded.</summary>
+		public void RegisterAll(bool bOverride) { Scan(); }
+
 		public Type GetTypeAssociateWithCard(Card crd) { return Get(m_cards, crd.Name); }
 
 		public Type GetTypeAssociateWithGroup(Group grp) { return Get(m_groups, grp.Name); }
