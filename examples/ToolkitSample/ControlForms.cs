@@ -171,8 +171,11 @@ namespace ToolkitSample
 				Field lineNo = lines.Group.Fields["LINENO"];
 				int last = 0;
 				for (int i = 0; i < lines.LineCount; i++)
-					if (lines.GetFieldValue(lineNo, i, false).Length > 0)
-						last = Math.Max(last, int.Parse(lines.GetFieldValue(lineNo, i, false)));
+				{
+					string no = lines.GetFieldValue(lineNo, i, false);
+					if (no.Length > 0)
+						last = Math.Max(last, int.Parse(no));
+				}
 				if (lineNo.Value.Length == 0)
 					lineNo.Value = (last + 10).ToString();
 			};

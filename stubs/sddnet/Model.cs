@@ -235,33 +235,21 @@ namespace DalteRia
 		GroupInstance Active { get { return Group.ActiveGroupInstance; } }
 
 		/// <summary>The value on the current line of the group's active instance.</summary>
-		public string Value
-		{
-			get { return Active == null ? "" : Active.GetFieldValue(this, Active.CurrentLine, false); }
-			set
-			{
-				GroupInstance ginst = Active;
-				if (ginst == null)
-					return;
-				if (ginst.CurrentLine < 0)
-					ginst.AddBlankLine();
-				ginst.SetFieldValue(this, ginst.CurrentLine, false, SetFieldOpt.None, value);
-			}
-		}
+		public string Value { get { return Get(false); } set { Set(false, value); } }
 
 		/// <summary>The value as typed or shown; set, it is stored in the field's own form (a date as yyyy/MM/dd).</summary>
-		public string ExtValue
+		public string ExtValue { get { return Get(true); } set { Set(true, value); } }
+
+		string Get(bool ext) { return Active == null ? "" : Active.GetFieldValue(this, Active.CurrentLine, ext); }
+
+		void Set(bool ext, string value)
 		{
-			get { return Active == null ? "" : Active.GetFieldValue(this, Active.CurrentLine, true); }
-			set
-			{
-				GroupInstance ginst = Active;
-				if (ginst == null)
-					return;
-				if (ginst.CurrentLine < 0)
-					ginst.AddBlankLine();
-				ginst.SetFieldValue(this, ginst.CurrentLine, true, SetFieldOpt.None, value);
-			}
+			GroupInstance ginst = Active;
+			if (ginst == null)
+				return;
+			if (ginst.CurrentLine < 0)
+				ginst.AddBlankLine();
+			ginst.SetFieldValue(this, ginst.CurrentLine, ext, SetFieldOpt.None, value);
 		}
 
 		/// <summary>An external value in the field's own form; null when it is not of the field's type.</summary>
