@@ -73,8 +73,10 @@ namespace DalteRia.Tests
 				{
 					t1.Show();
 					var since = Find<FldTextBox>(frm, "txtSince");
-					foreach (string typed in new[] { "2", "2019/1", "2019/11/", "2019/11/05" })
+					foreach (string typed in new[] { "2", "2019/1", "2019/11/", "2019/11/0" })
 						since.Text = typed;
+					Assert.Equal("2020/01/15", app.Field("CUSTOMER", "SINCE").Value);
+					since.Text = "2019/11/05";
 					Assert.Equal(new System.DateTime(2019, 11, 5), Find<FldDateTimePicker>(t1, "dtpSince").Value.Date);
 					since.Text = "2019/13/45";
 					Find<Button>(frm, "btnCheck").PerformClick();
@@ -210,6 +212,9 @@ namespace DalteRia.Tests
 				grid.CurrentCell = grid.Rows[2].Cells["QTY"];
 				grid.BeginEdit(false);
 				grid.EditingControl.Text = "4";
+				grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["PRODNO"];
+				grid.CurrentCell = grid.Rows[0].Cells["QTY"];
+				grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["PRODNO"];
 				Find<Button>(frm, "btnSave").PerformClick();
 				grid.Columns["QTY"].Width = 123;
 				Find<Panel>(frm, "pnlButtons").Height = 77;
@@ -226,6 +231,7 @@ namespace DalteRia.Tests
 				var grid = Find<DataGridViewGInst>(frm, "dgvLines");
 				Assert.Equal("5", grid.GroupInstance.GetFieldValue(app.Groups["ORDLINE"].Fields["QTY"], 0, false));
 				Assert.Equal(new[] { "30", "P3", "4" }, new[] { "LINENO", "PRODNO", "QTY" }.Select(f => grid.GroupInstance.GetFieldValue(app.Groups["ORDLINE"].Fields[f], 2, false)));
+				Assert.Equal(3, grid.GroupInstance.LineCount);
 				Assert.Equal(123, grid.Columns["QTY"].Width);
 				Assert.Equal(650, frm.Width);
 				Assert.Equal(77, Find<Panel>(frm, "pnlButtons").Height);
@@ -389,9 +395,22 @@ namespace DalteRia.Tests
 				Assert.Equal("2 orders in list 0", Find<Label>(frm, "lblPicked").Text);
 				Assert.Equal(3, ginst.LineCount);
 
-				ginst.SelectLine(2, false, true);
-				Find<Button>(frm, "btnDelete").PerformClick();
-				Assert.Equal(2, Sample.Customers(app).RootGroupInstance.LineCount);
+				// A click in T7's tree shows Carl in the boxes: Delete deletes him, not the line T12 read.
+				using (Form customers = ControlForms.CustomersTree(app))
+				using (var driver = new FormDriver(FormDriver.Do(() =>
+				{
+					System.Windows.Forms.Application.OpenForms.OfType<CheckIntegrityUI>().Single().Close();
+					return true;
+				})))
+				{
+					customers.Show();
+					var tree = Find<TreeViewCInst>(customers, "tvCustomers");
+					tree.SelectedNode = tree.Nodes[2];
+					Assert.Equal("Carl Gauss", Find<FldTextBox>(frm, "txtName").Text);
+					Find<Button>(frm, "btnDelete").PerformClick();
+				}
+				GroupInstance left = Sample.Customers(app).RootGroupInstance;
+				Assert.Equal(new[] { "Ada Lovelace", "Blaise Pascal" }, Enumerable.Range(0, left.LineCount).Select(i => left.GetFieldValue(left.Group.Fields["NAME"], i, false)));
 
 				var ui = new CheckIntegrityUI(app.DataConnection);
 				Assert.Throws<System.Exception>(() => ui.IsRefencedBy(ginst, new[] { "ORDERS", "ORDLINE" }, new[] { new[] { "CUSTNO" } }, new[] { new[] { "ORDERNO" } }, "", new[] { "" }, ""));
@@ -431,18 +450,32 @@ namespace DalteRia.Tests
 				Assert.Equal("11", app.Field("ORDERS", "ORDERNO").Value);
 
 				var order = (TreeNodeGInst)ada.Nodes[2];
+				order.Expand();
+				Assert.Equal(new[] { "10" }, order.Nodes.Cast<TreeNode>().Select(Key));
 				Assert.Equal(TreeViewCInst.AllowedDropMode.NoDrop, tree.CanDropThere(order, ada));
 				Assert.Equal(TreeViewCInst.AllowedDropMode.ChildDrop, tree.DropNode(order, (TreeNodeGInst)blaise, false));
 				blaise.Expand();
 				Assert.Equal(new[] { "3", "20", "11" }, blaise.Nodes.Cast<TreeNode>().Select(Key));
 				Assert.Equal(new[] { "2", "10" }, ada.Nodes.Cast<TreeNode>().Select(Key));
-				Assert.Equal(order.Text + " moved from " + ada.Text, Find<Label>(frm, "lblLog").Text);
+				// The order and its lines are now Blaise's, in the tree and in the card instance.
+				var movedOrder = (TreeNodeGInst)blaise.Nodes[2];
+				movedOrder.Expand();
+				Assert.Equal(new[] { "10" }, movedOrder.Nodes.Cast<TreeNode>().Select(Key));
+				GroupInstance blaiseOrders = ((TreeNodeGInst)blaise).GroupInstance.GetChild(0, blaise.Index, false, false);
+				Assert.Same(blaiseOrders, movedOrder.GroupInstance);
+				int line = blaiseOrders.LineFromBookmark(movedOrder.LineBookmark);
+				Assert.Equal("11", blaiseOrders.GetFieldValue(app.Groups["ORDERS"].Fields["ORDERNO"], line, false));
+				Assert.Same(blaiseOrders.GetChild(0, line, false, false), ((TreeNodeGInst)movedOrder.Nodes[0]).GroupInstance);
 
 				var kept = (TreeNodeGInst)ada.Nodes[1];
+				kept.Expand();
 				Assert.Equal(TreeViewCInst.AllowedDropMode.ChildDrop, tree.DropNode(kept, (TreeNodeGInst)carl, true));
 				carl.Expand();
 				Assert.Equal(new[] { "10" }, carl.Nodes.Cast<TreeNode>().Select(Key));
+				carl.Nodes[0].Expand();
+				Assert.Equal(new[] { "10", "20" }, carl.Nodes[0].Nodes.Cast<TreeNode>().Select(Key));
 				Assert.Equal(new[] { "2", "10" }, ada.Nodes.Cast<TreeNode>().Select(Key));
+				Assert.Equal(new[] { "10", "20" }, kept.Nodes.Cast<TreeNode>().Select(Key));
 				Assert.Equal(kept.Text + " copied to " + carl.Text, Find<Label>(frm, "lblLog").Text);
 
 				TreeNode products = Find<TreeViewCInst>(frm, "tvCatalog").Nodes[0];

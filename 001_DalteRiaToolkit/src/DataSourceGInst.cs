@@ -10,7 +10,7 @@ using System.ComponentModel;
 
 namespace DalteRia.Toolkit
 {
-	public class DataSourceGInst : CrdGrpControlUtil, IBindingList, ITypedList
+	public class DataSourceGInst : CrdGrpControlUtil, IBindingList, ITypedList, ICancelAddNew
 	{
 		/// <summary>When a choice field shows its description instead of its code.</summary>
 		public enum ShowDescriptionE { Always, Never, NotOnEdit }
@@ -21,6 +21,8 @@ namespace DalteRia.Toolkit
 
 		/// <summary>The row of the line being added, until its edit ends.</summary>
 		internal DataRowGInst m_ginstRowNewLine;
+		/// <summary>Whether a value of the new line's row was set.</summary>
+		bool m_bNewLineEdited;
 
 		public DataSourceGInst(object parent, bool bResDispenserOnly) : base(parent, bResDispenserOnly)
 		{
@@ -158,6 +160,8 @@ namespace DalteRia.Toolkit
 
 		public virtual void OnListChanged(ListChangedEventArgs e)
 		{
+			if (e.ListChangedType == ListChangedType.ItemChanged && m_ginstRowNewLine != null && e.NewIndex == IndexOf(m_ginstRowNewLine))
+				m_bNewLineEdited = true;
 			if (ListChanged != null)
 				ListChanged(this, e);
 		}
@@ -172,9 +176,23 @@ namespace DalteRia.Toolkit
 			ginst.AddBlankLine(true);
 			DataRowGInst row = Row(ginst.LineBookmark(ginst.CurrentLine));
 			m_ginstRowNewLine = row;
+			m_bNewLineEdited = false;
 			OnListChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, IndexOf(row)));
 			return row;
 		}
+
+		/// <summary>Takes back the line just added if it is the one given and no value of its row was set.</summary>
+		public void CancelNew(int itemIndex)
+		{
+			DataRowGInst row = m_ginstRowNewLine;
+			if (row != null && !m_bNewLineEdited && IndexOf(row) == itemIndex)
+			{
+				m_ginstRowNewLine = null;
+				Remove(row);
+			}
+		}
+
+		public void EndNew(int itemIndex) { }
 
 		/// <summary>Adds a copy of the current line.</summary>
 		public void AddDuplicate()

@@ -181,7 +181,11 @@ namespace ToolkitSample
 			};
 			save.Click += delegate
 			{
-				grid.CommitEdit();
+				if (grid.IsCurrentCellInEditMode)
+					grid.CommitEdit();
+				// A line the new row added and left untouched is taken back.
+				if (grid.CurrentCell != null)
+					grid.CancelNewLine(grid.CurrentCell.RowIndex);
 				// Only valid lines are saved: a line in error is marked on its row.
 				for (int i = 0; i < lines.LineCount; i++)
 				{
@@ -423,10 +427,11 @@ namespace ToolkitSample
 			var picked = new Label { Name = "lblPicked", AutoSize = true };
 			Form frm = Customers(app, "T12 Integrity", new FldTextBox { Name = "txtNo", FieldFullName = Customer("CUSTNO") },
 				new FldTextBox { Name = "txtName", FieldFullName = Customer("NAME") }, delete, check, picked);
-			GroupInstance ginst = app.Groups["CUSTOMER"].ActiveGroupInstance;
 			delete.Click += delegate
 			{
-				// The customer checked and deleted is the one read: a number typed over it is dropped.
+				// The customer checked and deleted is the one the boxes show (their group's active instance,
+				// which another form may switch), as read: a number typed over it is dropped.
+				GroupInstance ginst = app.Groups["CUSTOMER"].ActiveGroupInstance;
 				int line = ginst.CurrentLine;
 				ginst.CardInstance.ReadFromDb(false);
 				ginst.SelectLine(line, false, true);
@@ -443,7 +448,7 @@ namespace ToolkitSample
 			check.Click += delegate
 			{
 				using (var ui = new CheckIntegrityUI(app.DataConnection))
-					ui.IsPKExist(ginst, "Check", "Customer " + app.Field("CUSTOMER", "CUSTNO").Value + " exists");
+					ui.IsPKExist(app.Groups["CUSTOMER"].ActiveGroupInstance, "Check", "Customer " + app.Field("CUSTOMER", "CUSTNO").Value + " exists");
 			};
 			return frm;
 		}

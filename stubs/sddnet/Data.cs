@@ -564,12 +564,30 @@ namespace DalteRia
 			m_current = -1;
 		}
 
-		/// <summary>Copies into the current line the source's current line values, field by field name.</summary>
-		public void CopyLineFrom(GroupInstance src, CopyFieldOpt opt, bool validate, bool notify)
+		/// <summary>
+		/// Copies into the current line the source's current line values, field by field name, and, with
+		/// children, its child lines in their order, at every level.
+		/// </summary>
+		public void CopyLineFrom(GroupInstance src, CopyFieldOpt opt, bool children, bool notify)
 		{
 			if (m_current < 0)
 				AddBlankLine(false);
 			CopyValues(src, opt);
+			if (children && CardGroup != null && src.CardGroup != null)
+			{
+				List<GroupInstance> from = src.Children(src.CurrentLine), to = Children(m_current);
+				for (int c = 0; c < from.Count && c < to.Count; c++)
+				{
+					from[c].SaveLinePos();
+					for (int i = 0; i < from[c].LineCount; i++)
+					{
+						from[c].SelectLine(i, false, false);
+						to[c].AddBlankLine(false);
+						to[c].CopyLineFrom(from[c], opt, true, false);
+					}
+					from[c].RestoreLinePos(false);
+				}
+			}
 			if (notify && IsActive)
 				NotifyLineChanged();
 		}
@@ -599,14 +617,14 @@ namespace DalteRia
 				NotifyLineChanged();
 		}
 
-		/// <summary>The child instances of the current line, one per child card group.</summary>
+		/// <summary>The child instances of the current line (with none current, the first line's), one per child card group.</summary>
 		public GroupInstances ChildGroupInstances
 		{
 			get
 			{
-				if (CardGroup == null || m_current < 0)
+				if (CardGroup == null || m_lines.Count == 0)
 					return new GroupInstances(Group, Enumerable.Empty<GroupInstance>());
-				return new GroupInstances(Group, Children(m_current));
+				return new GroupInstances(Group, Children(Math.Max(m_current, 0)));
 			}
 		}
 

@@ -252,14 +252,21 @@ namespace DalteRia
 			ginst.SetFieldValue(this, ginst.CurrentLine, ext, SetFieldOpt.None, value);
 		}
 
-		/// <summary>An external value in the field's own form; null when it is not of the field's type.</summary>
+		/// <summary>
+		/// An external value in the field's own form; null when it is not a whole value of the field's type,
+		/// in the field's form (yyyy/MM/dd) or in the culture's short date form that the date column hands in.
+		/// </summary>
 		internal string ToInternal(string ext)
 		{
 			DateTime dt;
 			if ((Type != FieldType.Date && Type != FieldType.Time && Type != FieldType.DateTime) || ext.Length == 0)
 				return ext;
-			if (DateTime.TryParse(ext, CultureInfo.CurrentCulture, DateTimeStyles.None, out dt)
-				|| DateTime.TryParse(ext, CultureInfo.InvariantCulture, DateTimeStyles.None, out dt))
+			DateTimeFormatInfo dtf = CultureInfo.CurrentCulture.DateTimeFormat;
+			string time = "HH" + dtf.TimeSeparator + "mm" + dtf.TimeSeparator + "ss";
+			string[] own = Type == FieldType.Date ? new[] { "yyyy/MM/dd" } : new[] { "yyyy/MM/dd HH:mm:ss", "HH:mm:ss" };
+			string[] shown = Type == FieldType.Date ? new[] { dtf.ShortDatePattern } : new[] { dtf.ShortDatePattern + " " + time, time };
+			if (DateTime.TryParseExact(ext, own, CultureInfo.InvariantCulture, DateTimeStyles.None, out dt)
+				|| DateTime.TryParseExact(ext, shown, CultureInfo.CurrentCulture, DateTimeStyles.None, out dt))
 				return dt.ToString(Type == FieldType.Date ? "yyyy/MM/dd" : "yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
 			return null;
 		}

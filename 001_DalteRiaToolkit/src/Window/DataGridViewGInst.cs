@@ -291,21 +291,50 @@ namespace DalteRia.Toolkit.Window
 
 		/// <summary>
 		/// Mono's grid never raises RowValidating: there the row left is validated here, as the
-		/// current cell moves to another row, and a row refused stays current.
+		/// current cell moves to another row, and a row refused stays current. Nor does it take back
+		/// the line of a new row left untouched: a move the user makes does.
 		/// </summary>
 		protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
 		{
-			if(Type.GetType("Mono.Runtime") != null && CurrentCell != null && rowIndex >= 0 && rowIndex != CurrentCell.RowIndex)
+			m_iCellMoveDepth++;
+			try
 			{
-				DataGridViewCellCancelEventArgs e = new DataGridViewCellCancelEventArgs(CurrentCell.ColumnIndex, CurrentCell.RowIndex);
-				if(!EndEdit())
-					return false;
-				OnRowValidating(e);
-				if(e.Cancel)
-					return false;
+				if(Type.GetType("Mono.Runtime") != null && CurrentCell != null && rowIndex >= 0 && rowIndex != CurrentCell.RowIndex)
+				{
+					if(m_iCellMoveDepth == 1)
+						CancelNewLine(CurrentCell.RowIndex);
+					DataGridViewCellCancelEventArgs e = new DataGridViewCellCancelEventArgs(CurrentCell.ColumnIndex, CurrentCell.RowIndex);
+					if(!EndEdit())
+						return false;
+					OnRowValidating(e);
+					if(e.Cancel)
+						return false;
+				}
+				return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
 			}
-			return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
+			finally
+			{
+				m_iCellMoveDepth--;
+			}
 		}
+
+		/// <summary>
+		/// Takes back the line the new row added if the row given is its row and was left untouched. Mono's
+		/// grid, which took that line's row for its new row, then makes its new row again.
+		/// </summary>
+		public void CancelNewLine(int iRowIndex)
+		{
+			int iCount = DataSourceGInst.Count;
+			DataSourceGInst.CancelNew(iRowIndex);
+			if(DataSourceGInst.Count != iCount && AllowUserToAddRows && GetGInstLineFromRowIndex(NewRowIndex) != -1)
+			{
+				AllowUserToAddRows = false;
+				AllowUserToAddRows = true;
+			}
+		}
+
+		/// <summary>How deep moves of the current cell are nested: Mono's grid moves it itself within a move.</summary>
+		private int m_iCellMoveDepth = 0;
 
 		/// <summary>
 		/// when the control loose focus and the data has been updated, we need to validate the changes with the model
@@ -420,12 +449,13 @@ namespace DalteRia.Toolkit.Window
 		public event LineSelectedInListEventHandler LineSelectedInList;
 
 		/// <summary>
-		/// Mono's grid also takes the row of the line its new row has just added for its new row:
-		/// that row adds no other line.
+		/// A line is added when the current cell is moved onto the new row. Mono's grid, ending or
+		/// cancelling the new row's edit, moves onto it again itself within that move, or onto the row
+		/// of the line just added: those moves add no line.
 		/// </summary>
 		protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
 		{
-			if(GetGInstLineFromRowIndex(NewRowIndex) == -1)
+			if(m_iCellMoveDepth <= 1 && GetGInstLineFromRowIndex(NewRowIndex) == -1)
 				base.OnUserAddedRow(e);
 		}
 
