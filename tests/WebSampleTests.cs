@@ -170,16 +170,19 @@ namespace DalteRia.Tests
 					Assert.Contains("<tr RowKey=\"1\">", answer);
 					Assert.DoesNotContain("<tr RowKey=\"2\">", answer);
 				}),
-				(new[] { "__EVENTTARGET", "grdCustomers$ctl04$ctl00", "__EVENTARGUMENT", "" }, answer => Assert.Matches("<tr RowKey=\"2\">[\\s\\S]*<tr RowKey=\"3\">", answer)),
-				(new[] { "__EVENTTARGET", "grdCustomers", "__EVENTARGUMENT", "_SELECTITEM=3" }, answer =>
+				// Sorted by name, Carl's name emptied: the refused post shows his own row, whose next post saves him.
+				(new[] { "__EVENTTARGET", "grdCustomers$ctl01$ctl02", "__EVENTARGUMENT", "" }, answer => Assert.Matches("<tr RowKey=\"1\">[\\s\\S]*<tr RowKey=\"2\">", answer)),
+				(new[] { "__EVENTTARGET", "grdCustomers$ctl05$ctl01", "__EVENTARGUMENT", "" }, answer => Assert.Contains("<tr RowKey=\"3\">", answer)),
+				(new[] { "__EVENTTARGET", "grdCustomers", "__EVENTARGUMENT", "_SELECTITEM=3" }, answer => Assert.Contains("value=\"Carl Gauss\" maxlength=\"30\"", answer)),
+				(new[] { "grdCustomers$ctl02$fldNAME", "" }, answer =>
 				{
-					Assert.Contains("PageIndex=\"0\"", answer);
-					Assert.Contains("value=\"Carl Gauss\" maxlength=\"30\"", answer);
+					Assert.DoesNotContain("Saved", answer);
+					Assert.Contains("value=\"3\" maxlength=\"6\" name=\"grdCustomers$ctl02$fldCUSTNO\"", answer);
+					Assert.Contains("style=\"color:Red;\">Name: a value is required</span>", answer);
 				}),
-				(new[] { "grdCustomers$ctl03$fldNAME", "" }, answer => Assert.DoesNotContain("Saved", answer)),
-				(new[] { "grdCustomers$ctl03$fldNAME", "Carl G." }, answer =>
+				(new[] { "grdCustomers$ctl02$fldNAME", "Carl G." }, answer =>
 				{
-					Assert.Contains("PageIndex=\"0\"", answer);
+					Assert.Contains("PageIndex=\"1\"", answer);
 					Assert.Contains("<span id=\"lblSelected\">Saved Carl G.</span>", answer);
 				}));
 			GetAndPost("Grid.aspx", page => { }, new[] { "__EVENTTARGET", "grdCustomers$ctl03$ctl00", "__EVENTARGUMENT", "" },

@@ -68,22 +68,19 @@ namespace DalteRia.Toolkit
 				GroupInstance = grp.ActiveGroupInstance;
 		}
 
-		/// <summary>"FIELD" or "FIELD DESC": the order the rows are listed in.</summary>
+		/// <summary>"FIELD" or "FIELD DESC": the order the rows are listed in, applied as it is set.</summary>
 		public string Sort
 		{
 			get { return m_strSort; }
 			set
 			{
 				m_strSort = value;
+				OrderLines();
 				OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
 			}
 		}
 
-		/// <summary>
-		/// The bookmarks of the lines not deleted, in the order they are listed. A sort orders the
-		/// group instance's lines themselves (a stable sort), so that a row's position in the list
-		/// is its line's among the lines not deleted, as the grids' paging takes it.
-		/// </summary>
+		/// <summary>The bookmarks of the lines not deleted, in their order.</summary>
 		List<int> Bookmarks()
 		{
 			GroupInstance ginst = GroupInstance;
@@ -93,10 +90,22 @@ namespace DalteRia.Toolkit
 			for (int i = 0; i < ginst.LineCount; i++)
 				if (ginst.ThisLineState(i) != LineState.Deleted)
 					arrBmks.Add(ginst.LineBookmark(i));
+			return arrBmks;
+		}
+
+		/// <summary>
+		/// Orders the group instance's lines themselves as the sort lists them (a stable sort), so that a
+		/// row's position in the list is its line's among the lines not deleted, as the grids' paging takes
+		/// it. The web grid sets the sort as it binds: its rows keep their lines until it binds again.
+		/// </summary>
+		void OrderLines()
+		{
+			GroupInstance ginst = GroupInstance;
+			List<int> arrBmks = Bookmarks();
 			string[] arrParts = (m_strSort == null) ? new string[0] : m_strSort.Trim().Split(' ');
-			Field fld = (arrParts.Length == 0 || arrParts[0] == string.Empty) ? null : Group.Fields.Find(arrParts[0]);
+			Field fld = (ginst == null || arrParts.Length == 0 || arrParts[0] == string.Empty) ? null : Group.Fields.Find(arrParts[0]);
 			if (fld == null)
-				return arrBmks;
+				return;
 			int iSign = (arrParts.Length > 1 && string.Compare(arrParts[1], "DESC", true) == 0) ? -1 : 1;
 			// The keys are read once, then sorted with their bookmarks.
 			List<int> arrSorted = new List<int>(arrBmks);
@@ -129,7 +138,6 @@ namespace DalteRia.Toolkit
 				}
 				ginst.SelectLine(ginst.LineFromBookmark(iCurBmk), false, false);
 			}
-			return arrSorted;
 		}
 
 		DataRowGInst Row(int iBmk)

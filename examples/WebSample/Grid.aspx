@@ -44,8 +44,11 @@
 		// Saved only when the posted values pass the validators.
 		if (!IsValid)
 			return;
-		m_cinst.UpdateToDb();
-		lblSelected.Text = "Saved " + DalteRia.Application.GetApplication().Field("CUSTOMER", "NAME").Value;
+		// A failed save shows the connection's error message.
+		if (m_cinst.UpdateToDb() != 0)
+			lblSelected.Text = DalteRia.Application.GetApplication().DataConnection.ErrorMessage;
+		else
+			lblSelected.Text = "Saved " + DalteRia.Application.GetApplication().Field("CUSTOMER", "NAME").Value;
 	}
 
 	// W8: the button column's command, with the row's key.

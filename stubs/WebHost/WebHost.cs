@@ -103,10 +103,24 @@ namespace WebHost
 				}
 				catch (Exception ex)
 				{
-					ctx.Response.StatusCode = 500;
+					// A visitor gone before the answer was written leaves the host serving the next one.
+					Console.Error.WriteLine(ex);
+					try
+					{
+						ctx.Response.StatusCode = 500;
+					}
+					catch (InvalidOperationException)
+					{
+					}
+				}
+				try
+				{
+					ctx.Response.Close();
+				}
+				catch (Exception ex)
+				{
 					Console.Error.WriteLine(ex);
 				}
-				ctx.Response.Close();
 			}
 		}
 	}
