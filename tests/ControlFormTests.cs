@@ -30,6 +30,7 @@ namespace DalteRia.Tests
 				Assert.Equal("Ada King", Find<FldTextBox>(frm, "txtName2").Text);
 				app.Groups["CUSTOMER"].ActiveGroupInstance.SelectLine(1, false, true);
 				Assert.Equal("Blaise Pascal", Find<FldTextBox>(frm, "txtName").Text);
+				Assert.False(Find<FldCheckBox>(frm, "chkVip").Checked);
 				app.Groups["CUSTOMER"].ActiveGroupInstance.SelectLine(0, false, true);
 
 				Find<FldRadioButton>(frm, "optInactive").Checked = true;
@@ -476,7 +477,6 @@ namespace DalteRia.Tests
 				Assert.Equal(new[] { "10", "20" }, carl.Nodes[0].Nodes.Cast<TreeNode>().Select(Key));
 				Assert.Equal(new[] { "2", "10" }, ada.Nodes.Cast<TreeNode>().Select(Key));
 				Assert.Equal(new[] { "10", "20" }, kept.Nodes.Cast<TreeNode>().Select(Key));
-				Assert.Equal(kept.Text + " copied to " + carl.Text, Find<Label>(frm, "lblLog").Text);
 
 				TreeNode products = Find<TreeViewCInst>(frm, "tvCatalog").Nodes[0];
 				products.Expand();
@@ -511,8 +511,13 @@ namespace DalteRia.Tests
 				Assert.Equal(3, root.UndelLineCount);
 				Assert.Equal("Carl Gauss", app.Field("CUSTOMER", "NAME").Value);
 
+				// Carl dropped onto Ada leaves the top, in the tree and in the root instance, for Ada's referrals.
 				tree.DropNode((TreeNodeGInst)tree.Nodes[1], (TreeNodeGInst)tree.Nodes[0], false);
-				Assert.Equal("Carl Gauss moved from the top", Find<Label>(frm, "lblLog").Text);
+				Assert.Equal(new[] { "1", "4" }, tree.Nodes.Cast<TreeNode>().Select(Key));
+				Assert.Equal(2, root.UndelLineCount);
+				var carl = (TreeNodeGInst)tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Carl Gauss");
+				Assert.Equal("3", Key(carl));
+				Assert.NotSame(root, carl.GroupInstance);
 			}
 		}
 

@@ -59,14 +59,14 @@ namespace DalteRia.Tests
 			Assert.Contains("class CCCUSTOMERS", File.ReadAllText(Path.Combine(dir, "CCCUSTOMERS.cs")));
 
 			var folder = new PlainFolder(dir);
-			TypedInstanceGenBase.SaveConfigInfo(folder, "DEMO", "ORDERS", "SAMPLE", "demo", LanguageCode.English, "C", "G", "g", "f", "Ns", "Root", "CB", "GB", true);
+			TypedInstanceGenBase.SaveConfigInfo(folder, "DEMO", "ORDERS", "SAMPLE", "demo", LanguageCode.English, "C", "G", "g", "f", "Ns", "Root", "CB", "GB", false);
 			string sys, prog, con, usr, cp, gp, gip, fp, ns, rns, cb, gb;
 			LanguageCode lang;
 			bool ws;
 			TypedInstanceGenBase.ExtractConfigInfo(folder, out sys, out prog, out con, out usr, out lang, out cp, out gp, out gip, out fp, out ns, out rns, out cb, out gb, out ws);
 			Assert.Equal(new[] { "DEMO", "ORDERS", "SAMPLE", "demo", "C", "G", "g", "f", "Ns", "Root", "CB", "GB" }, new[] { sys, prog, con, usr, cp, gp, gip, fp, ns, rns, cb, gb });
 			Assert.Equal(LanguageCode.English, lang);
-			Assert.True(ws);
+			Assert.False(ws);
 		}
 
 		[Fact]
@@ -176,10 +176,18 @@ namespace DalteRia.Tests
 		}
 
 		[Fact]
-		public void KeywordSearchSkipsQuotesAndComments()
+		public void KeywordSearchSkipsQuotesCommentsParenthesesAndWordEnds()
 		{
 			string text = "SELECT 'end' FROM T <!-- end --> WHERE X = 1 END";
 			Assert.EndsWith("END at " + text.LastIndexOf("END"), DataJobs.KeywordSearch(text));
+			Assert.EndsWith("END at -1", DataJobs.KeywordSearch("append"));
+
+			text = "x = \"end\" <!-- end --> ( end ) END ;";
+			int pos;
+			int after = StringUtility.StrFindKeyword(text, 0, out pos, "end", StringUtility.SearchTypeE.SK_IGNORE_CASE
+				| StringUtility.SearchTypeE.SK_NOT_IN_DOUBLE_QUOTE | StringUtility.SearchTypeE.SK_NOT_IN_COMMENT | StringUtility.SearchTypeE.SK_NOT_IN_PARENTHESES);
+			Assert.Equal(text.IndexOf("END"), pos);
+			Assert.Equal(pos + 3, after);
 		}
 	}
 }

@@ -3,7 +3,7 @@
 // forms and classes with only the members the generated code uses, enough for a generated
 // application to start and edit its cards over the runtime: a selection buffer listed beside the
 // card's child editor, card group handlers that follow their father's current line, toolbars that
-// step through the lines and save them.
+// step through the lines, add, duplicate, delete and save them.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -82,6 +82,38 @@ namespace DalteRia.Framework.Window
 				LineChanged(this, EventArgs.Empty);
 		}
 
+		public bool InsertNewLine()
+		{
+			GroupInstance.AddBlankLine(false);
+			SelectLine(GroupInstance.LineCount - 1);
+			return true;
+		}
+
+		public bool DuplicateLine()
+		{
+			GroupInstance.DuplicateLine();
+			SelectLine(GroupInstance.CurrentLine);
+			return true;
+		}
+
+		public bool DeleteCurrentLine()
+		{
+			GroupInstance.DeleteLine();
+			SelectLine(GroupInstance.CurrentLine);
+			return true;
+		}
+
+		/// <summary>Saves the card once the current line is valid; a failed save tells the connection's error.</summary>
+		public bool SaveLine()
+		{
+			if (GroupInstance.ValidActiveLine(true) != 0)
+				return false;
+			if (GroupInstance.CardInstance.UpdateToDb() == 0)
+				return true;
+			MessageBox.Show(GroupInstance.Application.DataConnection.ErrorMessage, "Save");
+			return false;
+		}
+
 		public void Dispose()
 		{
 			if (m_father != null)
@@ -89,7 +121,10 @@ namespace DalteRia.Framework.Window
 		}
 	}
 
-	/// <summary>A card group's toolbar: steps through its lines, adds one, saves the card.</summary>
+	/// <summary>
+	/// A card group's toolbar: steps through its lines, adds, duplicates and deletes one, saves the card.
+	/// On a child editor it does so through the editor, whose overrides a generated application writes.
+	/// </summary>
 	public class CardGroupToolbar : FlowLayoutPanel
 	{
 		public enum ToolBarSize { Small, Big }
@@ -98,9 +133,9 @@ namespace DalteRia.Framework.Window
 
 		public CardGroupToolbar()
 		{
-			foreach (string strText in new[] { "<", ">", "+", "Save" })
+			foreach (string strText in new[] { "<", ">", "+", "Dup", "Del", "Save" })
 			{
-				var btn = new Button { Text = strText, Width = strText.Length > 1 ? 60 : 30, Height = 22, Margin = new Padding(1) };
+				var btn = new Button { Name = "btn" + strText, Text = strText, Width = strText.Length > 1 ? 50 : 30, Height = 22, Margin = new Padding(1) };
 				btn.Click += OnButton;
 				Controls.Add(btn);
 			}
@@ -119,15 +154,17 @@ namespace DalteRia.Framework.Window
 			GroupInstance ginst = m_handler == null ? null : m_handler.GroupInstance;
 			if (ginst == null)
 				return;
+			var editor = FindForm() as frmSBChildEditor;
+			if (editor != null && editor.Handler != m_handler)
+				editor = null;
 			switch (((Button)sender).Text)
 			{
 			case "<": if (ginst.CurrentLine > 0) m_handler.SelectLine(ginst.CurrentLine - 1); break;
 			case ">": if (ginst.CurrentLine + 1 < ginst.LineCount) m_handler.SelectLine(ginst.CurrentLine + 1); break;
-			case "+": ginst.AddBlankLine(false); m_handler.SelectLine(ginst.LineCount - 1); break;
-			default:
-				if (ValidateCurLine() && ginst.CardInstance.UpdateToDb() != 0)
-					MessageBox.Show(ginst.Application.DataConnection.ErrorMessage, "Save");
-				break;
+			case "+": if (editor != null) editor.InsertNewLine(true); else m_handler.InsertNewLine(); break;
+			case "Dup": if (editor != null) editor.DuplicateLine(); else m_handler.DuplicateLine(); break;
+			case "Del": if (editor != null) editor.DeleteCurrentLine(); else m_handler.DeleteCurrentLine(); break;
+			default: if (editor != null) editor.SaveLine(); else m_handler.SaveLine(); break;
 			}
 		}
 
@@ -259,46 +296,13 @@ namespace DalteRia.Framework.Window
 			return false;
 		}
 
-		public virtual bool InsertNewLine(bool bAtEnd)
-		{
-			Handler.GroupInstance.AddBlankLine(false);
-			Handler.SelectLine(Handler.GroupInstance.LineCount - 1);
-			return true;
-		}
+		public virtual bool InsertNewLine(bool bAtEnd) { return Handler.InsertNewLine(); }
 
-		public virtual bool DuplicateLine()
-		{
-			Handler.GroupInstance.DuplicateLine();
-			Handler.SelectLine(Handler.GroupInstance.CurrentLine);
-			return true;
-		}
+		public virtual bool DuplicateLine() { return Handler.DuplicateLine(); }
 
-		public virtual bool DeleteCurrentLine()
-		{
-			Handler.GroupInstance.DeleteLine();
-			Handler.SelectLine(Handler.GroupInstance.CurrentLine);
-			return true;
-		}
+		public virtual bool DeleteCurrentLine() { return Handler.DeleteCurrentLine(); }
 
-		public virtual bool SaveLine()
-		{
-			return Handler.GroupInstance.ValidActiveLine(true) == 0 && CardInstance.UpdateToDb() == 0;
-		}
-	}
-
-	/// <summary>A card's top form without a selection buffer: reads the card and edits its root card group.</summary>
-	public class frmTopBaseEditor : frmSBEditorBase
-	{
-		public frmSBChildEditor CardFramework { get; private set; }
-		public CardGroupHandler Handler { get { return CardFramework.Handler; } }
-		public CardGroup CardGroup { get { return CardFramework.CardGroup; } }
-
-		public void InitV(DalteRia.Application app, string strCfgFile, string strFormName, string strCardName, object objReserved1, object objReserved2)
-		{
-			InitEditor(app, new UIConfigurationHelper(strCfgFile), null, null);
-			CardFramework = new frmSBChildEditor(this, strCardName, 0);
-			CardFramework.AttachChildEditor(new Panel());
-		}
+		public virtual bool SaveLine() { return Handler.SaveLine(); }
 	}
 
 	/// <summary>A child card group's form, opened from its father's: edits the lines below the father's current line.</summary>
@@ -338,10 +342,4 @@ namespace DalteRia.Framework.Window
 
 	/// <summary>A form with a menu, the base a group form may take.</summary>
 	public class SCMenuForm : Form { }
-}
-
-namespace DalteRia.Framework.Window.Ext
-{
-	/// <summary>The selection buffer's editor of the DotNetBar extension: here the plain one.</summary>
-	public class frmListViewSBEditor : frmSBEditorListView { }
 }

@@ -255,7 +255,7 @@ namespace DalteRia.Toolkit.Web
 					case FieldType.ModifUserType                :  strType = "String";    break;
 
 					case FieldType.ActionCounterType            :
-					case FieldType.AutoCounterType              :  strType = "int";       break;
+					case FieldType.AutoCounterType              :  strType = "Integer";   break;
 
 					case FieldType.NumericIntType               : 
 						if (fld.MaxSize < 10)
