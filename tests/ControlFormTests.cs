@@ -207,14 +207,20 @@ namespace DalteRia.Tests
 				Assert.Equal("Not saved: a value of this line is not valid", grid.Rows[0].ErrorText);
 				grid.BeginEdit(false);
 				grid.EditingControl.Text = "5";
+				Find<Button>(frm, "btnSave").PerformClick();
+				Assert.Equal("", grid.Rows[0].ErrorText);
+				// The new row's cells entered one after the other before a value is typed: its line stays.
 				grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["PRODNO"];
-				grid.BeginEdit(false);
-				grid.EditingControl.Text = "P3";
 				grid.CurrentCell = grid.Rows[2].Cells["QTY"];
 				grid.BeginEdit(false);
 				grid.EditingControl.Text = "4";
+				grid.CurrentCell = grid.Rows[2].Cells["PRODNO"];
+				grid.BeginEdit(false);
+				grid.EditingControl.Text = "P3";
+				// A new row left untouched: its line is taken back as the user moves off it.
 				grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["PRODNO"];
 				grid.CurrentCell = grid.Rows[0].Cells["QTY"];
+				Assert.Equal(3, grid.GroupInstance.LineCount);
 				grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["PRODNO"];
 				Find<Button>(frm, "btnSave").PerformClick();
 				grid.Columns["QTY"].Width = 123;
@@ -396,7 +402,7 @@ namespace DalteRia.Tests
 				Assert.Equal("2 orders in list 0", Find<Label>(frm, "lblPicked").Text);
 				Assert.Equal(3, ginst.LineCount);
 
-				// A click in T7's tree shows Carl in the boxes: Delete deletes him, not the line T12 read.
+				// A click on Carl under Blaise, his referrer, in T7's tree shows him in the boxes: Delete deletes him.
 				using (Form customers = ControlForms.CustomersTree(app))
 				using (var driver = new FormDriver(FormDriver.Do(() =>
 				{
@@ -406,7 +412,9 @@ namespace DalteRia.Tests
 				{
 					customers.Show();
 					var tree = Find<TreeViewCInst>(customers, "tvCustomers");
-					tree.SelectedNode = tree.Nodes[2];
+					tree.Nodes[0].Expand();
+					tree.Nodes[0].Nodes[0].Expand();
+					tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0];
 					Assert.Equal("Carl Gauss", Find<FldTextBox>(frm, "txtName").Text);
 					Find<Button>(frm, "btnDelete").PerformClick();
 				}
@@ -458,6 +466,7 @@ namespace DalteRia.Tests
 				blaise.Expand();
 				Assert.Equal(new[] { "3", "20", "11" }, blaise.Nodes.Cast<TreeNode>().Select(Key));
 				Assert.Equal(new[] { "2", "10" }, ada.Nodes.Cast<TreeNode>().Select(Key));
+				Assert.Equal("11 moved from Ada Lovelace", Find<Label>(frm, "lblLog").Text);
 				// The order and its lines are now Blaise's, in the tree and in the card instance.
 				var movedOrder = (TreeNodeGInst)blaise.Nodes[2];
 				movedOrder.Expand();
@@ -477,6 +486,7 @@ namespace DalteRia.Tests
 				Assert.Equal(new[] { "10", "20" }, carl.Nodes[0].Nodes.Cast<TreeNode>().Select(Key));
 				Assert.Equal(new[] { "2", "10" }, ada.Nodes.Cast<TreeNode>().Select(Key));
 				Assert.Equal(new[] { "10", "20" }, kept.Nodes.Cast<TreeNode>().Select(Key));
+				Assert.Equal(kept.Text + " copied to " + carl.Text, Find<Label>(frm, "lblLog").Text);
 
 				TreeNode products = Find<TreeViewCInst>(frm, "tvCatalog").Nodes[0];
 				products.Expand();
@@ -514,6 +524,7 @@ namespace DalteRia.Tests
 				// Carl dropped onto Ada leaves the top, in the tree and in the root instance, for Ada's referrals.
 				tree.DropNode((TreeNodeGInst)tree.Nodes[1], (TreeNodeGInst)tree.Nodes[0], false);
 				Assert.Equal(new[] { "1", "4" }, tree.Nodes.Cast<TreeNode>().Select(Key));
+				Assert.Equal("Carl Gauss moved from the top", Find<Label>(frm, "lblLog").Text);
 				Assert.Equal(2, root.UndelLineCount);
 				var carl = (TreeNodeGInst)tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Carl Gauss");
 				Assert.Equal("3", Key(carl));

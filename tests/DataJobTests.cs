@@ -181,6 +181,7 @@ namespace DalteRia.Tests
 			string text = "SELECT 'end' FROM T <!-- end --> WHERE X = 1 END";
 			Assert.EndsWith("END at " + text.LastIndexOf("END"), DataJobs.KeywordSearch(text));
 			Assert.EndsWith("END at -1", DataJobs.KeywordSearch("append"));
+			Assert.EndsWith("END at 27", DataJobs.KeywordSearch("SELECT ENDX, ENDING FROM T END"));
 
 			text = "x = \"end\" <!-- end --> ( end ) END ;";
 			int pos;

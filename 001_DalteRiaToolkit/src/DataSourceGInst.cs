@@ -23,6 +23,8 @@ namespace DalteRia.Toolkit
 		internal DataRowGInst m_ginstRowNewLine;
 		/// <summary>Whether a value of the new line's row was set.</summary>
 		bool m_bNewLineEdited;
+		/// <summary>Set while the current cell moves within a row: Mono's grid cancels the new row's edit at each move.</summary>
+		internal bool m_bKeepNewLine;
 
 		public DataSourceGInst(object parent, bool bResDispenserOnly) : base(parent, bResDispenserOnly)
 		{
@@ -193,7 +195,7 @@ namespace DalteRia.Toolkit
 		public void CancelNew(int itemIndex)
 		{
 			DataRowGInst row = m_ginstRowNewLine;
-			if (row != null && !m_bNewLineEdited && IndexOf(row) == itemIndex)
+			if (row != null && !m_bNewLineEdited && !m_bKeepNewLine && IndexOf(row) == itemIndex)
 			{
 				m_ginstRowNewLine = null;
 				Remove(row);

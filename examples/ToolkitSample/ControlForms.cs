@@ -186,15 +186,16 @@ namespace ToolkitSample
 				// A line the new row added and left untouched is taken back.
 				if (grid.CurrentCell != null)
 					grid.CancelNewLine(grid.CurrentCell.RowIndex);
-				// Only valid lines are saved: a line in error is marked on its row.
-				for (int i = 0; i < lines.LineCount; i++)
+				// Only valid lines are saved: a line in error is marked on its row, the others' marks cleared.
+				for (int i = 0, row = 0; i < lines.LineCount; i++)
 				{
 					lines.SelectLine(i, false, false);
-					if (lines.ThisLineState(i) != LineState.Deleted && lines.ValidActiveLine(false) != 0)
-					{
-						grid.Rows[i].ErrorText = "Not saved: a value of this line is not valid";
+					if (lines.ThisLineState(i) == LineState.Deleted)
+						continue;
+					bool valid = lines.ValidActiveLine(false) == 0;
+					grid.Rows[row++].ErrorText = valid ? "" : "Not saved: a value of this line is not valid";
+					if (!valid)
 						return;
-					}
 				}
 				if (lines.CardInstance.UpdateToDb() != 0)
 					MessageBox.Show(app.DataConnection.ErrorMessage, frm.Text);
@@ -427,14 +428,26 @@ namespace ToolkitSample
 			var picked = new Label { Name = "lblPicked", AutoSize = true };
 			Form frm = Customers(app, "T12 Integrity", new FldTextBox { Name = "txtNo", FieldFullName = Customer("CUSTNO") },
 				new FldTextBox { Name = "txtName", FieldFullName = Customer("NAME") }, delete, check, picked);
+			// Each customer's number as the boxes showed it before it was typed over, by instance and line.
+			Field custNo = app.Field("CUSTOMER", "CUSTNO");
+			var shownNos = new Dictionary<Tuple<GroupInstance, int>, string>();
+			FldChangeEventHandler follow = delegate
+			{
+				GroupInstance g = custNo.Group.ActiveGroupInstance;
+				if (g.CurrentLine >= 0 && g.ThisLineState(g.CurrentLine) != LineState.Updated)
+					shownNos[Tuple.Create(g, g.LineBookmark(g.CurrentLine))] = custNo.Value;
+			};
+			follow(null, null);
+			app.FldChange += follow;
+			frm.FormClosed += delegate { app.FldChange -= follow; };
 			delete.Click += delegate
 			{
 				// The customer checked and deleted is the one the boxes show (their group's active instance,
-				// which another form may switch), as read: a number typed over it is dropped.
+				// which another form may switch, whatever read it): a number typed over it is dropped.
 				GroupInstance ginst = app.Groups["CUSTOMER"].ActiveGroupInstance;
-				int line = ginst.CurrentLine;
-				ginst.CardInstance.ReadFromDb(false);
-				ginst.SelectLine(line, false, true);
+				string no;
+				if (ginst.CurrentLine >= 0 && shownNos.TryGetValue(Tuple.Create(ginst, ginst.LineBookmark(ginst.CurrentLine)), out no))
+					custNo.Value = no;
 				using (var ui = new CheckIntegrityUI(app.DataConnection))
 				{
 					ui.IntegrityClick += delegate(object sender, CheckIntegrityUI.IntegrityEventArgs e) { picked.Text = e.ListBoxIntegrity.Items.Count + " orders in list " + e.IndexIntegrity; };

@@ -252,12 +252,13 @@ namespace ToolkitSample
 				+ string.Join(",", Util.BuildPrimaryKey(grp, false)) + " " + app.Field("CUSTOMER", "NAME").Value;
 		}
 
-		/// <summary>D10: where END stands outside quotes and comments.</summary>
+		/// <summary>D10: where END stands as a whole word outside quotes and comments.</summary>
 		public static string KeywordSearch(string text)
 		{
 			int pos;
 			StringUtility.StrFindKeyword(text, 0, out pos, "END", StringUtility.SearchTypeE.SK_IGNORE_CASE | StringUtility.SearchTypeE.SK_NOT_IN_SIMPLE_QUOTE
-				| StringUtility.SearchTypeE.SK_NOT_IN_COMMENT | StringUtility.SearchTypeE.SK_NON_ALNUM_BEFORE);
+				| StringUtility.SearchTypeE.SK_NOT_IN_COMMENT | StringUtility.SearchTypeE.SK_NON_ALNUM_BEFORE
+				| StringUtility.SearchTypeE.SK_NON_ALNUM_AFTER);
 			return text + Environment.NewLine + new string(' ', Math.Max(pos, 0)) + "^ END at " + pos;
 		}
 	}

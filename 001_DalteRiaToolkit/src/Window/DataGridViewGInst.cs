@@ -44,6 +44,8 @@ namespace DalteRia.Toolkit.Window
 	{
 		private DataSourceGInst m_dataSourceGInst;
 		private FieldSelector m_fldSelector;
+		/// <summary>How deep moves of the current cell are nested: Mono's grid moves it itself within a move.</summary>
+		private int m_iCellMoveDepth = 0;
 
 		/// <summary>Construct a new DataGridView </summary>
 		public DataGridViewGInst() : base()
@@ -292,13 +294,18 @@ namespace DalteRia.Toolkit.Window
 		/// <summary>
 		/// Mono's grid never raises RowValidating: there the row left is validated here, as the
 		/// current cell moves to another row, and a row refused stays current. Nor does it take back
-		/// the line of a new row left untouched: a move the user makes does.
+		/// the line of a new row left untouched: a move the user makes does. It cancels the new row's edit
+		/// at every move, within the row too: a move within the row keeps the row's line.
 		/// </summary>
 		protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
 		{
 			m_iCellMoveDepth++;
+			DataSourceGInst sorg = DataSourceGInst;
+			bool bKeepNewLine = sorg != null && sorg.m_bKeepNewLine;
 			try
 			{
+				if(sorg != null && Type.GetType("Mono.Runtime") != null && CurrentCell != null && rowIndex == CurrentCell.RowIndex)
+					sorg.m_bKeepNewLine = true;
 				if(Type.GetType("Mono.Runtime") != null && CurrentCell != null && rowIndex >= 0 && rowIndex != CurrentCell.RowIndex)
 				{
 					if(m_iCellMoveDepth == 1)
@@ -314,6 +321,8 @@ namespace DalteRia.Toolkit.Window
 			}
 			finally
 			{
+				if(sorg != null)
+					sorg.m_bKeepNewLine = bKeepNewLine;
 				m_iCellMoveDepth--;
 			}
 		}
@@ -332,9 +341,6 @@ namespace DalteRia.Toolkit.Window
 				AllowUserToAddRows = true;
 			}
 		}
-
-		/// <summary>How deep moves of the current cell are nested: Mono's grid moves it itself within a move.</summary>
-		private int m_iCellMoveDepth = 0;
 
 		/// <summary>
 		/// when the control loose focus and the data has been updated, we need to validate the changes with the model
