@@ -180,11 +180,15 @@ namespace DalteRia.Tests
 					Assert.Contains("value=\"3\" maxlength=\"6\" name=\"grdCustomers$ctl02$fldCUSTNO\"", answer);
 					Assert.Contains("style=\"color:Red;\">Name: a value is required</span>", answer);
 				}),
-				(new[] { "grdCustomers$ctl02$fldNAME", "Carl G." }, answer =>
+				// Renamed, he goes first: the edit row, where the next post goes, stays on him on the first page.
+				(new[] { "grdCustomers$ctl02$fldNAME", "Aaron Gauss" }, answer =>
 				{
-					Assert.Contains("PageIndex=\"1\"", answer);
-					Assert.Contains("<span id=\"lblSelected\">Saved Carl G.</span>", answer);
-				}));
+					Assert.Contains("PageIndex=\"0\"", answer);
+					Assert.Contains("<span id=\"lblSelected\">Saved Aaron Gauss</span>", answer);
+					Assert.Contains("value=\"3\" maxlength=\"6\" name=\"grdCustomers$ctl02$fldCUSTNO\"", answer);
+				}),
+				(new[] { "grdCustomers$ctl02$fldNAME", "Aaron G." }, answer =>
+					Assert.Matches("value=\"3\" maxlength=\"6\" name=\"grdCustomers\\$ctl02\\$fldCUSTNO\"[\\s\\S]*value=\"Aaron G.\" maxlength=\"30\" name=\"grdCustomers\\$ctl02\\$fldNAME\"", answer)));
 			GetAndPost("Grid.aspx", page => { }, new[] { "__EVENTTARGET", "grdCustomers$ctl03$ctl00", "__EVENTARGUMENT", "" },
 				answer => Assert.Contains("<span id=\"lblSelected\">Command Orders 2</span>", answer));
 		}

@@ -46,9 +46,23 @@
 			return;
 		// A failed save shows the connection's error message.
 		if (m_cinst.UpdateToDb() != 0)
+		{
 			lblSelected.Text = DalteRia.Application.GetApplication().DataConnection.ErrorMessage;
-		else
-			lblSelected.Text = "Saved " + DalteRia.Application.GetApplication().Field("CUSTOMER", "NAME").Value;
+			return;
+		}
+		lblSelected.Text = "Saved " + DalteRia.Application.GetApplication().Field("CUSTOMER", "NAME").Value;
+		// The saved customer may now stand elsewhere in the sort: the grid binds again on the customers read
+		// as the next request reads them, its edit row on him, on his page.
+		if (ViewState["Editing"] == null)
+			return;
+		ViewState["Editing"] = DalteRia.Application.GetApplication().Field("CUSTOMER", "CUSTNO").Value;
+		m_cinst.ReadFromDb(false);
+		SelectCustomer((string)ViewState["Editing"]);
+		grdCustomers.DataBind();
+		int pos = m_cinst.RootGroupInstance.CurrentUndelLine;
+		grdCustomers.CurrentPageIndex = pos / grdCustomers.PageSize;
+		grdCustomers.EditItemIndex = pos % grdCustomers.PageSize;
+		grdCustomers.DataBind();
 	}
 
 	// W8: the button column's command, with the row's key.
