@@ -302,11 +302,12 @@ namespace DalteRia.Toolkit.Window
 			m_iCellMoveDepth++;
 			DataSourceGInst sorg = DataSourceGInst;
 			bool bKeepNewLine = sorg != null && sorg.m_bKeepNewLine;
+			bool bMonoMove = Type.GetType("Mono.Runtime") != null && CurrentCell != null;
 			try
 			{
-				if(sorg != null && Type.GetType("Mono.Runtime") != null && CurrentCell != null && rowIndex == CurrentCell.RowIndex)
+				if(bMonoMove && sorg != null && rowIndex == CurrentCell.RowIndex)
 					sorg.m_bKeepNewLine = true;
-				if(Type.GetType("Mono.Runtime") != null && CurrentCell != null && rowIndex >= 0 && rowIndex != CurrentCell.RowIndex)
+				if(bMonoMove && rowIndex >= 0 && rowIndex != CurrentCell.RowIndex)
 				{
 					if(m_iCellMoveDepth == 1)
 						CancelNewLine(CurrentCell.RowIndex);
