@@ -181,6 +181,8 @@ namespace ToolkitSample
 			};
 			save.Click += delegate
 			{
+				// Mono's grid, which drops its edit box as the button takes the focus, gets the keyboard back.
+				grid.Focus();
 				if (grid.IsCurrentCellInEditMode)
 					grid.CommitEdit();
 				// A line the new row added and left untouched is taken back.
@@ -193,7 +195,8 @@ namespace ToolkitSample
 					if (lines.ThisLineState(i) == LineState.Deleted)
 						continue;
 					bool valid = lines.ValidActiveLine(false) == 0;
-					grid.Rows[row++].ErrorText = valid ? "" : "Not saved: a value of this line is not valid";
+					grid.Rows[row].ErrorText = valid ? "" : "Not saved: a value of this line is not valid";
+					grid.InvalidateRow(row++);
 					if (!valid)
 						return;
 				}

@@ -330,16 +330,25 @@ namespace DalteRia.Toolkit.Window
 
 		/// <summary>
 		/// Takes back the line the new row added if the row given is its row and was left untouched. Mono's
-		/// grid, which took that line's row for its new row, then makes its new row again.
+		/// grid, which took that line's row for its new row, then makes its new row again; the move of the
+		/// current cell off the row taken back adds no line, as within a move.
 		/// </summary>
 		public void CancelNewLine(int iRowIndex)
 		{
 			int iCount = DataSourceGInst.Count;
-			DataSourceGInst.CancelNew(iRowIndex);
-			if(DataSourceGInst.Count != iCount && AllowUserToAddRows && GetGInstLineFromRowIndex(NewRowIndex) != -1)
+			m_iCellMoveDepth++;
+			try
 			{
-				AllowUserToAddRows = false;
-				AllowUserToAddRows = true;
+				DataSourceGInst.CancelNew(iRowIndex);
+				if(DataSourceGInst.Count != iCount && AllowUserToAddRows && GetGInstLineFromRowIndex(NewRowIndex) != -1)
+				{
+					AllowUserToAddRows = false;
+					AllowUserToAddRows = true;
+				}
+			}
+			finally
+			{
+				m_iCellMoveDepth--;
 			}
 		}
 
