@@ -172,7 +172,13 @@ namespace DalteRia.Tests
 				}),
 				// Sorted by name, Carl's name emptied: the refused post shows his own row, whose next post saves him.
 				(new[] { "__EVENTTARGET", "grdCustomers$ctl01$ctl02", "__EVENTARGUMENT", "" }, answer => Assert.Matches("<tr RowKey=\"1\">[\\s\\S]*<tr RowKey=\"2\">", answer)),
-				(new[] { "__EVENTTARGET", "grdCustomers$ctl05$ctl01", "__EVENTARGUMENT", "" }, answer => Assert.Contains("<tr RowKey=\"3\">", answer)),
+				// Ada opened, the next page ends the edit: no edit row over Carl.
+				(new[] { "__EVENTTARGET", "grdCustomers", "__EVENTARGUMENT", "_SELECTITEM=1" }, answer => Assert.Contains("name=\"grdCustomers$ctl02$fldNAME\"", answer)),
+				(new[] { "__EVENTTARGET", "grdCustomers$ctl05$ctl01", "__EVENTARGUMENT", "" }, answer =>
+				{
+					Assert.Contains("<tr RowKey=\"3\">", answer);
+					Assert.DoesNotContain("$fldNAME\"", answer);
+				}),
 				(new[] { "__EVENTTARGET", "grdCustomers", "__EVENTARGUMENT", "_SELECTITEM=3" }, answer => Assert.Contains("value=\"Carl Gauss\" maxlength=\"30\"", answer)),
 				(new[] { "grdCustomers$ctl02$fldNAME", "" }, answer =>
 				{
@@ -180,15 +186,16 @@ namespace DalteRia.Tests
 					Assert.Contains("value=\"3\" maxlength=\"6\" name=\"grdCustomers$ctl02$fldCUSTNO\"", answer);
 					Assert.Contains("style=\"color:Red;\">Name: a value is required</span>", answer);
 				}),
-				// Renamed, he goes first: the edit row, where the next post goes, stays on him on the first page.
-				(new[] { "grdCustomers$ctl02$fldNAME", "Aaron Gauss" }, answer =>
+				// Renamed, he goes second: the edit row, where the next post goes, stays on him on the first page;
+				// the data list below shows the customers as saved.
+				(new[] { "grdCustomers$ctl02$fldNAME", "Adam Gauss" }, answer =>
 				{
 					Assert.Contains("PageIndex=\"0\"", answer);
-					Assert.Contains("<span id=\"lblSelected\">Saved Aaron Gauss</span>", answer);
-					Assert.Contains("value=\"3\" maxlength=\"6\" name=\"grdCustomers$ctl02$fldCUSTNO\"", answer);
+					Assert.Contains("<span id=\"lblSelected\">Saved Adam Gauss</span>", answer);
+					Assert.Contains("value=\"3\" maxlength=\"6\" name=\"grdCustomers$ctl03$fldCUSTNO\"", answer);
+					Assert.Contains("<span id=\"lblKeys\">Keys 1;3;2</span>", answer);
 				}),
-				(new[] { "grdCustomers$ctl02$fldNAME", "Aaron G." }, answer =>
-					Assert.Matches("value=\"3\" maxlength=\"6\" name=\"grdCustomers\\$ctl02\\$fldCUSTNO\"[\\s\\S]*value=\"Aaron G.\" maxlength=\"30\" name=\"grdCustomers\\$ctl02\\$fldNAME\"", answer)));
+				(new[] { "grdCustomers$ctl03$fldNAME", "Adam G." }, answer => Assert.Contains("<span id=\"lblSelected\">Saved Adam G.</span>", answer)));
 			GetAndPost("Grid.aspx", page => { }, new[] { "__EVENTTARGET", "grdCustomers$ctl03$ctl00", "__EVENTARGUMENT", "" },
 				answer => Assert.Contains("<span id=\"lblSelected\">Command Orders 2</span>", answer));
 		}

@@ -13,7 +13,12 @@
 			SelectCustomer((string)ViewState["Editing"]);
 		grdCustomers.DataSource = new DalteRia.Toolkit.DataSourceGInst(grdCustomers, true) { GroupInstance = m_cinst.RootGroupInstance };
 		grdCustomers.DataBind();
-		// W11: the same customers in a data list, with each row's key.
+		BindList();
+	}
+
+	// W11: the same customers in a data list, with each row's key.
+	void BindList()
+	{
 		dlCustomers.DataSource = new DalteRia.Toolkit.DataSourceGInst(dlCustomers, true) { GroupInstance = m_cinst.RootGroupInstance };
 		dlCustomers.DataBind();
 		lblKeys.Text = "Keys " + string.Join(";", System.Linq.Enumerable.Cast<object>(dlCustomers.DataKeys));
@@ -63,6 +68,15 @@
 		grdCustomers.CurrentPageIndex = pos / grdCustomers.PageSize;
 		grdCustomers.EditItemIndex = pos % grdCustomers.PageSize;
 		grdCustomers.DataBind();
+		BindList();
+	}
+
+	// A page change ends the edit: the edit row would stand on another customer.
+	protected void PageChanged(object sender, DataGridPageChangedEventArgs e)
+	{
+		ViewState["Editing"] = null;
+		grdCustomers.EditItemIndex = -1;
+		grdCustomers.DataBind();
 	}
 
 	// W8: the button column's command, with the row's key.
@@ -75,7 +89,7 @@
 <html>
 <body>
 	<form id="frmGrid" runat="server">
-		<dr:DataGridGInst id="grdCustomers" runat="server" AllowPaging="true" AllowSorting="true" PageSize="2" OnItemSelected="Selected" OnItemCommand="Commanded">
+		<dr:DataGridGInst id="grdCustomers" runat="server" AllowPaging="true" AllowSorting="true" PageSize="2" OnItemSelected="Selected" OnItemCommand="Commanded" OnPageIndexChanged="PageChanged">
 			<Columns><dr:ButtonColumnNP Text="Orders" CommandName="Orders" /></Columns>
 		</dr:DataGridGInst>
 		<asp:Button id="btnSend" runat="server" Text="Save" OnClick="Save" />
