@@ -406,24 +406,36 @@ namespace DalteRia.Tests
 				Assert.Equal("2 orders in list 0", Find<Label>(frm, "lblPicked").Text);
 				Assert.Equal(3, ginst.LineCount);
 
-				// A click on Carl under Blaise, his referrer, in T7's tree shows him in the boxes: Delete deletes him.
+				// Carl, stepped to, is deleted, the number typed over Ada unwritten; the boxes then show Blaise.
+				ginst.SelectLine(2, false, true);
+				using (var driver = new FormDriver())
+				{
+					Find<Button>(frm, "btnDelete").PerformClick();
+					Assert.Empty(driver.Messages);
+				}
+				Assert.Equal("2", Find<FldTextBox>(frm, "txtNo").Text);
+				GroupInstance left = Sample.Customers(app).RootGroupInstance;
+				Assert.Equal(new[] { "1", "2" }, Enumerable.Range(0, left.LineCount).Select(i => left.GetFieldValue(left.Group.Fields["CUSTNO"], i, false)));
+
+				// A click on Blaise under Ada, his referrer, in T7's tree shows him in the boxes: Delete lists his order.
 				using (Form customers = ControlForms.CustomersTree(app))
 				using (var driver = new FormDriver(FormDriver.Do(() =>
 				{
-					System.Windows.Forms.Application.OpenForms.OfType<CheckIntegrityUI>().Single().Close();
+					var box = System.Windows.Forms.Application.OpenForms.OfType<CheckIntegrityUI>().Single().Controls.Find("pnlMain", true)[0].Controls.OfType<ListBox>().Single();
+					listed = box.Items.Cast<string>().ToArray();
+					box.FindForm().Close();
 					return true;
 				})))
 				{
 					customers.Show();
 					var tree = Find<TreeViewCInst>(customers, "tvCustomers");
 					tree.Nodes[0].Expand();
-					tree.Nodes[0].Nodes[0].Expand();
-					tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes[0];
-					Assert.Equal("Carl Gauss", Find<FldTextBox>(frm, "txtName").Text);
+					tree.SelectedNode = tree.Nodes[0].Nodes[0];
+					Assert.Equal("Blaise Pascal", Find<FldTextBox>(frm, "txtName").Text);
 					Find<Button>(frm, "btnDelete").PerformClick();
+					Assert.Null(driver.Error);
 				}
-				GroupInstance left = Sample.Customers(app).RootGroupInstance;
-				Assert.Equal(new[] { "Ada Lovelace", "Blaise Pascal" }, Enumerable.Range(0, left.LineCount).Select(i => left.GetFieldValue(left.Group.Fields["NAME"], i, false)));
+				Assert.StartsWith("20", Assert.Single(listed));
 
 				var ui = new CheckIntegrityUI(app.DataConnection);
 				Assert.Throws<System.Exception>(() => ui.IsRefencedBy(ginst, new[] { "ORDERS", "ORDLINE" }, new[] { new[] { "CUSTNO" } }, new[] { new[] { "ORDERNO" } }, "", new[] { "" }, ""));
@@ -495,6 +507,12 @@ namespace DalteRia.Tests
 				TreeNode products = Find<TreeViewCInst>(frm, "tvCatalog").Nodes[0];
 				products.Expand();
 				Assert.Equal(new[] { "P1", "P2", "P3" }, products.Nodes.Cast<TreeNode>().Select(Key));
+				// Disabled and enabled again, as Mono does around a dialog: both trees stand as they were.
+				frm.Enabled = false;
+				frm.Enabled = true;
+				Assert.Same(products, Find<TreeViewCInst>(frm, "tvCatalog").Nodes[0]);
+				Assert.Same(ada, tree.Nodes[0]);
+				Assert.True(ada.IsExpanded);
 			}
 		}
 

@@ -431,7 +431,8 @@ namespace ToolkitSample
 			var picked = new Label { Name = "lblPicked", AutoSize = true };
 			Form frm = Customers(app, "T12 Integrity", new FldTextBox { Name = "txtNo", FieldFullName = Customer("CUSTNO") },
 				new FldTextBox { Name = "txtName", FieldFullName = Customer("NAME") }, delete, check, picked);
-			// Each customer's number as the boxes showed it before it was typed over, by instance and line.
+			// Each customer's number as the database holds it (as the boxes showed it before it was typed over,
+			// or as a save wrote it), by instance and line.
 			Field custNo = app.Field("CUSTOMER", "CUSTNO");
 			var shownNos = new Dictionary<Tuple<GroupInstance, int>, string>();
 			FldChangeEventHandler follow = delegate
@@ -440,26 +441,46 @@ namespace ToolkitSample
 				if (g.CurrentLine >= 0 && g.ThisLineState(g.CurrentLine) != LineState.Updated)
 					shownNos[Tuple.Create(g, g.LineBookmark(g.CurrentLine))] = custNo.Value;
 			};
+			DbAfterUpdLineEventHandler saved = delegate(object sender, GroupInstanceEventArgs e)
+			{
+				if (e.GroupInstance.Group == custNo.Group)
+					shownNos[Tuple.Create(e.GroupInstance, e.GroupInstance.LineBookmark(e.GroupInstance.CurrentLine))] = custNo.Value;
+			};
 			follow(null, null);
 			app.FldChange += follow;
-			frm.FormClosed += delegate { app.FldChange -= follow; };
+			app.DbAfterUpdLine += saved;
+			frm.FormClosed += delegate { app.FldChange -= follow; app.DbAfterUpdLine -= saved; };
 			delete.Click += delegate
 			{
 				// The customer checked and deleted is the one the boxes show (their group's active instance,
-				// which another form may switch, whatever read it): a number typed over it is dropped.
+				// which another form may switch, whatever read it), as the database holds him, in an instance
+				// of his own: nothing typed in the boxes is written. Their instance then drops him.
 				GroupInstance ginst = app.Groups["CUSTOMER"].ActiveGroupInstance;
 				string no;
-				if (ginst.CurrentLine >= 0 && shownNos.TryGetValue(Tuple.Create(ginst, ginst.LineBookmark(ginst.CurrentLine)), out no))
-					custNo.Value = no;
+				if (ginst.CurrentLine < 0 || !shownNos.TryGetValue(Tuple.Create(ginst, ginst.LineBookmark(ginst.CurrentLine)), out no))
+					no = custNo.Value;
+				GroupInstance one = DataJobs.Read(app, "CUSTOMERS").RootGroupInstance;
+				int line = 0;
+				while (line < one.LineCount && one.GetFieldValue(custNo, line, false) != no)
+					line++;
+				one.SelectLine(line, false, false);
 				using (var ui = new CheckIntegrityUI(app.DataConnection))
 				{
 					ui.IntegrityClick += delegate(object sender, CheckIntegrityUI.IntegrityEventArgs e) { picked.Text = e.ListBoxIntegrity.Items.Count + " orders in list " + e.IndexIntegrity; };
-					if (!ui.IsRefencedBy(ginst, "ORDERS", new[] { "CUSTNO" }, new[] { "ORDERNO", "ORDDATE" }, "Delete", "Customer {0} has orders"))
+					// One the database does not hold (a new customer never saved) is only dropped.
+					if (line == one.LineCount || !ui.IsRefencedBy(one, "ORDERS", new[] { "CUSTNO" }, new[] { "ORDERNO", "ORDDATE" }, "Delete", "Customer {0} has orders"))
 					{
-						ginst.DeleteLine();
-						ginst.CardInstance.UpdateToDb();
+						one.DeleteLine();
+						if (one.CardInstance.UpdateToDb() != 0)
+							MessageBox.Show(app.DataConnection.ErrorMessage, frm.Text);
+						else
+						{
+							ginst.Select(false, false);
+							ginst.RemoveLine();
+						}
 					}
 				}
+				ginst.Select(false, true);
 			};
 			check.Click += delegate
 			{

@@ -252,7 +252,7 @@ namespace ToolkitSample
 				+ string.Join(",", Util.BuildPrimaryKey(grp, false)) + " " + app.Field("CUSTOMER", "NAME").Value;
 		}
 
-		/// <summary>D10: where END stands as a whole word outside quotes and comments.</summary>
+		/// <summary>D10: where END stands as a whole word outside single quotes and comments.</summary>
 		public static string KeywordSearch(string text)
 		{
 			int pos;

@@ -143,6 +143,7 @@ namespace DalteRia.Toolkit.Window
 		protected bool m_bFilling;
 		private System.Windows.Forms.ToolTip m_toolTip;
 		private TreeNodeGInst.IGInstChildNodeFactory m_childNodeFactory;
+		private bool m_bEnabledChanging;
 		#endregion Fields
 
 		#region Constructors
@@ -474,8 +475,27 @@ namespace DalteRia.Toolkit.Window
 
 		public override void Refresh()
 		{
+			if(m_bEnabledChanging)
+			{
+				base.Refresh();
+				return;
+			}
 			string strFullKey = GetCurrentlySelectedNodeFullKey();
 			Refresh(strFullKey);
+		}
+
+		/// <summary>Mono's control calls Refresh as its enabled state changes (around a modal dialog): there the tree is only redrawn.</summary>
+		protected override void OnEnabledChanged(EventArgs e)
+		{
+			m_bEnabledChanging = true;
+			try
+			{
+				base.OnEnabledChanged(e);
+			}
+			finally
+			{
+				m_bEnabledChanging = false;
+			}
 		}
 		#endregion
 
