@@ -221,12 +221,14 @@ namespace DalteRia.Tests
 				grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["PRODNO"];
 				grid.CurrentCell = grid.Rows[0].Cells["QTY"];
 				Assert.Equal(3, grid.GroupInstance.LineCount);
-				// Entered and moved within, untouched, at Save (the button focused): no line, and the grid has the keyboard back.
+				// Entered and moved within, untouched, at Save (the button focused): no line, and the grid has the
+				// keyboard back, its current cell on the last line.
 				grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["PRODNO"];
 				grid.CurrentCell = grid.Rows[grid.CurrentCell.RowIndex].Cells["QTY"];
 				Find<Button>(frm, "btnSave").Focus();
 				Find<Button>(frm, "btnSave").PerformClick();
 				Assert.True(grid.Focused);
+				Assert.Equal(2, grid.CurrentCell.RowIndex);
 				grid.Columns["QTY"].Width = 123;
 				Find<Panel>(frm, "pnlButtons").Height = 77;
 				frm.Width = 650;

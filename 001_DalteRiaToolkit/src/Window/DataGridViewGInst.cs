@@ -350,6 +350,9 @@ namespace DalteRia.Toolkit.Window
 			{
 				m_iCellMoveDepth--;
 			}
+			// Outside a move, the current cell left on the new row, which then has no line, goes to the row above.
+			if(m_iCellMoveDepth == 0 && DataSourceGInst.Count != iCount && CurrentCell != null && CurrentCell.RowIndex == NewRowIndex && NewRowIndex > 0)
+				CurrentCell = Rows[NewRowIndex - 1].Cells[CurrentCell.ColumnIndex];
 		}
 
 		/// <summary>
