@@ -435,16 +435,17 @@ namespace ToolkitSample
 			// or as a save wrote it), by instance and line.
 			Field custNo = app.Field("CUSTOMER", "CUSTNO");
 			var shownNos = new Dictionary<Tuple<GroupInstance, int>, string>();
+			Func<GroupInstance, Tuple<GroupInstance, int>> currentLine = g => Tuple.Create(g, g.LineBookmark(g.CurrentLine));
 			FldChangeEventHandler follow = delegate
 			{
 				GroupInstance g = custNo.Group.ActiveGroupInstance;
 				if (g.CurrentLine >= 0 && g.ThisLineState(g.CurrentLine) != LineState.Updated)
-					shownNos[Tuple.Create(g, g.LineBookmark(g.CurrentLine))] = custNo.Value;
+					shownNos[currentLine(g)] = custNo.Value;
 			};
 			DbAfterUpdLineEventHandler saved = delegate(object sender, GroupInstanceEventArgs e)
 			{
 				if (e.GroupInstance.Group == custNo.Group)
-					shownNos[Tuple.Create(e.GroupInstance, e.GroupInstance.LineBookmark(e.GroupInstance.CurrentLine))] = custNo.Value;
+					shownNos[currentLine(e.GroupInstance)] = custNo.Value;
 			};
 			follow(null, null);
 			app.FldChange += follow;
@@ -457,7 +458,7 @@ namespace ToolkitSample
 				// of his own: nothing typed in the boxes is written. Their instance then drops him.
 				GroupInstance ginst = app.Groups["CUSTOMER"].ActiveGroupInstance;
 				string no;
-				if (ginst.CurrentLine < 0 || !shownNos.TryGetValue(Tuple.Create(ginst, ginst.LineBookmark(ginst.CurrentLine)), out no))
+				if (ginst.CurrentLine < 0 || !shownNos.TryGetValue(currentLine(ginst), out no))
 					no = custNo.Value;
 				GroupInstance one = DataJobs.Read(app, "CUSTOMERS").RootGroupInstance;
 				int line = 0;

@@ -336,11 +336,13 @@ namespace DalteRia.Toolkit.Window
 		public void CancelNewLine(int iRowIndex)
 		{
 			int iCount = DataSourceGInst.Count;
+			bool bTakenBack;
 			m_iCellMoveDepth++;
 			try
 			{
 				DataSourceGInst.CancelNew(iRowIndex);
-				if(DataSourceGInst.Count != iCount && AllowUserToAddRows && GetGInstLineFromRowIndex(NewRowIndex) != -1)
+				bTakenBack = DataSourceGInst.Count != iCount;
+				if(bTakenBack && AllowUserToAddRows && GetGInstLineFromRowIndex(NewRowIndex) != -1)
 				{
 					AllowUserToAddRows = false;
 					AllowUserToAddRows = true;
@@ -351,7 +353,7 @@ namespace DalteRia.Toolkit.Window
 				m_iCellMoveDepth--;
 			}
 			// Outside a move, the current cell left on the new row, which then has no line, goes to the row above.
-			if(m_iCellMoveDepth == 0 && DataSourceGInst.Count != iCount && CurrentCell != null && CurrentCell.RowIndex == NewRowIndex && NewRowIndex > 0)
+			if(m_iCellMoveDepth == 0 && bTakenBack && CurrentCell != null && CurrentCell.RowIndex == NewRowIndex && NewRowIndex > 0)
 				CurrentCell = Rows[NewRowIndex - 1].Cells[CurrentCell.ColumnIndex];
 		}
 
