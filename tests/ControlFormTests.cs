@@ -248,6 +248,26 @@ namespace DalteRia.Tests
 				Assert.Equal(123, grid.Columns["QTY"].Width);
 				Assert.Equal(650, frm.Width);
 				Assert.Equal(77, Find<Panel>(frm, "pnlButtons").Height);
+				for (int i = 0; i < grid.GroupInstance.LineCount; i++)
+				{
+					grid.GroupInstance.SelectLine(i, false, false);
+					grid.GroupInstance.DeleteLine();
+				}
+				Assert.Equal(0, grid.GroupInstance.CardInstance.UpdateToDb());
+			}
+			// An order without lines: its new row, entered and left untouched at Save, stays for a line typed into it.
+			using (Form frm = ControlForms.OrderLinesView(app, null))
+			{
+				frm.Show();
+				var grid = Find<DataGridViewGInst>(frm, "dgvLines");
+				grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["PRODNO"];
+				Find<Button>(frm, "btnSave").PerformClick();
+				grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["PRODNO"];
+				grid.BeginEdit(false);
+				grid.EditingControl.Text = "K2";
+				Find<Button>(frm, "btnSave").PerformClick();
+				Assert.Equal("K2", grid.GroupInstance.GetFieldValue(app.Groups["ORDLINE"].Fields["PRODNO"], 0, false));
+				Assert.Equal(LineState.Normal, grid.GroupInstance.ThisLineState(0));
 			}
 		}
 
@@ -408,18 +428,8 @@ namespace DalteRia.Tests
 				Assert.Equal("2 orders in list 0", Find<Label>(frm, "lblPicked").Text);
 				Assert.Equal(3, ginst.LineCount);
 
-				// Carl, stepped to, is deleted, the number typed over Ada unwritten; the boxes then show Blaise.
-				ginst.SelectLine(2, false, true);
-				using (var driver = new FormDriver())
-				{
-					Find<Button>(frm, "btnDelete").PerformClick();
-					Assert.Empty(driver.Messages);
-				}
-				Assert.Equal("2", Find<FldTextBox>(frm, "txtNo").Text);
-				GroupInstance left = Sample.Customers(app).RootGroupInstance;
-				Assert.Equal(new[] { "1", "2" }, Enumerable.Range(0, left.LineCount).Select(i => left.GetFieldValue(left.Group.Fields["CUSTNO"], i, false)));
-
-				// A click on Blaise under Ada, his referrer, in T7's tree shows him in the boxes: Delete lists his order.
+				// In T7, a new customer never saved, with Carl's number typed over his, is only dropped; then a click
+				// on Blaise under Ada, his referrer, shows him in the boxes in place of the customer they showed: Delete lists his order.
 				using (Form customers = ControlForms.CustomersTree(app))
 				using (var driver = new FormDriver(FormDriver.Do(() =>
 				{
@@ -430,6 +440,10 @@ namespace DalteRia.Tests
 				})))
 				{
 					customers.Show();
+					Find<Button>(customers, "btnAdd").PerformClick();
+					Find<FldTextBox>(frm, "txtNo").Text = "3";
+					Find<Button>(frm, "btnDelete").PerformClick();
+					Assert.Equal(3, Sample.Customers(app).RootGroupInstance.LineCount);
 					var tree = Find<TreeViewCInst>(customers, "tvCustomers");
 					tree.Nodes[0].Expand();
 					tree.SelectedNode = tree.Nodes[0].Nodes[0];
@@ -438,6 +452,18 @@ namespace DalteRia.Tests
 					Assert.Null(driver.Error);
 				}
 				Assert.StartsWith("20", Assert.Single(listed));
+
+				// Carl, stepped to in T12's instance, is deleted, the number typed over Ada unwritten; the boxes then show Blaise.
+				ginst.Select(false, false);
+				ginst.SelectLine(2, false, true);
+				using (var driver = new FormDriver())
+				{
+					Find<Button>(frm, "btnDelete").PerformClick();
+					Assert.Empty(driver.Messages);
+				}
+				Assert.Equal("2", Find<FldTextBox>(frm, "txtNo").Text);
+				GroupInstance left = Sample.Customers(app).RootGroupInstance;
+				Assert.Equal(new[] { "1", "2" }, Enumerable.Range(0, left.LineCount).Select(i => left.GetFieldValue(left.Group.Fields["CUSTNO"], i, false)));
 
 				var ui = new CheckIntegrityUI(app.DataConnection);
 				Assert.Throws<System.Exception>(() => ui.IsRefencedBy(ginst, new[] { "ORDERS", "ORDLINE" }, new[] { new[] { "CUSTNO" } }, new[] { new[] { "ORDERNO" } }, "", new[] { "" }, ""));

@@ -439,7 +439,7 @@ namespace ToolkitSample
 			FldChangeEventHandler follow = delegate
 			{
 				GroupInstance g = custNo.Group.ActiveGroupInstance;
-				if (g.CurrentLine >= 0 && g.ThisLineState(g.CurrentLine) != LineState.Updated)
+				if (g.CurrentLine >= 0 && g.ThisLineState(g.CurrentLine) == LineState.Normal)
 					shownNos[currentLine(g)] = custNo.Value;
 			};
 			DbAfterUpdLineEventHandler saved = delegate(object sender, GroupInstanceEventArgs e)
@@ -457,8 +457,11 @@ namespace ToolkitSample
 				// which another form may switch, whatever read it), as the database holds him, in an instance
 				// of his own: nothing typed in the boxes is written. Their instance then drops him.
 				GroupInstance ginst = app.Groups["CUSTOMER"].ActiveGroupInstance;
+				// With no customer in the boxes, none is deleted; one never saved has no number in the database.
+				if (ginst.CurrentLine < 0)
+					return;
 				string no;
-				if (ginst.CurrentLine < 0 || !shownNos.TryGetValue(currentLine(ginst), out no))
+				if (!shownNos.TryGetValue(currentLine(ginst), out no) && ginst.ThisLineState(ginst.CurrentLine) != LineState.Inserted)
 					no = custNo.Value;
 				GroupInstance one = DataJobs.Read(app, "CUSTOMERS").RootGroupInstance;
 				int line = 0;

@@ -329,8 +329,8 @@ namespace DalteRia.Toolkit.Window
 		}
 
 		/// <summary>
-		/// Takes back the line the new row added if the row given is its row and was left untouched. Mono's
-		/// grid, which took that line's row for its new row, then makes its new row again; the move of the
+		/// Takes back the line the new row added if the row given is its row and was left untouched. Where Mono's
+		/// grid took that line's row for its new row (no row is left past the lines), it makes its new row again; the move of the
 		/// current cell off the row taken back adds no line, as within a move.
 		/// </summary>
 		public void CancelNewLine(int iRowIndex)
@@ -342,7 +342,7 @@ namespace DalteRia.Toolkit.Window
 			{
 				DataSourceGInst.CancelNew(iRowIndex);
 				bTakenBack = DataSourceGInst.Count != iCount;
-				if(bTakenBack && AllowUserToAddRows && GetGInstLineFromRowIndex(NewRowIndex) != -1)
+				if(bTakenBack && AllowUserToAddRows && Rows.Count <= DataSourceGInst.Count)
 				{
 					AllowUserToAddRows = false;
 					AllowUserToAddRows = true;
@@ -472,12 +472,18 @@ namespace DalteRia.Toolkit.Window
 		/// <summary>
 		/// A line is added when the current cell is moved onto the new row. Mono's grid, ending or
 		/// cancelling the new row's edit, moves onto it again itself within that move, or onto the row
-		/// of the line just added: those moves add no line.
+		/// of the line just added: those moves add no line. With no row above the new row, the move off the
+		/// row it takes out leaves the first column: the current cell goes back to the column entered.
 		/// </summary>
 		protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
 		{
 			if(m_iCellMoveDepth <= 1 && GetGInstLineFromRowIndex(NewRowIndex) == -1)
+			{
+				int iColumnIndex = CurrentCell == null ? -1 : CurrentCell.ColumnIndex;
 				base.OnUserAddedRow(e);
+				if(iColumnIndex != -1 && CurrentCell != null && CurrentCell.ColumnIndex != iColumnIndex)
+					CurrentCell = Rows[CurrentCell.RowIndex].Cells[iColumnIndex];
+			}
 		}
 
 		protected override void OnRowEnter(DataGridViewCellEventArgs e)
