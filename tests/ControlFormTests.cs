@@ -262,6 +262,14 @@ namespace DalteRia.Tests
 				var grid = Find<DataGridViewGInst>(frm, "dgvLines");
 				grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["PRODNO"];
 				Find<Button>(frm, "btnSave").PerformClick();
+				// Typing there cancelled by Escape: no line, the grid keeps the keyboard and its new row.
+				grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["PRODNO"];
+				grid.BeginEdit(false);
+				grid.EditingControl.Text = "Z1";
+				Message escape = Message.Create(grid.EditingControl.Handle, 0x100, (System.IntPtr)Keys.Escape, System.IntPtr.Zero);
+				grid.EditingControl.PreProcessMessage(ref escape);
+				Assert.Equal(0, grid.GroupInstance.LineCount);
+				Assert.True(grid.Focused);
 				grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["PRODNO"];
 				grid.BeginEdit(false);
 				grid.EditingControl.Text = "K2";
@@ -410,6 +418,8 @@ namespace DalteRia.Tests
 				frm.Show();
 				GroupInstance ginst = app.Groups["CUSTOMER"].ActiveGroupInstance;
 				string[] listed = null;
+				// With a customers form made after T12's, whose instance the boxes then show, 3 typed over Ada: her orders.
+				ControlForms.FieldControls(app).Dispose();
 				Find<FldTextBox>(frm, "txtNo").Text = "3";
 				using (var driver = new FormDriver(FormDriver.Do(() =>
 				{
@@ -427,6 +437,12 @@ namespace DalteRia.Tests
 				Assert.StartsWith("10", listed[0]);
 				Assert.Equal("2 orders in list 0", Find<Label>(frm, "lblPicked").Text);
 				Assert.Equal(3, ginst.LineCount);
+				// One made after it that reads them unshown (T5's): a number typed over the one it reads cannot be told, none is deleted.
+				ControlForms.OrderLinesView(app, null).Dispose();
+				Find<FldTextBox>(frm, "txtNo").Text = "";
+				Find<FldTextBox>(frm, "txtNo").Text = "3";
+				Find<Button>(frm, "btnDelete").PerformClick();
+				Assert.Equal(3, Sample.Customers(app).RootGroupInstance.LineCount);
 
 				// In T7, a new customer never saved, with Carl's number typed over his, is only dropped; then a click
 				// on Blaise under Ada, his referrer, shows him in the boxes in place of the customer they showed: Delete lists his order.

@@ -42,10 +42,11 @@ namespace ToolkitSample
 		/// <summary>Where the forms keep their layout: set by the program at its start.</summary>
 		public static UIConfigurationHelper Layout;
 
-		/// <summary>A form over the customers read from the database, its controls in a flowing panel.</summary>
+		/// <summary>A form over the customers read from the database (the instance read is made the active one
+		/// with a notice: the boxes of every form show it), its controls in a flowing panel.</summary>
 		static Form Customers(DalteRia.Application app, string title, params Control[] controls)
 		{
-			DataJobs.Read(app, "CUSTOMERS");
+			DataJobs.Read(app, "CUSTOMERS").RootGroupInstance.Select(false, true);
 			var frm = new Form { Text = title, Width = 700, Height = 500 };
 			var panel = new FlowLayoutPanel { Name = "pnlFields", Dock = DockStyle.Fill };
 			panel.Controls.AddRange(controls);
@@ -460,8 +461,12 @@ namespace ToolkitSample
 				// With no customer in the boxes, none is deleted; one never saved has no number in the database.
 				if (ginst.CurrentLine < 0)
 					return;
+				// One changed since it was read, where his number as read was not recorded, cannot be told: none is deleted.
 				string no;
-				if (!shownNos.TryGetValue(currentLine(ginst), out no) && ginst.ThisLineState(ginst.CurrentLine) != LineState.Inserted)
+				LineState state = ginst.ThisLineState(ginst.CurrentLine);
+				if (!shownNos.TryGetValue(currentLine(ginst), out no) && state == LineState.Updated)
+					return;
+				if (no == null && state != LineState.Inserted)
 					no = custNo.Value;
 				GroupInstance one = DataJobs.Read(app, "CUSTOMERS").RootGroupInstance;
 				int line = 0;

@@ -358,6 +358,36 @@ namespace DalteRia.Toolkit.Window
 		}
 
 		/// <summary>
+		/// Escape in a cell's edit on the new row takes back the row's line. Where Mono's grid took that line's row
+		/// for its new row (no row is left past the lines), its cancel, taking the line back, would lose its current
+		/// cell with the row and then use it: the line is kept through the cancel, whose move onto the new row adds
+		/// none, as within a move, and is taken back after it; the grid gets back the keyboard it lost with its edit box.
+		/// </summary>
+		protected override bool ProcessDataGridViewKey(KeyEventArgs e)
+		{
+			DataSourceGInst sorg = DataSourceGInst;
+			if(e.KeyCode != Keys.Escape || !IsCurrentCellInEditMode || Rows.Count > sorg.Count)
+				return base.ProcessDataGridViewKey(e);
+			int iRowIndex = CurrentCell.RowIndex;
+			bool bKeepNewLine = sorg.m_bKeepNewLine;
+			bool bProcessed;
+			sorg.m_bKeepNewLine = true;
+			m_iCellMoveDepth++;
+			try
+			{
+				bProcessed = base.ProcessDataGridViewKey(e);
+			}
+			finally
+			{
+				sorg.m_bKeepNewLine = bKeepNewLine;
+				m_iCellMoveDepth--;
+			}
+			CancelNewLine(iRowIndex);
+			Focus();
+			return bProcessed;
+		}
+
+		/// <summary>
 		/// when the control loose focus and the data has been updated, we need to validate the changes with the model
 		/// </summary>
 		protected override void	OnRowValidating(DataGridViewCellCancelEventArgs e)
