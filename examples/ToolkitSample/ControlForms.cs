@@ -461,13 +461,16 @@ namespace ToolkitSample
 				// With no customer in the boxes, none is deleted; one never saved has no number in the database.
 				if (ginst.CurrentLine < 0)
 					return;
-				// One changed since it was read, where his number as read was not recorded, cannot be told: none is deleted.
 				string no;
-				LineState state = ginst.ThisLineState(ginst.CurrentLine);
-				if (!shownNos.TryGetValue(currentLine(ginst), out no) && state == LineState.Updated)
-					return;
-				if (no == null && state != LineState.Inserted)
-					no = custNo.Value;
+				if (!shownNos.TryGetValue(currentLine(ginst), out no))
+				{
+					// One changed since it was read, his number as read not recorded, cannot be told: none is deleted.
+					LineState state = ginst.ThisLineState(ginst.CurrentLine);
+					if (state == LineState.Updated)
+						return;
+					if (state != LineState.Inserted)
+						no = custNo.Value;
+				}
 				GroupInstance one = DataJobs.Read(app, "CUSTOMERS").RootGroupInstance;
 				int line = 0;
 				while (line < one.LineCount && one.GetFieldValue(custNo, line, false) != no)
