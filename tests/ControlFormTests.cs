@@ -357,6 +357,12 @@ namespace DalteRia.Tests
 				Assert.Equal("Ada King", app.Field("CUSTOMER", "NAME").Value);
 				Sample.Customers(app);
 				Assert.Equal("Ada King", app.Field("CUSTOMER", "NAME").Value);
+				// With a customers form made after T10's, whose instance the box then shows, a name typed there is saved.
+				ControlForms.FieldControls(app).Dispose();
+				Find<FldTextBox>(frm, "txtName").Text = "Ada X";
+				butSave.PerformClick();
+				Sample.Customers(app);
+				Assert.Equal("Ada X", app.Field("CUSTOMER", "NAME").Value);
 
 				var holder = (DalteRia.Toolkit.Window.CmdHolder)frm.Tag;
 				Assert.Throws<System.ApplicationException>(() => holder.AddCmd("Save", delegate { }, DalteRia.Toolkit.Window.CmdHolder.CmdStateE.Enabled));
@@ -437,23 +443,18 @@ namespace DalteRia.Tests
 				Assert.StartsWith("10", listed[0]);
 				Assert.Equal("2 orders in list 0", Find<Label>(frm, "lblPicked").Text);
 				Assert.Equal(3, ginst.LineCount);
-				// One made after it that reads them unshown (T5's): a number typed over the one it reads cannot be told, none is deleted.
-				ControlForms.OrderLinesView(app, null).Dispose();
-				Find<FldTextBox>(frm, "txtNo").Text = "";
-				Find<FldTextBox>(frm, "txtNo").Text = "3";
-				Find<Button>(frm, "btnDelete").PerformClick();
-				Assert.Equal(3, Sample.Customers(app).RootGroupInstance.LineCount);
 
 				// In T7, a new customer never saved, with Carl's number typed over his, is only dropped; then a click
 				// on Blaise under Ada, his referrer, shows him in the boxes in place of the customer they showed: Delete lists his order.
-				using (Form customers = ControlForms.CustomersTree(app))
-				using (var driver = new FormDriver(FormDriver.Do(() =>
+				System.Func<bool> list = () =>
 				{
 					var box = System.Windows.Forms.Application.OpenForms.OfType<CheckIntegrityUI>().Single().Controls.Find("pnlMain", true)[0].Controls.OfType<ListBox>().Single();
 					listed = box.Items.Cast<string>().ToArray();
 					box.FindForm().Close();
 					return true;
-				})))
+				};
+				using (Form customers = ControlForms.CustomersTree(app))
+				using (var driver = new FormDriver(list, list))
 				{
 					customers.Show();
 					Find<Button>(customers, "btnAdd").PerformClick();
@@ -465,12 +466,21 @@ namespace DalteRia.Tests
 					tree.SelectedNode = tree.Nodes[0].Nodes[0];
 					Assert.Equal("Blaise Pascal", Find<FldTextBox>(frm, "txtName").Text);
 					Find<Button>(frm, "btnDelete").PerformClick();
+					Assert.StartsWith("20", Assert.Single(listed));
+					// Carl clicked, then T5's form made, which reads the customers: the boxes show its Ada, whom Delete acts on.
+					tree.SelectedNode = tree.Nodes[2];
+					Assert.Equal("Carl Gauss", Find<FldTextBox>(frm, "txtName").Text);
+					ControlForms.OrderLinesView(app, null).Dispose();
+					Assert.Equal("Ada Lovelace", Find<FldTextBox>(frm, "txtName").Text);
+					Find<Button>(frm, "btnDelete").PerformClick();
 					Assert.Null(driver.Error);
 				}
-				Assert.StartsWith("20", Assert.Single(listed));
+				Assert.StartsWith("10", listed[0]);
 
-				// Carl, stepped to in T12's instance, is deleted, the number typed over Ada unwritten; the boxes then show Blaise.
-				ginst.Select(false, false);
+				// In T12's instance, 3 typed over Ada, then Carl stepped to: he is deleted, the number typed over Ada
+				// unwritten; the boxes then show Blaise.
+				ginst.Select(false, true);
+				Find<FldTextBox>(frm, "txtNo").Text = "3";
 				ginst.SelectLine(2, false, true);
 				using (var driver = new FormDriver())
 				{

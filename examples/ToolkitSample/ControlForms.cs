@@ -42,11 +42,10 @@ namespace ToolkitSample
 		/// <summary>Where the forms keep their layout: set by the program at its start.</summary>
 		public static UIConfigurationHelper Layout;
 
-		/// <summary>A form over the customers read from the database (the instance read is made the active one
-		/// with a notice: the boxes of every form show it), its controls in a flowing panel.</summary>
+		/// <summary>A form over the customers read from the database (the boxes of every form show them), its controls in a flowing panel.</summary>
 		static Form Customers(DalteRia.Application app, string title, params Control[] controls)
 		{
-			DataJobs.Read(app, "CUSTOMERS").RootGroupInstance.Select(false, true);
+			DataJobs.Read(app, "CUSTOMERS");
 			var frm = new Form { Text = title, Width = 700, Height = 500 };
 			var panel = new FlowLayoutPanel { Name = "pnlFields", Dock = DockStyle.Fill };
 			panel.Controls.AddRange(controls);
@@ -374,7 +373,7 @@ namespace ToolkitSample
 		}
 
 		/// <summary>T10: a Save command on a menu item and a button, enabled once a field changes and
-		/// disabled again after the save.</summary>
+		/// disabled again after the save; it saves the customers the boxes show, whatever form read them.</summary>
 		public static Form Commands(DalteRia.Application app)
 		{
 			var menu = new MenuStrip();
@@ -384,11 +383,10 @@ namespace ToolkitSample
 			Form frm = Customers(app, "T10 Commands", new FldTextBox { Name = "txtName", FieldFullName = Customer("NAME") }, butSave);
 			frm.Controls.Add(menu);
 			frm.MainMenuStrip = menu;
-			CardInstance cinst = app.Groups["CUSTOMER"].ActiveGroupInstance.CardInstance;
 			var holder = new CmdHolder();
 			holder.AddCmd("Save", delegate
 			{
-				if (cinst.UpdateToDb() == 0)
+				if (app.Groups["CUSTOMER"].ActiveGroupInstance.CardInstance.UpdateToDb() == 0)
 					holder.SetCmdState("Save", CmdHolder.CmdStateE.Disabled);
 			}, CmdHolder.CmdStateE.Disabled);
 			holder.AddTrigger(app, "Save", menuSave, butSave);
@@ -475,7 +473,8 @@ namespace ToolkitSample
 				int line = 0;
 				while (line < one.LineCount && one.GetFieldValue(custNo, line, false) != no)
 					line++;
-				one.SelectLine(line, false, false);
+				// The boxes, which now show that instance, show him while he is checked.
+				one.SelectLine(line, false, true);
 				using (var ui = new CheckIntegrityUI(app.DataConnection))
 				{
 					ui.IntegrityClick += delegate(object sender, CheckIntegrityUI.IntegrityEventArgs e) { picked.Text = e.ListBoxIntegrity.Items.Count + " orders in list " + e.IndexIntegrity; };

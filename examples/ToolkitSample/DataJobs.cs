@@ -90,11 +90,13 @@ namespace ToolkitSample
 			{ "D10 Keyword search", app => KeywordSearch("SELECT 'end' FROM T <!-- end --> WHERE X = 1 END") },
 		};
 
-		/// <summary>A new instance of the card, read from the database.</summary>
+		/// <summary>A new instance of the card, read from the database; its root instance, made its group's active
+		/// one, is so with a notice: the boxes bound to its fields, in every form, show it.</summary>
 		public static CardInstance Read(DalteRia.Application app, string card)
 		{
 			CardInstance cinst = app.Cards[card].CardInstances.Add();
 			cinst.ReadFromDb(false);
+			cinst.RootGroupInstance.Select(false, true);
 			return cinst;
 		}
 

@@ -358,10 +358,11 @@ namespace DalteRia.Toolkit.Window
 		}
 
 		/// <summary>
-		/// Escape in a cell's edit on the new row takes back the row's line. Where Mono's grid took that line's row
-		/// for its new row (no row is left past the lines), its cancel, taking the line back, would lose its current
-		/// cell with the row and then use it: the line is kept through the cancel, whose move onto the new row adds
-		/// none, as within a move, and is taken back after it; the grid gets back the keyboard it lost with its edit box.
+		/// Escape in any cell's edit while no row stands past the lines (Mono's grid took the new row's line's row
+		/// for its new row): the grid's cancel, taking that line back, would lose its current cell with the row and
+		/// then use it. The edited row's line is kept through the cancel, whose move onto the new row adds none, as
+		/// within a move, and is taken back after it where the new row added it untouched; the grid gets back the
+		/// keyboard it lost with its edit box.
 		/// </summary>
 		protected override bool ProcessDataGridViewKey(KeyEventArgs e)
 		{
