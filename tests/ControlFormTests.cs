@@ -424,17 +424,19 @@ namespace DalteRia.Tests
 				frm.Show();
 				GroupInstance ginst = app.Groups["CUSTOMER"].ActiveGroupInstance;
 				string[] listed = null;
-				// With a customers form made after T12's, whose instance the boxes then show, 3 typed over Ada: her orders.
-				ControlForms.FieldControls(app).Dispose();
-				Find<FldTextBox>(frm, "txtNo").Text = "3";
-				using (var driver = new FormDriver(FormDriver.Do(() =>
+				// Each integrity dialog: its orders listed, a click on the list, closed.
+				System.Func<bool> list = () =>
 				{
 					var box = System.Windows.Forms.Application.OpenForms.OfType<CheckIntegrityUI>().Single().Controls.Find("pnlMain", true)[0].Controls.OfType<ListBox>().Single();
 					listed = box.Items.Cast<string>().ToArray();
 					typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(box, new object[] { System.EventArgs.Empty });
 					box.FindForm().Close();
 					return true;
-				})))
+				};
+				// With a customers form made after T12's, whose instance the boxes then show, 3 typed over Ada: her orders.
+				ControlForms.FieldControls(app).Dispose();
+				Find<FldTextBox>(frm, "txtNo").Text = "3";
+				using (var driver = new FormDriver(list))
 				{
 					Find<Button>(frm, "btnDelete").PerformClick();
 					Assert.Null(driver.Error);
@@ -446,13 +448,6 @@ namespace DalteRia.Tests
 
 				// In T7, a new customer never saved, with Carl's number typed over his, is only dropped; then a click
 				// on Blaise under Ada, his referrer, shows him in the boxes in place of the customer they showed: Delete lists his order.
-				System.Func<bool> list = () =>
-				{
-					var box = System.Windows.Forms.Application.OpenForms.OfType<CheckIntegrityUI>().Single().Controls.Find("pnlMain", true)[0].Controls.OfType<ListBox>().Single();
-					listed = box.Items.Cast<string>().ToArray();
-					box.FindForm().Close();
-					return true;
-				};
 				using (Form customers = ControlForms.CustomersTree(app))
 				using (var driver = new FormDriver(list, list))
 				{
