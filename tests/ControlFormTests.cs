@@ -363,6 +363,20 @@ namespace DalteRia.Tests
 				butSave.PerformClick();
 				Sample.Customers(app);
 				Assert.Equal("Ada X", app.Field("CUSTOMER", "NAME").Value);
+				// A data job run from the menu, which edits and deletes customers of its own, leaves them unsaved.
+				DataJobs.Run(app, "D8 Group instance as a DataTable");
+				butSave.PerformClick();
+				Assert.Equal(3, Sample.Customers(app).RootGroupInstance.LineCount);
+				// Ada deleted in T7's tree, which then shows Blaise, and saved: the boxes' customer stays Blaise.
+				using (Form customers = ControlForms.CustomersTree(app))
+				{
+					customers.Show();
+					var tree = Find<TreeViewCInst>(customers, "tvCustomers");
+					tree.SelectedNode = tree.Nodes[0];
+					Find<Button>(customers, "btnDelete").PerformClick();
+					butSave.PerformClick();
+				}
+				Assert.Equal("Blaise Pascal", app.Field("CUSTOMER", "NAME").Value);
 
 				var holder = (DalteRia.Toolkit.Window.CmdHolder)frm.Tag;
 				Assert.Throws<System.ApplicationException>(() => holder.AddCmd("Save", delegate { }, DalteRia.Toolkit.Window.CmdHolder.CmdStateE.Enabled));
@@ -424,18 +438,22 @@ namespace DalteRia.Tests
 				frm.Show();
 				GroupInstance ginst = app.Groups["CUSTOMER"].ActiveGroupInstance;
 				string[] listed = null;
-				// Each integrity dialog: its orders listed, a click on the list, closed.
+				string shown = null;
+				// Each integrity dialog: its orders listed, the customer the boxes show, a click on the list, closed.
 				System.Func<bool> list = () =>
 				{
+					shown = Find<FldTextBox>(frm, "txtName").Text;
 					var box = System.Windows.Forms.Application.OpenForms.OfType<CheckIntegrityUI>().Single().Controls.Find("pnlMain", true)[0].Controls.OfType<ListBox>().Single();
 					listed = box.Items.Cast<string>().ToArray();
 					typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(box, new object[] { System.EventArgs.Empty });
 					box.FindForm().Close();
 					return true;
 				};
-				// With a customers form made after T12's, whose instance the boxes then show, 3 typed over Ada: her orders.
+				// With a customers form made after T12's, whose instance the boxes then show, 3 and a name typed over
+				// Ada: her orders; the boxes then show what was typed again.
 				ControlForms.FieldControls(app).Dispose();
 				Find<FldTextBox>(frm, "txtNo").Text = "3";
+				Find<FldTextBox>(frm, "txtName").Text = "Ada T";
 				using (var driver = new FormDriver(list))
 				{
 					Find<Button>(frm, "btnDelete").PerformClick();
@@ -445,6 +463,7 @@ namespace DalteRia.Tests
 				Assert.StartsWith("10", listed[0]);
 				Assert.Equal("2 orders in list 0", Find<Label>(frm, "lblPicked").Text);
 				Assert.Equal(3, ginst.LineCount);
+				Assert.Equal("Ada T", Find<FldTextBox>(frm, "txtName").Text);
 
 				// In T7, a new customer never saved, with Carl's number typed over his, is only dropped; then a click
 				// on Blaise under Ada, his referrer, shows him in the boxes in place of the customer they showed: Delete lists his order.
@@ -462,6 +481,7 @@ namespace DalteRia.Tests
 					Assert.Equal("Blaise Pascal", Find<FldTextBox>(frm, "txtName").Text);
 					Find<Button>(frm, "btnDelete").PerformClick();
 					Assert.StartsWith("20", Assert.Single(listed));
+					Assert.Equal("Blaise Pascal", shown);
 					// Carl clicked, then T5's form made, which reads the customers: the boxes show its Ada, whom Delete acts on.
 					tree.SelectedNode = tree.Nodes[2];
 					Assert.Equal("Carl Gauss", Find<FldTextBox>(frm, "txtName").Text);

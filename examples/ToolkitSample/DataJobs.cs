@@ -90,6 +90,21 @@ namespace ToolkitSample
 			{ "D10 Keyword search", app => KeywordSearch("SELECT 'end' FROM T <!-- end --> WHERE X = 1 END") },
 		};
 
+		/// <summary>A job run from the menu. The instances it makes become their groups' active ones: each group's
+		/// active instance is kept around it and made active again after, with a notice, so the forms' boxes,
+		/// Save and Delete act on the customers they showed, not on the job's.</summary>
+		public static string Run(DalteRia.Application app, string job)
+		{
+			var groups = new List<Group>();
+			foreach (Group grp in app.Groups)
+			{
+				grp.SaveActiveGroupInstance();
+				groups.Add(grp);
+			}
+			try { return All[job](app); }
+			finally { groups.ForEach(grp => grp.RestoreActiveGroupInstance(true)); }
+		}
+
 		/// <summary>A new instance of the card, read from the database; its root instance, made its group's active
 		/// one, is so with a notice: the boxes bound to its fields, in every form, show it.</summary>
 		public static CardInstance Read(DalteRia.Application app, string card)

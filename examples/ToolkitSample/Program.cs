@@ -30,7 +30,7 @@ namespace ToolkitSample
 			foreach (var job in DataJobs.All)
 			{
 				var j = job;
-				data.DropDownItems.Add(j.Key, null, delegate { Show(j.Key, j.Value(app)); });
+				data.DropDownItems.Add(j.Key, null, delegate { Show(j.Key, DataJobs.Run(app, j.Key)); });
 			}
 			var controls = new ToolStripMenuItem("&Controls");
 			menu.Items.Add(controls);

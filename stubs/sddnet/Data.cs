@@ -762,9 +762,11 @@ namespace DalteRia
 			return 0;
 		}
 
-		/// <summary>After a save: deleted lines go, the others are as read.</summary>
+		/// <summary>After a save: deleted lines go, the others are as read; the current line stays on its line
+		/// (a deleted one on the line after it).</summary>
 		internal void Accept()
 		{
+			m_current -= m_lines.Take(m_current).Count(l => l.State == LineState.Deleted);
 			m_lines.RemoveAll(l => l.State == LineState.Deleted);
 			foreach (Line l in m_lines)
 			{
