@@ -365,9 +365,11 @@ namespace DalteRia.Tests
 				Assert.Equal("Ada X", app.Field("CUSTOMER", "NAME").Value);
 				// A data job run from the menu, which edits and deletes customers of its own, leaves them unsaved.
 				DataJobs.Run(app, "D8 Group instance as a DataTable");
+				Assert.Equal("Ada X", Find<FldTextBox>(frm, "txtName").Text);
 				butSave.PerformClick();
 				Assert.Equal(3, Sample.Customers(app).RootGroupInstance.LineCount);
-				// Ada deleted in T7's tree, which then shows Blaise, and saved: the boxes' customer stays Blaise.
+				// Ada deleted in T7's tree, which then shows Blaise, and saved: her orders and their lines go with her,
+				// and the field's customer stays Blaise.
 				using (Form customers = ControlForms.CustomersTree(app))
 				{
 					customers.Show();
@@ -377,6 +379,12 @@ namespace DalteRia.Tests
 					butSave.PerformClick();
 				}
 				Assert.Equal("Blaise Pascal", app.Field("CUSTOMER", "NAME").Value);
+				SqlCommand cmd = app.DataConnection.SqlCommands.Open("SELECT (SELECT COUNT(*) FROM ORDERS WHERE CUSTNO = :NO) + (SELECT COUNT(*) FROM ORDLINE WHERE CUSTNO = :NO)", SqlOptimization.Fastest);
+				cmd.SetParameterValue("NO", "1", FieldType.sdFTString);
+				SqlCursor cur = null;
+				cmd.Execute(ref cur);
+				cur.Next();
+				Assert.Equal("0", cur.GetColumnValue(0));
 
 				var holder = (DalteRia.Toolkit.Window.CmdHolder)frm.Tag;
 				Assert.Throws<System.ApplicationException>(() => holder.AddCmd("Save", delegate { }, DalteRia.Toolkit.Window.CmdHolder.CmdStateE.Enabled));
@@ -449,6 +457,16 @@ namespace DalteRia.Tests
 					box.FindForm().Close();
 					return true;
 				};
+				// 3 typed over Ada, then a second T12 made, and Ada shown again: Ada as read cannot be told, none is deleted.
+				Find<FldTextBox>(frm, "txtNo").Text = "3";
+				using (Form second = ControlForms.Integrity(app))
+				{
+					second.Show();
+					ginst.Select(false, true);
+					Find<Button>(second, "btnDelete").PerformClick();
+					second.Close();
+				}
+				Assert.Equal(3, Sample.Customers(app).RootGroupInstance.LineCount);
 				// With a customers form made after T12's, whose instance the boxes then show, 3 and a name typed over
 				// Ada: her orders; the boxes then show what was typed again.
 				ControlForms.FieldControls(app).Dispose();

@@ -102,7 +102,11 @@ namespace ToolkitSample
 				groups.Add(grp);
 			}
 			try { return All[job](app); }
-			finally { groups.ForEach(grp => grp.RestoreActiveGroupInstance(true)); }
+			finally
+			{
+				foreach (Group grp in groups)
+					grp.RestoreActiveGroupInstance(true);
+			}
 		}
 
 		/// <summary>A new instance of the card, read from the database; its root instance, made its group's active

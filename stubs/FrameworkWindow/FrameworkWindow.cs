@@ -103,13 +103,17 @@ namespace DalteRia.Framework.Window
 			return true;
 		}
 
-		/// <summary>Saves the card once the current line is valid; a failed save tells the connection's error.</summary>
+		/// <summary>Saves the card once the current line is valid, then shows the current line (a deleted one is gone);
+		/// a failed save tells the connection's error.</summary>
 		public bool SaveLine()
 		{
 			if (GroupInstance.ValidActiveLine(true) != 0)
 				return false;
 			if (GroupInstance.CardInstance.UpdateToDb() == 0)
+			{
+				SelectLine(GroupInstance.CurrentLine);
 				return true;
+			}
 			MessageBox.Show(GroupInstance.Application.DataConnection.ErrorMessage, "Save");
 			return false;
 		}

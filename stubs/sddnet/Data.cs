@@ -743,7 +743,7 @@ namespace DalteRia
 						if (st != EventState.Continue)
 							return 1;
 					}
-					if (l.State != LineState.Deleted && l.Children != null)
+					if (l.Children != null)
 						foreach (GroupInstance child in l.Children)
 							if (child.Save() != 0)
 								return 1;
