@@ -379,12 +379,7 @@ namespace DalteRia.Tests
 					butSave.PerformClick();
 				}
 				Assert.Equal("Blaise Pascal", app.Field("CUSTOMER", "NAME").Value);
-				SqlCommand cmd = app.DataConnection.SqlCommands.Open("SELECT (SELECT COUNT(*) FROM ORDERS WHERE CUSTNO = :NO) + (SELECT COUNT(*) FROM ORDLINE WHERE CUSTNO = :NO)", SqlOptimization.Fastest);
-				cmd.SetParameterValue("NO", "1", FieldType.sdFTString);
-				SqlCursor cur = null;
-				cmd.Execute(ref cur);
-				cur.Next();
-				Assert.Equal("0", cur.GetColumnValue(0));
+				Assert.Equal(0, Sample.Count(app, "SELECT (SELECT COUNT(*) FROM ORDERS WHERE CUSTNO = :NO) + (SELECT COUNT(*) FROM ORDLINE WHERE CUSTNO = :NO)", "NO", "1"));
 
 				var holder = (DalteRia.Toolkit.Window.CmdHolder)frm.Tag;
 				Assert.Throws<System.ApplicationException>(() => holder.AddCmd("Save", delegate { }, DalteRia.Toolkit.Window.CmdHolder.CmdStateE.Enabled));

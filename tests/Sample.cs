@@ -44,5 +44,16 @@ namespace DalteRia.Tests
 			Assert.Equal(0, cinst.ReadFromDb(false));
 			return cinst;
 		}
+
+		/// <summary>The number a counting query gives, its marker set to the value.</summary>
+		public static int Count(Application app, string sql, string marker, string value)
+		{
+			SqlCommand cmd = app.DataConnection.SqlCommands.Open(sql, SqlOptimization.Fastest);
+			cmd.SetParameterValue(marker, value, FieldType.sdFTString);
+			SqlCursor cur = null;
+			cmd.Execute(ref cur);
+			cur.Next();
+			return int.Parse(cur.GetColumnValue(0));
+		}
 	}
 }

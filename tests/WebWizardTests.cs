@@ -19,12 +19,7 @@ namespace DalteRia.Tests
 
 		static int HtmlFilesRecorded(Application app)
 		{
-			SqlCommand cmd = app.DataConnection.SqlCommands.Open("SELECT COUNT(*) FROM MODHTMLFILE WHERE MODNAME = :MOD", SqlOptimization.Fastest);
-			cmd.SetParameterValue("MOD", "SALES", FieldType.sdFTString);
-			SqlCursor cur = null;
-			cmd.Execute(ref cur);
-			cur.Next();
-			return int.Parse(cur.GetColumnValue(0));
+			return Sample.Count(app, "SELECT COUNT(*) FROM MODHTMLFILE WHERE MODNAME = :MOD", "MOD", "SALES");
 		}
 
 		[Theory]
