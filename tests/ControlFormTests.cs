@@ -248,6 +248,13 @@ namespace DalteRia.Tests
 				Assert.Equal(123, grid.Columns["QTY"].Width);
 				Assert.Equal(650, frm.Width);
 				Assert.Equal(77, Find<Panel>(frm, "pnlButtons").Height);
+				// The last line's row, current, deleted with the Delete key and saved: its line is gone, the other rows stay.
+				grid.CurrentCell = grid.Rows[2].Cells["QTY"];
+				grid.Rows[2].Selected = true;
+				typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] { new KeyEventArgs(Keys.Delete) });
+				Find<Button>(frm, "btnSave").PerformClick();
+				Assert.Equal(2, grid.GroupInstance.LineCount);
+				Assert.Equal(3, grid.Rows.Count);
 				for (int i = 0; i < grid.GroupInstance.LineCount; i++)
 				{
 					grid.GroupInstance.SelectLine(i, false, false);

@@ -362,11 +362,24 @@ namespace DalteRia.Toolkit.Window
 		/// for its new row): the grid's cancel, taking that line back, would lose its current cell with the row and
 		/// then use it. The edited row's line is kept through the cancel, whose move onto the new row adds none, as
 		/// within a move, and is taken back after it where the new row added it untouched; the grid gets back the
-		/// keyboard it lost with its edit box.
+		/// keyboard it lost with its edit box. The Delete key's removal of the current row moves the current cell
+		/// itself: onto the new row, that move adds no line, as within a move.
 		/// </summary>
 		protected override bool ProcessDataGridViewKey(KeyEventArgs e)
 		{
 			DataSourceGInst sorg = DataSourceGInst;
+			if(e.KeyCode == Keys.Delete)
+			{
+				m_iCellMoveDepth++;
+				try
+				{
+					return base.ProcessDataGridViewKey(e);
+				}
+				finally
+				{
+					m_iCellMoveDepth--;
+				}
+			}
 			if(e.KeyCode != Keys.Escape || !IsCurrentCellInEditMode || Rows.Count > sorg.Count)
 				return base.ProcessDataGridViewKey(e);
 			int iRowIndex = CurrentCell.RowIndex;
