@@ -248,6 +248,14 @@ namespace DalteRia.Tests
 				Assert.Equal(123, grid.Columns["QTY"].Width);
 				Assert.Equal(650, frm.Width);
 				Assert.Equal(77, Find<Panel>(frm, "pnlButtons").Height);
+				// The new row entered, untouched, and Tab past its last cell: no line, the grid keeps its rows.
+				grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["PRODNO"];
+				Message tab = Message.Create(grid.Handle, 0x100, (System.IntPtr)Keys.Tab, System.IntPtr.Zero);
+				for (int i = 0; i < 3; i++)
+					grid.PreProcessMessage(ref tab);
+				Find<Button>(frm, "btnSave").PerformClick();
+				Assert.Equal(3, grid.GroupInstance.LineCount);
+				Assert.Equal(4, grid.Rows.Count);
 				// The last line's row, current, deleted with the Delete key and saved: its line is gone, the other rows stay.
 				grid.CurrentCell = grid.Rows[2].Cells["QTY"];
 				grid.Rows[2].Selected = true;

@@ -295,7 +295,8 @@ namespace DalteRia.Toolkit.Window
 		/// Mono's grid never raises RowValidating: there the row left is validated here, as the
 		/// current cell moves to another row, and a row refused stays current. Nor does it take back
 		/// the line of a new row left untouched: a move the user makes does. It cancels the new row's edit
-		/// at every move, within the row too: a move within the row keeps the row's line.
+		/// at every move, within the row too: a move within the row keeps the row's line. A move to the row past
+		/// the line taken back (Tab past the new row's last cell) is not made: that row went with the line.
 		/// </summary>
 		protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
 		{
@@ -311,6 +312,8 @@ namespace DalteRia.Toolkit.Window
 				{
 					if(m_iCellMoveDepth == 1)
 						CancelNewLine(CurrentCell.RowIndex);
+					if(rowIndex >= Rows.Count)
+						return false;
 					DataGridViewCellCancelEventArgs e = new DataGridViewCellCancelEventArgs(CurrentCell.ColumnIndex, CurrentCell.RowIndex);
 					if(!EndEdit())
 						return false;
