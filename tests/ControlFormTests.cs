@@ -248,11 +248,14 @@ namespace DalteRia.Tests
 				Assert.Equal(123, grid.Columns["QTY"].Width);
 				Assert.Equal(650, frm.Width);
 				Assert.Equal(77, Find<Panel>(frm, "pnlButtons").Height);
-				// The new row entered, untouched, and Tab past its last cell: no line, the grid keeps its rows.
+				// The new row entered, untouched, Tab past its last cell, then Left: onto its Quantity; no line, the grid keeps its rows.
 				grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["PRODNO"];
 				Message tab = Message.Create(grid.Handle, 0x100, (System.IntPtr)Keys.Tab, System.IntPtr.Zero);
 				for (int i = 0; i < 3; i++)
 					grid.PreProcessMessage(ref tab);
+				typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] { new KeyEventArgs(Keys.Left) });
+				Assert.Equal(grid.NewRowIndex, grid.CurrentCell.RowIndex);
+				Assert.Equal("QTY", grid.CurrentCell.OwningColumn.Name);
 				Find<Button>(frm, "btnSave").PerformClick();
 				Assert.Equal(3, grid.GroupInstance.LineCount);
 				Assert.Equal(4, grid.Rows.Count);

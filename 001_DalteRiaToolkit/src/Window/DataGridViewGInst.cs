@@ -296,7 +296,9 @@ namespace DalteRia.Toolkit.Window
 		/// current cell moves to another row, and a row refused stays current. Nor does it take back
 		/// the line of a new row left untouched: a move the user makes does. It cancels the new row's edit
 		/// at every move, within the row too: a move within the row keeps the row's line. A move to the row past
-		/// the line taken back (Tab past the new row's last cell) is not made: that row went with the line.
+		/// the line taken back (Tab past the new row's last cell) is not made: that row went with the line. The grid,
+		/// having moved its current cell onto the new row as the line's row went, keeps that row's place for it: the
+		/// current cell is moved onto the new row afresh, in its column, adding its line as any move onto it does.
 		/// </summary>
 		protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
 		{
@@ -313,7 +315,12 @@ namespace DalteRia.Toolkit.Window
 					if(m_iCellMoveDepth == 1)
 						CancelNewLine(CurrentCell.RowIndex);
 					if(rowIndex >= Rows.Count)
+					{
+						int iColumnIndex = CurrentCell.ColumnIndex;
+						base.SetCurrentCellAddressCore(-1, -1, setAnchorCellAddress, false, false);
+						base.SetCurrentCellAddressCore(iColumnIndex, NewRowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
 						return false;
+					}
 					DataGridViewCellCancelEventArgs e = new DataGridViewCellCancelEventArgs(CurrentCell.ColumnIndex, CurrentCell.RowIndex);
 					if(!EndEdit())
 						return false;
