@@ -250,10 +250,11 @@ namespace DalteRia.Tests
 				Assert.Equal(77, Find<Panel>(frm, "pnlButtons").Height);
 				// The new row entered, untouched, Tab past its last cell, then Left: onto its Quantity; no line, the grid keeps its rows.
 				grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["PRODNO"];
+				System.Reflection.MethodInfo onKeyDown = typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 				Message tab = Message.Create(grid.Handle, 0x100, (System.IntPtr)Keys.Tab, System.IntPtr.Zero);
 				for (int i = 0; i < 3; i++)
 					grid.PreProcessMessage(ref tab);
-				typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] { new KeyEventArgs(Keys.Left) });
+				onKeyDown.Invoke(grid, new object[] { new KeyEventArgs(Keys.Left) });
 				Assert.Equal(grid.NewRowIndex, grid.CurrentCell.RowIndex);
 				Assert.Equal("QTY", grid.CurrentCell.OwningColumn.Name);
 				Find<Button>(frm, "btnSave").PerformClick();
@@ -262,7 +263,7 @@ namespace DalteRia.Tests
 				// The last line's row, current, deleted with the Delete key and saved: its line is gone, the other rows stay.
 				grid.CurrentCell = grid.Rows[2].Cells["QTY"];
 				grid.Rows[2].Selected = true;
-				typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] { new KeyEventArgs(Keys.Delete) });
+				onKeyDown.Invoke(grid, new object[] { new KeyEventArgs(Keys.Delete) });
 				Find<Button>(frm, "btnSave").PerformClick();
 				Assert.Equal(2, grid.GroupInstance.LineCount);
 				Assert.Equal(3, grid.Rows.Count);
