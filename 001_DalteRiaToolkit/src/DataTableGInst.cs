@@ -293,7 +293,7 @@ namespace DalteRia.Toolkit
 				}
 			}
 
-			return iPos - 1;
+			return iPos;
 		}
 
 		/// <summary>Convert dataset neutral position to row position.</summary>
@@ -506,6 +506,7 @@ namespace DalteRia.Toolkit
 			catch(Exception ex)
 			{
 				MessageBox.Show(ex.ToString());
+				throw;
 			}
 			
 			base.OnColumnChanging(e);
