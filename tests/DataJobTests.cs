@@ -44,7 +44,8 @@ namespace DalteRia.Tests
 			}
 			Assert.Equal("Orders", title);
 			Assert.Contains("<h1>Customers</h1>", shown);
-			Assert.Contains("<td>Ada Lovelace</td><td>Active</td>", shown);
+			Assert.Matches(@"<td>Ada Lovelace</td>\s*<td>Active</td>", shown);
+			Assert.DoesNotContain("<?xml", shown);
 		}
 
 		[Fact]

@@ -90,7 +90,7 @@ namespace DalteRia.Toolkit
         xslt.Load(strXSLFile, XsltSettings.Default, resolver);
         using (FileStream fsHtml = new System.IO.FileStream(strHtmlReport, FileMode.Create, FileAccess.Write))
         {
-          using (XmlWriter writer = XmlWriter.Create(fsHtml))
+          using (XmlWriter writer = XmlWriter.Create(fsHtml, xslt.OutputSettings))
           {
             xslt.Transform(readerXML, null, writer, resolver);
           }
