@@ -66,7 +66,7 @@ namespace DalteRia.Toolkit
 				{
 					edSvc = provider.GetService(typeof(IWindowsFormsEditorService)) as IWindowsFormsEditorService;
 					application = Application.GetApplicationForDesign(provider);
-					if (edSvc != null && application != null)
+					if (edSvc != null && application != null && context.Instance is IGrpControl)
 					{
 						pIGrpControl = context.Instance as IGrpControl;
 
@@ -102,6 +102,7 @@ namespace DalteRia.Toolkit
 							strName = pEdit.SelectedItem as string;
 							obj = strName;
 						}
+						pEdit.Dispose();
 					}
 				}
 				if (obj == null)
@@ -192,7 +193,7 @@ namespace DalteRia.Toolkit
 			{
 				// Assigning the cached object again keeps everything. Any other group replaces the
 				// name and clears the instance.
-				if (value != m_grp)
+				if (value != m_grp || value == null)
 				{
 					m_grp = null;
 					m_ginst = null;
