@@ -252,6 +252,8 @@ namespace DalteRia.Tests
 			GetAndPost("Filter.aspx", page => { },
 				(new[] { "tblFilter$comVIP", "=", "tblFilter$fldVIP", "0", "tblFilter$comSINCE", "between", "tblFilter$fldSINCE", "2021/01/01", "tblFilter$betSINCE", "2022/12/31" },
 					answer => Assert.Contains(": Blaise Pascal Carl Gauss</span>", answer)));
+			GetAndPost("Filter.aspx", page => { }, new[] { "tblFilter$comCUSTNO", "between", "tblFilter$fldCUSTNO", "2", "tblFilter$betCUSTNO", "" },
+				answer => Assert.Contains("<span id=\"lblFound\">CUSTNO >= '2': Blaise Pascal Carl Gauss", answer));
 		}
 
 		[Fact]

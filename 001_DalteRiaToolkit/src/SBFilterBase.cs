@@ -422,7 +422,13 @@ namespace DalteRia.Toolkit
                         strOp = arrOp[i];
                         // Exact, case-sensitive string comparison with Between; the hidden partner
                         // at the same index gives the upper bound.
-                        if (strOp == m_strBetween)
+                        if (strOp == m_strBetween && m_arrBetweenFld[i].IsNull)
+                        {
+                            // No upper bound entered: only the lower bound applies.
+                            strWhere += BuildFieldWhereClause(fld, strV, " >= ");
+                            strFilterClause += BuildFieldFilterClause(fld, fld.ExtValue, " >= ");
+                        }
+                        else if (strOp == m_strBetween)
                         {
                             strW = BuildValue(m_arrBetweenFld[i]);
                             strWhere += BuildFieldWhereClause(fld, strV + " AND " + strW, " BETWEEN ");
@@ -526,7 +532,7 @@ namespace DalteRia.Toolkit
             {
                 m_strWhereClause = str2;
             }
-            else
+            else if (str2 != string.Empty)
             {
                 m_strWhereClause += " AND " + str2;
             }
