@@ -285,7 +285,7 @@ namespace DalteRia.Toolkit
 				// if found.
 				if( iTmpPos != -1 )
 				{
-					if( iPos == -1 || iTmpPos < iPos ) 
+					if( iPos == -1 || iTmpKeywordPos < iKeywordPos ) 
 					{
 						iPos = iTmpPos;
 						iKeywordPos = iTmpKeywordPos;
