@@ -38,7 +38,8 @@ namespace DalteRia.Toolkit.Web
 		}
 		protected override void LoadViewState(Object savedState) 
 		{
-			//ViewState is not used : Do not call the base implementation
+			//ViewState holds FormattedText and the style properties : Call the base implementation
+			base.LoadViewState(savedState);
 		}
 		public virtual void TriggerComponentChange()
 		{
