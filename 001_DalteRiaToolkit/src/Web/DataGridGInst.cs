@@ -799,8 +799,10 @@ namespace DalteRia.Toolkit.Web
 			if (!WebUtil.IsClientScriptBlockRegistered(Page, "WebGrpDataGridScript_js"))
 			{
 				StreamReader sr;
-				sr=new StreamReader(typeof(DataGridGInst).Assembly.GetManifestResourceStream("WebDataGridGInstScript.js"));
-				WebUtil.RegisterClientScriptBlock(Page, "WebGrpDataGridScript_js", string.Format(sr.ReadToEnd(), ID));
+				using (sr=new StreamReader(typeof(DataGridGInst).Assembly.GetManifestResourceStream("WebDataGridGInstScript.js")))
+				{
+					WebUtil.RegisterClientScriptBlock(Page, "WebGrpDataGridScript_js", string.Format(sr.ReadToEnd(), ID));
+				}
 			}
 			Group grp;
 			GroupInstance ginst;
