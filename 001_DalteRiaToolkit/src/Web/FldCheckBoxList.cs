@@ -475,9 +475,9 @@ namespace DalteRia.Toolkit.Web
 			{
 				// set alpha/numeric selected items
 				if (fld.Type == FieldType.FIELD_ALPHA)
-					SetSelectedAlphaItemsFromFieldValue(fld, base.Items);
+					SetSelectedAlphaItemsFromFieldValue(fld, Items);
 				else if (fld.Type == FieldType.FIELD_NUMERIC)
-					SetSelectedNumItemsFromFieldValue(fld, base.Items);
+					SetSelectedNumItemsFromFieldValue(fld, Items);
 			}
 		}
 
