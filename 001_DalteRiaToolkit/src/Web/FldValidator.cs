@@ -247,7 +247,7 @@ namespace DalteRia.Toolkit.Web {
                 string          strScript;
                 string          strID          = fld.Group.Name + "_" + fld.Name;
                 string          strValidatorId = m_strFuncPrefix + strID;
-                string          strJSCtl       = "document.getElementById('" + m_ctlFather.ClientID + "')";
+                string          strJSCtl       = "document.getElementById('" + ((m_ctlFather != null) ? m_ctlFather.ClientID : NamingContainer.FindControl(ControlToValidate).ClientID) + "')";
                 string          strJustErr;
 
                 //Register the general Field Validator
