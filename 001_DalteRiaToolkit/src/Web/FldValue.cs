@@ -108,7 +108,7 @@ namespace DalteRia.Toolkit.Web {
 			}
 
 			set {
-				if (m_fldControlUtil != null && m_fldControlUtil.IsDesignMode) {
+				if (m_fldControlUtil != null && !m_fldControlUtil.IsDesignMode) {
 					Field f = m_fldControlUtil.Field;
 					if (f != null) {
 						if (AttachedLine > -1) {
