@@ -514,9 +514,11 @@ namespace DalteRia.Toolkit.Web
 			base.OnPreRender(e);
 			if (!WebUtil.IsClientScriptBlockRegistered(Page, "ToolBarScripts"))
 			{
-				StreamReader kRead = new StreamReader(typeof(ToolBar).Assembly.GetManifestResourceStream("WebToolBarScript.js"));
-				string strClientScript = "<script langauge='javascript'>\r\n<!--\r\n" + kRead.ReadToEnd() + "\r\n-->\r\n</script>\r\n";
-				WebUtil.RegisterClientScriptBlock(Page, "ToolBarScripts", strClientScript);
+				using (StreamReader kRead = new StreamReader(typeof(ToolBar).Assembly.GetManifestResourceStream("WebToolBarScript.js")))
+				{
+					string strClientScript = "<script langauge='javascript'>\r\n<!--\r\n" + kRead.ReadToEnd() + "\r\n-->\r\n</script>\r\n";
+					WebUtil.RegisterClientScriptBlock(Page, "ToolBarScripts", strClientScript);
+				}
 			}
 		}
 
