@@ -139,6 +139,7 @@ namespace DalteRia.Toolkit.Window
             if ( value != m_bShowDesc )
                 {
                 m_bShowDesc = value;
+                m_strCurCode = null;
                 m_gridDataTable.Refresh();
                 }
             }
@@ -372,6 +373,8 @@ namespace DalteRia.Toolkit.Window
             
             DataGrid dg = m_gridColStyle.DataGridTableStyle.DataGrid;
     
+            bool bOwnBack = backBrush == null;
+            bool bOwnFore = foreBrush == null;
             if ( backBrush == null )
                 backBrush = new SolidBrush( dg.BackColor );
             if ( foreBrush == null )
@@ -410,6 +413,11 @@ namespace DalteRia.Toolkit.Window
             gr.FillRectangle( backBrush, bounds );
             
             gr.DrawString( m_strCurDesc, dg.Font, foreBrush, bounds );
+            
+            if ( bOwnBack )
+                backBrush.Dispose();
+            if ( bOwnFore )
+                foreBrush.Dispose();
             
             return true;
         }
