@@ -274,7 +274,7 @@ namespace DalteRia.Toolkit.Window
 
 		private void SetRowState(int iLineIndex, int iRowIndex)
 		{
-			if(GroupInstance.ThisLineState(iLineIndex) == LineState.LineStateDeleted)
+			if(GroupInstance != null && iLineIndex != -1 && GroupInstance.ThisLineState(iLineIndex) == LineState.LineStateDeleted)
 			{
 				DataSourceGInst sorg = DataSourceGInst;
 				foreach(Field fld in sorg.Fields)
@@ -622,7 +622,7 @@ namespace DalteRia.Toolkit.Window
 			
 			DataSourceGInst.AddDuplicate();
 
-			DataGridViewRow row = Rows[Rows.Count - 1];
+			DataGridViewRow row = Rows[NewRowIndex >= 0 ? Rows.Count - 2 : Rows.Count - 1];
 			if(row.Cells.Count > 0)
 			{
 				CurrentCell = row.Cells[0];
@@ -636,7 +636,7 @@ namespace DalteRia.Toolkit.Window
 			if(GroupInstance == null) 
 				return false;
 
-			if(CurrentRow != null)
+			if(CurrentRow != null && !CurrentRow.IsNewRow)
 			{
 				Rows.Remove(CurrentRow);
 				return true;
