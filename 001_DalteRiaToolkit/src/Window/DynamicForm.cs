@@ -317,6 +317,7 @@ namespace DalteRia.Toolkit.Window
 				}
 			}
 
+			gr.Dispose();
 			arrComboBox = (ComboBox[]) arrComboCtl.ToArray(typeof(ComboBox));
 			arrStat = (DalteRiaStat[]) arrStatCtl.ToArray(typeof(DalteRiaStat));
 			arrField = (DalteRiaField[]) arrFieldCtl.ToArray(typeof(DalteRiaField));
