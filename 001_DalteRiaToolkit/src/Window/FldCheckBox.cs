@@ -154,7 +154,7 @@ namespace DalteRia.Toolkit.Window
 				case FieldType.PPFT_CHAR_SET:
 				case FieldType.PPFT_DIGIT_SET:
 					if (m_iChoiceIndex == -1)
-						break;			// wait next initialize
+						return;			// wait next initialize
 
 					ThreeState = false;			// Two state only
 					iChoiceCnt = fld.ChoiceList.Count;
