@@ -280,6 +280,7 @@ namespace DalteRia.Toolkit.Window
 
             Graphics gfx = CreateGraphics();
             iMaxWidth = 0;
+            m_iMaxCodeLength = 0;
             iTotalCount = 0;
             iCurIndex = 0;
             do
@@ -295,10 +296,14 @@ namespace DalteRia.Toolkit.Window
                 if(iWidth > iMaxWidth)
                 {
                     iMaxWidth = iWidth;
+                }
+                if(strCode.Length > m_iMaxCodeLength)
+                {
                     m_iMaxCodeLength = strCode.Length;
                 }
             }while(iCurIndex != -1);
 
+            gfx.Dispose();
             return iMaxWidth;
         }
 
@@ -344,6 +349,7 @@ namespace DalteRia.Toolkit.Window
                         }
                         Items.Add(strText);
                     }while(iOffset != -1);
+                    gfx.Dispose();
                 }            
             }
         }
@@ -364,7 +370,7 @@ namespace DalteRia.Toolkit.Window
                     strCode = this.Text;
                     if(strCode.Length > m_iMaxCodeLength)
                     {
-                        strCode = strCode.Substring(0, m_iMaxCodeLength);
+                        strCode = strCode.Substring(0, m_iMaxCodeLength).TrimEnd();
                     }
                     strValue = fld.ChoiceList.ConvertCodeToValue(strCode);
                 }
@@ -465,7 +471,7 @@ namespace DalteRia.Toolkit.Window
             // handle ESC char and alphbets
             if(CharCode >= 0x20 && CharCode <= 0xFF)
             {
-                bResult = !Enabled && fld != null && fld.ValidateChar(CharCode);
+                bResult = Enabled && fld != null && fld.ValidateChar(CharCode);
             }
             else
             {
