@@ -1,6 +1,7 @@
 #region Using directives
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 
@@ -269,16 +270,16 @@ namespace DalteRia.Toolkit.Window
 				{
 					if(fld.Type == FieldType.Date)
 					{
-						if(fld.Value != Value.ToString("yyyy/MM/dd"))
+						if(fld.Value != Value.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture))
 						{
-							fld.Value = Value.ToString("yyyy/MM/dd");
+							fld.Value = Value.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
 						}
 					}
 					else
 					{
-						if(fld.Value != Value.ToString("yyyy/MM/dd HH:mm:ss"))
+						if(fld.Value != Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture))
 						{
-							fld.Value = Value.ToString("yyyy/MM/dd HH:mm:ss");
+							fld.Value = Value.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
 						}
 					}
 				}
