@@ -128,7 +128,7 @@ namespace DalteRia.Toolkit.Window
 		public Field Field
 		{
 			get { return m_fldControlUtil.Field; }
-			set { m_fldControlUtil.Field = value; }
+			set { m_fldControlUtil.Field = value; RefreshCtl(); }
 		}
 		//================================================================================
 		private void RefreshCtl()
