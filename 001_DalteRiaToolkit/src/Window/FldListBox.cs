@@ -159,16 +159,17 @@ namespace DalteRia.Toolkit.Window
 						string fldvaluev = fld.Value;
 						string chk;
 						int itemp;
+						string sep = (fld.Type == FieldType.SemiColSepString) ? ";" : ",";
 
 						// Set the selected state
-						itemp = fldvaluev.IndexOf(",", 0, fldvaluev.Length);
+						itemp = fldvaluev.IndexOf(sep, 0, fldvaluev.Length);
 						while (itemp != -1)
 						{
-							// Return the first string up to the ','
+							// Return the first string up to the delimiter
 							chk = fldvaluev.Substring(0, itemp);
 							fldvaluev = fldvaluev.Substring(itemp + 1, fldvaluev.Length - itemp - 1);
 							SelectedIndex = fld.ChoiceList.FindValue(chk);
-							itemp = fldvaluev.IndexOf(",", 0, fldvaluev.Length);
+							itemp = fldvaluev.IndexOf(sep, 0, fldvaluev.Length);
 						}
 					
 						SelectedIndex = fld.ChoiceList.FindValue(fldvaluev);
@@ -207,6 +208,7 @@ namespace DalteRia.Toolkit.Window
 					if (i > max) max = i;
 				}
 			} while(j != -1);
+			g.Dispose();
 			return(max);
 		}
 
@@ -256,6 +258,7 @@ namespace DalteRia.Toolkit.Window
 						Items.Add(buf);
 					}
 				} while (i != -1);
+				g.Dispose();
 			  }
 			}
 		}
@@ -274,6 +277,7 @@ namespace DalteRia.Toolkit.Window
 					if (fld.Type == FieldType.CommaSepString || fld.Type == FieldType.SemiColSepString)
 					{
 						// Construct the delimited string of multiselections
+						string sep = (fld.Type == FieldType.SemiColSepString) ? ";" : ",";
 						for (int i = 0; i < SelectedIndices.Count; i++)
 						{
 							s = Items[SelectedIndices[i]].ToString();
@@ -285,7 +289,7 @@ namespace DalteRia.Toolkit.Window
 							}
 							else
 							{
-								r = r + "," + fld.ChoiceList.ConvertCodeToValue(s);
+								r = r + sep + fld.ChoiceList.ConvertCodeToValue(s);
 							}
 						}
 					}
