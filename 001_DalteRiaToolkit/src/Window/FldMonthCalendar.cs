@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Windows.Forms;
 
 namespace DalteRia.Toolkit.Window
@@ -158,13 +159,13 @@ namespace DalteRia.Toolkit.Window
 					m_bFilling = true;
 					if(fld.Type == FieldType.Date)
 					{
-						if(fld.Value != SelectionStart.ToString("yyyy/MM/dd"))
-							fld.Value = SelectionStart.ToString("yyyy/MM/dd");
+						if(fld.Value != SelectionStart.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture))
+							fld.Value = SelectionStart.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
 					}
 					else
 					{
-						if(fld.Value != SelectionStart.ToString("yyyy/MM/dd HH:mm:ss"))
-							fld.Value = SelectionStart.ToString("yyyy/MM/dd HH:mm:ss");
+						if(fld.Value != SelectionStart.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture))
+							fld.Value = SelectionStart.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
 					}
 					m_bFilling = false;
 				}
