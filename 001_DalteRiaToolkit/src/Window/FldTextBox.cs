@@ -65,7 +65,9 @@ namespace DalteRia.Toolkit.Window
 		//================================================================================
 		public void DalteRiaReset()
 		{
+			m_bFilling = true;
 			Text = "[" + FieldFullName.GroupName + "." + FieldFullName.FieldName + "]";
+			m_bFilling = false;
 		}
 		#endregion
 
