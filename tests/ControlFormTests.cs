@@ -121,6 +121,11 @@ namespace DalteRia.Tests
 				Find<Button>(frm, "btnDelete").PerformClick();
 				Assert.Equal(3, table.LineCount);
 				Assert.Equal(3, grid.BindingContext[grid.DataSource, grid.DataMember].Count);
+				// Sorted the other way round, the group's current line stays the grid's current row.
+				table.DefaultView.Sort = "LINENO DESC";
+				ginst.SelectLine(0, false, false);
+				table.Refresh();
+				Assert.Equal(2, grid.CurrentRowIndex);
 			}
 		}
 

@@ -753,10 +753,10 @@ namespace DalteRia.Toolkit.Window
                 }
                 if (m_iCurLine != -1)
                 {
-                    // The group line index is converted with CnvLineToNeutralPosI before it is
-                    // assigned. This code keeps line, neutral and view positions as separate
-                    // numberings.
-                    int iCurLine = CnvLineToNeutralPosI(m_iCurLine);
+                    // The group line index is converted to a neutral and then a view position
+                    // before it is assigned. This code keeps line, neutral and view positions as
+                    // separate numberings.
+                    int iCurLine = CnvNeutralPosToViewPosI(CnvLineToNeutralPosI(m_iCurLine));
                     m_dataGrid.CurrentRowIndex = iCurLine;
                 }
             }
