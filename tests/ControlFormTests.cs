@@ -452,6 +452,15 @@ namespace DalteRia.Tests
 			choose("Close All");
 			Assert.Empty(ControlForms.Windows.NMDIFormListArray);
 			Assert.All(windows, w => Assert.True(w.IsDisposed));
+			// A window refusing to close stays, and Close All says so; the others close.
+			Form refusing = ControlForms.TopWindows(app);
+			refusing.Show();
+			FormClosingEventHandler refuse = (s, e) => e.Cancel = true;
+			refusing.FormClosing += refuse;
+			Assert.False(ControlForms.Windows.CloseAllNMDIForm());
+			Assert.Equal(new[] { refusing }, ControlForms.Windows.NMDIFormListArray);
+			refusing.FormClosing -= refuse;
+			refusing.Close();
 
 			Assert.Throws<System.ApplicationException>(() => ControlForms.Windows.RegisterForm(new Form(), true, new ToolStripMenuItem(), new DalteRia.Toolkit.Window.CmdHolder(), null));
 		}

@@ -237,9 +237,10 @@ namespace DalteRia.Toolkit.Window {
 				//## Close all forms.
 				
 				if (bClose) {
-					while (m_arrTopForm.Count != 0) {
-						((TopForm)m_arrTopForm[0]).frmTop.Close();
+					foreach (TopForm th in m_arrTopForm.ToArray()) {
+						th.frmTop.Close();
 					}
+					bClose =	m_arrTopForm.Count == 0;
 				}
 			}
 			return	bClose;
