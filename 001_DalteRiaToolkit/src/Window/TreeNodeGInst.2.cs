@@ -221,6 +221,7 @@ namespace DalteRia.Toolkit.Window
 			}
 			catch {
 				m_recInfo = null;
+				throw;
 			}
 		}
 		
