@@ -48,7 +48,7 @@ namespace DalteRia.Toolkit.Window
 
 			clone.m_strNodePK = m_strNodePK;
 
-			clone.m_arrChildGroupInstances = new ArrayList();
+			clone.m_arrChildGroupInstances = new ArrayList(m_arrChildGroupInstances);
 
 			return clone;
 		}
