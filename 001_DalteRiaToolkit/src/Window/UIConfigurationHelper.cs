@@ -400,7 +400,7 @@ namespace DalteRia.Toolkit.Window
 
 				foreach (Control ctlChild in ctl.Controls)
 				{
-					LoadControlState(node, ctlChild);
+					LoadControlState(FindNode(node, "CTL" + ctl.Name), ctlChild);
 				}
 			}
 		}
