@@ -432,11 +432,22 @@ namespace DalteRia.Toolkit.Window
 				m.HWnd, m.Msg, m.WParam, m.LParam);
 		}
 
+		//frees the cached background brush so it is rebuilt from the current BackColor
+		private void ReleaseBackBrush()
+		{
+			if (m_brushBack != IntPtr.Zero)
+			{
+				Win32.User32.DeleteObject(m_brushBack);
+				m_brushBack = IntPtr.Zero;
+			}
+		}
+
 
 		protected override void Dispose(bool bDisposing) 
 		{
             // We need to release all of the child windows so they are not orphaned
             ReleaseChildWindow();
+            ReleaseBackBrush();
 
 			base.Dispose(bDisposing);
 		}
@@ -521,6 +532,7 @@ namespace DalteRia.Toolkit.Window
         protected override void OnBackColorChanged(EventArgs e)
         {
             base.OnBackColorChanged(e);
+            ReleaseBackBrush();
             UpdateControl(false);
 
         }
@@ -620,7 +632,7 @@ namespace DalteRia.Toolkit.Window
 						m_wndListBox = mHWndChild;
 						m_procListBox = Win32.User32.GetWindowLong( mHWndChild, Win32.GWL.WNDPROC);
 						Win32.User32.SetWindowLong( mHWndChild, Win32.GWL.WNDPROC, mMsgDelegate);
-						mHWndChild = Win32.User32.GetWindow(Handle, Win32.GW.HWNDNEXT);
+						mHWndChild = Win32.User32.GetWindow(mHWndChild, Win32.GW.HWNDNEXT);
 					}
 					m_wndEdit = mHWndChild;
 					m_procEdit = Win32.User32.GetWindowLong( mHWndChild, Win32.GWL.WNDPROC);

@@ -62,6 +62,7 @@ namespace DalteRia.Toolkit.Window
 			[DllImport("user32.dll")] public static extern IntPtr GetFocus();
 			[DllImport("user32.dll")] public static extern IntPtr GetSysColorBrush(int index);
 			[DllImport("gdi32.dll")] public static extern IntPtr CreateSolidBrush(int color);
+			[DllImport("gdi32.dll")] public static extern bool DeleteObject(IntPtr hObject);
 		}
 	}
 }
