@@ -74,7 +74,7 @@ namespace DalteRia.Toolkit.Window
 		/// </summary>
 		protected virtual void parent_LostFocus(Object sender, EventArgs e)
 		{
-			if(IsDesignMode)
+			if(!IsDesignMode)
 			{
 				m_fieldSelector.Select(Field, false);
 			}
