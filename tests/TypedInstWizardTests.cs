@@ -16,7 +16,10 @@ namespace DalteRia.Tests
 			return new Func<bool>[] { Click("butNext"),
 				Do(() => { var b = Find<System.Windows.Forms.Button>("butNext"); if (b == null || Find<System.Windows.Forms.Control>("txtConnection") == null) return false; refused = !b.Enabled; return true; }) }
 				.Concat(Wizards.Connect())
-				.Concat(new[] { Check("chkLstCards", "CUSTOMERS", "PRODUCTS"), Check("chkLstGroups", "LOGINFO"), Click("butNext"),
+				.Concat(new[] { Check("chkLstCards", "CUSTOMERS", "PRODUCTS") })
+				// Back to the connection and on again: the cards come unchecked, to be checked afresh.
+				.Concat(checkRefusal ? new[] { Click("butBack"), Click("butNext"), Check("chkLstCards", "CUSTOMERS", "PRODUCTS") } : new Func<bool>[0])
+				.Concat(new[] { Check("chkLstGroups", "LOGINFO"), Click("butNext"),
 					ns == null ? Do(() => true) : Set("txtNamespace", ns),
 					Click("butNext"), Do(() => { Assert.True(!checkRefusal || refused); return true; }), Finish() }).ToArray();
 		}
@@ -32,7 +35,7 @@ namespace DalteRia.Tests
 			FormDriver driver = Wizards.Run("typedinst", lang, "item", dir, Steps(true));
 			Assert.True(driver.Done);
 			string ti = Path.Combine(dir, "TypedInstances");
-			foreach (string f in new[] { "I_CCCUSTOMERS", "CCCUSTOMERS", "I_CCPRODUCTS", "CCPRODUCTS", "I_GCLOGINFO", "GCLOGINFO" })
+			foreach (string f in new[] { "I_CCCUSTOMERS", "CCCUSTOMERS", "I_CCPRODUCTS", "CCPRODUCTS", "I_GCLOGINFO", "GCLOGINFO", "I_GCCUSTOMER" })
 				Assert.True(File.Exists(Path.Combine(ti, f + ext)), f);
 			Assert.Contains("SAMPLE", File.ReadAllText(Path.Combine(ti, "TypedConfig.xml")));
 			string info = Directory.GetFiles(dir, "AssemblyInfo" + ext, SearchOption.AllDirectories).Single();

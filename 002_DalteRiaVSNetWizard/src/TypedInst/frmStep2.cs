@@ -102,6 +102,9 @@ namespace DalteRia.VSNetWizard.TypedInst
 			// keys into the application's collections.
 			IApplication app = m_frmMain.Application;
 
+			// The lists start unchecked, so no group is held by a card
+			m_hashAutocheckGroup.Clear();
+
 			// Populate card list box
 			chkLstCards.Items.Clear();
 			foreach (Card card in app.Cards)
@@ -271,6 +274,8 @@ namespace DalteRia.VSNetWizard.TypedInst
                         m_hashAutocheckGroup[strGroup] = checkCount;
                 }
             }
+            // The checked state is applied only after this event, so Next is refreshed afterwards.
+            chkLstCards.BeginInvoke(new EventHandler(this.OnListSelectedIndexChanged));
         }
         /// <summary>
         /// This function handles the item check event in group list box
@@ -289,6 +294,7 @@ namespace DalteRia.VSNetWizard.TypedInst
             // turned back into Indeterminate. Groups without an entry change normally.
             if (m_hashAutocheckGroup[strGroup]!=null)
                 e.NewValue = CheckState.Indeterminate;
+            chkLstGroups.BeginInvoke(new EventHandler(this.OnListSelectedIndexChanged));
         }
 		#region Component Designer generated code
 		/// <summary>
