@@ -295,9 +295,9 @@ namespace DalteRia.VSNetWizard
 					// miss creates "mynode".
 					xmlNode = xmlDoc.CreateNode(XmlNodeType.Element, strName, "");
 					// With no parent, the search runs over the document's children but a new node
-					// is appended under the document's first child.
+					// is appended under the document's root element.
 					if (node == null)
-						xmlDoc.ChildNodes[0].AppendChild(xmlNode);
+						xmlDoc.DocumentElement.AppendChild(xmlNode);
 					else 
 						node.AppendChild(xmlNode);
 				}
