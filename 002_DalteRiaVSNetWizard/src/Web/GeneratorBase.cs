@@ -226,7 +226,7 @@ namespace DalteRia.VSNetWizard.Web
             }
 
             /// <summary>
-            /// Inserts one row in which the same file name fills both name columns. The option and
+            /// Inserts one row holding the file name and its upper-case form. The option and
             /// multi-language columns get fixed values, and the description and attributes are
             /// empty.
             /// </summary>
@@ -242,7 +242,7 @@ namespace DalteRia.VSNetWizard.Web
                         sqlCmd.SetParameterValue("APPSYSTNAME", strSysName, FieldType.sdFTString);
                         sqlCmd.SetParameterValue("SECTFULLPATH", strSectFullPath, FieldType.sdFTString);
                         sqlCmd.SetParameterValue("MODNAME", strModName, FieldType.sdFTString);
-                        sqlCmd.SetParameterValue("HTMLFILENAMEUC", strFileName, FieldType.sdFTString);
+                        sqlCmd.SetParameterValue("HTMLFILENAMEUC", strFileName.ToUpper(System.Globalization.CultureInfo.InvariantCulture), FieldType.sdFTString);
                         sqlCmd.SetParameterValue("HTMLFILENAME", strFileName, FieldType.sdFTString);
                         sqlCmd.SetParameterValue("HTMLOPT", "44739242", FieldType.sdFTInteger);
                         sqlCmd.SetParameterValue("ISMULTILANGUAGE", "1", FieldType.sdFTInteger);
