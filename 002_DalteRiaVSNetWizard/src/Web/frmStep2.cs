@@ -211,6 +211,12 @@ namespace DalteRia.VSNetWizard.Web
 		{
 			m_frmMain.NextButton.Enabled = ValidateB();
 		}
+		//---------------------------------------------------------------------------
+		private void OnLanguageItemCheck(object sender, System.Windows.Forms.ItemCheckEventArgs e)
+		{
+			// The checked state is applied only after this event, so Next is refreshed afterwards.
+			lstLanguage.BeginInvoke(new EventHandler(this.OnLanguageSelectedIndexChanged));
+		}
 		#endregion
 		#region Initialize controls
 		//---------------------------------------------------------------------------
@@ -339,6 +345,7 @@ namespace DalteRia.VSNetWizard.Web
 			// 
 			this.txtPassword.Location = new System.Drawing.Point(88, 144);
 			this.txtPassword.Name = "txtPassword";
+			this.txtPassword.PasswordChar = '*';
 			this.txtPassword.Size = new System.Drawing.Size(248, 20);
 			this.txtPassword.TabIndex = 6;
 			this.txtPassword.Text = "";
@@ -360,6 +367,7 @@ namespace DalteRia.VSNetWizard.Web
 			this.lstLanguage.Size = new System.Drawing.Size(248, 64);
 			this.lstLanguage.TabIndex = 7;
 			this.lstLanguage.SelectedIndexChanged += new System.EventHandler(this.OnLanguageSelectedIndexChanged);
+			this.lstLanguage.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.OnLanguageItemCheck);
 			// 
 			// frmStep2
 			// 
