@@ -107,7 +107,7 @@ namespace DalteRia.VSNetWizard.Windows
 				{
 					Cursor.Current = Cursors.WaitCursor;
 
-					if (m_frmMain.DialogResult == System.Windows.Forms.DialogResult.OK)
+					if (m_frmMain != null && m_frmMain.DialogResult == System.Windows.Forms.DialogResult.OK)
 					{
 						m_frmMain.Generate();
 					}
