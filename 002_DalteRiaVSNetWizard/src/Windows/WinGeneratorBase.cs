@@ -980,7 +980,10 @@ namespace DalteRia.VSNetWizard.Windows
 			iWidth = iWidth - 24;
 			iXPos = 12;
 			iYPos = 6;
-			for (i = 0; i < fld.ChoiceList.Count - 1; i++)
+			// A check box shows a two- or three-state field whole; otherwise each choice gets its control
+			int iCount = (strClassName == "DalteRia.Toolkit.Window.FldCheckBox" &&
+				(fld.Type == FieldType.PPFT_BOOL || fld.Type == FieldType.PPFT_TRILEAN)) ? 1 : fld.ChoiceList.Count;
+			for (i = 0; i < iCount; i++)
 			{
 				strCtlName = GetUniqueCtlName(strProjectName, strFormName, "fld" + fld.Name + i);
 				strFldFullName = "DalteRia.Toolkit.FldFullName(\"" + fld.Group.Name + "\", \"" +
@@ -1252,7 +1255,7 @@ namespace DalteRia.VSNetWizard.Windows
 			{
 				string strb = epStart.GetLines(i, i+1);
 				int indx = strb.IndexOf(strText);
-				if (indx > 0)
+				if (indx >= 0)
 				{
 					epStart.MoveToLineAndOffset(i, indx + 1);
 					bFind = true;
@@ -1316,7 +1319,7 @@ namespace DalteRia.VSNetWizard.Windows
 
 			if (oField.IsChoiceAvailable)
 			{
-				for (int i = 0; i < oField.ChoiceList.Count - 1; i++)
+				for (int i = 0; i < oField.ChoiceList.Count; i++)
 				{
 					if (oField.ChoiceList.GetCode(i).Length + oField.ChoiceList.GetDesc(i).Length > iMaxWidth)
 						iMaxWidth = oField.ChoiceList.GetCode(i).Length + oField.ChoiceList.GetDesc(i).Length;
