@@ -262,7 +262,7 @@ namespace DalteRia.VSNetWizard.Windows
             switch (strPropType)
             {
                 case "String":
-                    strText = strText + "\"" + strPropValue + "\"";
+                    strText = strText + "\"" + strPropValue.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
                     break;
                 case "Integer":
                     strText = strText + strPropValue;
@@ -311,7 +311,7 @@ namespace DalteRia.VSNetWizard.Windows
                 int iTag = strText.IndexOf("=") + 1;
                 if (iTag > 0)
                 {
-                    int iTag2 = strText.IndexOf("new");
+                    int iTag2 = strText.Substring(iTag).TrimStart().StartsWith("new ") ? strText.IndexOf("new", iTag) : -1;
                     if (iTag2 > 0)
                     {
                         strValue = strText.Substring(iTag2 + 4).Trim();
