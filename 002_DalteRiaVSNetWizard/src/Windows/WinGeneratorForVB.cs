@@ -222,7 +222,7 @@ namespace DalteRia.VSNetWizard.Windows
 			switch(strPropType)
 			{
 			case "String":
-				strRetVal = strRetVal + "\"" + strPropValue + "\"";
+				strRetVal = strRetVal + "\"" + strPropValue.Replace("\"", "\"\"") + "\"";
 				break;
 			case "Integer":
 				strRetVal = strRetVal + strPropValue;
@@ -265,7 +265,7 @@ namespace DalteRia.VSNetWizard.Windows
 				if(iPos > 0)
 				{
 					//First search for New, if found it's an object property
-					int iPosObj = strSearch.IndexOf("New");
+					int iPosObj = strSearch.IndexOf("New", iPos);
 					if(iPosObj > 0)
 					{
 						//New object found -> retrieve its value
@@ -359,7 +359,7 @@ namespace DalteRia.VSNetWizard.Windows
 			}
 			else if((eKind & vsCMFunction.vsCMFunctionShared) != 0)
 			{
-				strFull = " Shared Sub";
+				strFull = strFull + " Shared Sub";
 			}
 			else
 			{
