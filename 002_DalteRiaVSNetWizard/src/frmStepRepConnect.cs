@@ -89,10 +89,11 @@ namespace DalteRia.VSNetWizard
 					this.txtUser.Text		= rs.GetString("UserName", true);
 					this.txtPassword.Text	= rs.GetString("Pwd", true);
 					string strTemp			= rs.GetString("Language", true);
+					rs.Close();
 
 					// The resx entry stores the combo index as text; for example, "3" selects
 					// Spanish, and the SelectedIndexChanged that follows re-runs validation.
-					if (strTemp != string.Empty)
+					if (!string.IsNullOrEmpty(strTemp))
 						this.cboLanguage.SelectedIndex = int.Parse(strTemp);
 				}
 			}
@@ -374,6 +375,7 @@ namespace DalteRia.VSNetWizard
 			// 
 			this.txtPassword.Location = new System.Drawing.Point(88, 144);
 			this.txtPassword.Name = "txtPassword";
+			this.txtPassword.PasswordChar = '*';
 			this.txtPassword.Size = new System.Drawing.Size(248, 20);
 			this.txtPassword.TabIndex = 6;
 			this.txtPassword.Text = "";
