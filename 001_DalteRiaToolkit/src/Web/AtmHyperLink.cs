@@ -37,7 +37,8 @@ namespace DalteRia.Toolkit.Web
 		}
 		protected override void LoadViewState(Object savedState) 
 		{
-			//ViewState is not used : Do not call the base implementation
+			//ViewState holds the FormattedText property : call the base implementation
+			base.LoadViewState(savedState);
 		}
 		public virtual void TriggerComponentChange()
 		{
