@@ -108,14 +108,16 @@ namespace DalteRia.VSNetWizard
             {
                 try
                 {
-                    if (m_frmMain.DialogResult == DialogResult.OK)
+                    if (m_frmMain != null && m_frmMain.DialogResult == DialogResult.OK)
                     {
                         m_frmMain.Generate();
                     }
                 }
                 finally
                 {
-                    m_frmMain.Dispose();
+                    if (m_frmMain != null)
+                        m_frmMain.Dispose();
+                    m_frmMain = null;
                     blnRetVal = false;
                 }
             }
