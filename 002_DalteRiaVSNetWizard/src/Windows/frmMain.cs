@@ -269,7 +269,8 @@ namespace DalteRia.VSNetWizard.Windows
 					txtPassword.Text = (String) resxSet.GetString("Pwd");
 
 					string sLang = (String) resxSet.GetString("Language");
-					if (sLang != string.Empty)
+					resxSet.Close();
+					if (!string.IsNullOrEmpty(sLang))
 					{
 						cmbLanguage.SelectedIndex = Int32.Parse(sLang);
 					}
