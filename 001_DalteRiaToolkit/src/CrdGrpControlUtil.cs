@@ -250,7 +250,7 @@ namespace DalteRia.Toolkit
 					IWindowsFormsEditorService wfes = provider.GetService(typeof(IWindowsFormsEditorService)) as IWindowsFormsEditorService;
 					Application app = Application.GetApplicationForDesign(provider);
 
-					if (wfes != null && app != null)
+					if (wfes != null && app != null && context.Instance is CrdGrpFullName)
 					{
 						CrdGrpFullName crd = context.Instance as CrdGrpFullName;
 						val = crd.CardName;
@@ -280,6 +280,7 @@ namespace DalteRia.Toolkit
 							if (str != crd.CardName)
 								crd.CardGroupName = "";
 						}
+						listBox.Dispose();
 					}
 				}
 				
@@ -320,7 +321,7 @@ namespace DalteRia.Toolkit
 					IWindowsFormsEditorService wfes = provider.GetService(typeof(IWindowsFormsEditorService)) as IWindowsFormsEditorService;
 					Application app = Application.GetApplicationForDesign(provider);
 
-					if (wfes != null && app != null)
+					if (wfes != null && app != null && context.Instance is CrdGrpFullName)
 					{
 						CrdGrpFullName crd = context.Instance as CrdGrpFullName;
 						val = crd.CardGroupName;
@@ -347,6 +348,7 @@ namespace DalteRia.Toolkit
 							string str = listBox.SelectedItem as string;
 							val = str;
 						}
+						listBox.Dispose();
 					}
 				}
 				
