@@ -431,7 +431,7 @@ namespace DalteRia.Toolkit{
         if (context != null && context.Instance != null && provider != null)
         {
           IWindowsFormsEditorService editorService = provider.GetService(typeof(IWindowsFormsEditorService)) as IWindowsFormsEditorService;
-          if (editorService != null)
+          if (editorService != null && context.Instance is IFldControl)
           {
             IFldControl control = context.Instance as IFldControl;
             FormFldControlPropPage editForm = new FormFldControlPropPage(control);
@@ -516,7 +516,7 @@ namespace DalteRia.Toolkit{
         {
           IWindowsFormsEditorService editorService = provider.GetService(typeof(IWindowsFormsEditorService)) as IWindowsFormsEditorService;
           Application application = DalteRia.Application.GetApplicationForDesign(provider);
-          if (editorService != null && application != null)
+          if (editorService != null && application != null && context.Instance is FldFullName)
           {
             FldFullName fldFullName = context.Instance as FldFullName;
             // Preset to the current value, so dismissing the list leaves the group unchanged.
@@ -547,6 +547,7 @@ namespace DalteRia.Toolkit{
                 fldFullName.FieldName = "";
               }
             }
+            listBox.Dispose();
           }
         }
         if (objRet == null)
@@ -589,7 +590,7 @@ namespace DalteRia.Toolkit{
         {
           IWindowsFormsEditorService editorService = provider.GetService(typeof(IWindowsFormsEditorService)) as IWindowsFormsEditorService;
           Application application = DalteRia.Application.GetApplicationForDesign(provider);
-          if (editorService != null && application != null)
+          if (editorService != null && application != null && context.Instance is FldFullName)
           {
             FldFullName fldFullName = context.Instance as FldFullName;
             objRet = fldFullName.FieldName;
@@ -617,6 +618,7 @@ namespace DalteRia.Toolkit{
               // Only an actual selection replaces the preset return value.
               objRet = listBox.SelectedItem as string;
             }
+            listBox.Dispose();
           }
         }
         if (objRet == null)
