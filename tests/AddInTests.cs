@@ -8,7 +8,7 @@ using static DalteRia.Tests.FormDriver;
 
 namespace DalteRia.Tests
 {
-	/// <summary>The add-in: its commands (Z9), updating (Z10) and synchronising (Z11) typed instances.</summary>
+	/// <summary>The add-in: its commands, updating and synchronising typed instances.</summary>
 	[Collection("runtime")]
 	public class AddInTests
 	{

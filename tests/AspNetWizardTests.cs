@@ -7,7 +7,7 @@ using static DalteRia.Tests.FormDriver;
 
 namespace DalteRia.Tests
 {
-	/// <summary>The ASP.NET wizard (Z12): pages and code-behind from a template description.</summary>
+	/// <summary>The ASP.NET wizard: pages and code-behind from a template description.</summary>
 	[Collection("runtime")]
 	public class AspNetWizardTests
 	{

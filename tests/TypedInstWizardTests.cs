@@ -6,7 +6,7 @@ using static DalteRia.Tests.FormDriver;
 
 namespace DalteRia.Tests
 {
-	/// <summary>The typed-instance wizard as a new item and as a project template (Z1, Z2).</summary>
+	/// <summary>The typed-instance wizard as a new item and as a project template.</summary>
 	[Collection("runtime")]
 	public class TypedInstWizardTests
 	{

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace DalteRia.Tests
 {
-	/// <summary>The WebSample site served by its web host, as a browser uses it (W1-W14).</summary>
+	/// <summary>The WebSample site served by its web host, as a browser uses it.</summary>
 	public class WebSampleTests
 	{
 		/// <summary>A client that sends back the cookies it was given, as a browser does.</summary>

@@ -6,7 +6,7 @@ using static DalteRia.Tests.FormDriver;
 
 namespace DalteRia.Tests
 {
-	/// <summary>The web wizard: a new web application (Z3), card forms (Z4) and a group form (Z5).</summary>
+	/// <summary>The web wizard: a new web application, card forms and a group form.</summary>
 	[Collection("runtime")]
 	public class WebWizardTests
 	{

@@ -7,7 +7,7 @@ using static DalteRia.Tests.FormDriver;
 
 namespace DalteRia.Tests
 {
-	/// <summary>The Windows wizard: a new application (Z6), a card form (Z7), a group form (Z8).</summary>
+	/// <summary>The Windows wizard: a new application, a card form, a group form.</summary>
 	[Collection("runtime")]
 	public class WindowsWizardTests
 	{

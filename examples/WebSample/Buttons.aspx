@@ -1,7 +1,7 @@
 <%@ Page Language="C#" %>
 <%@ Register Assembly="DalteRia.Toolkit.V1" Namespace="DalteRia.Toolkit.Web" TagPrefix="dr" %>
 <script runat="server">
-	// W8: buttons that post back and raise Click and Command, told below; ButtonNP posts back
+	// Buttons that post back and raise Click and Command, told below; ButtonNP posts back
 	// through the script it is given.
 	protected void Page_Load(object sender, EventArgs e)
 	{
@@ -13,7 +13,7 @@
 		lblHeard.Text += "Click " + ((Control)sender).ID + ";";
 	}
 
-	// W9: the toolbar's Click for the item posted.
+	// The toolbar's Click for the item posted.
 	protected void ToolbarClicked(object sender, CommandEventArgs e)
 	{
 		lblHeard.Text += "Toolbar " + e.CommandArgument + ";";

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" %>
 <%@ Register Assembly="DalteRia.Toolkit.V1" Namespace="DalteRia.Toolkit.Web" TagPrefix="dr" %>
 <script runat="server">
-	// W2, W7: the first customer's status and VIP mark and the states of its two orders, one editable
+	// The first customer's status and VIP mark and the states of its two orders, one editable
 	// control a field's line, kept on a post; the title and the buttons' texts from their atoms.
 	protected void Page_Init(object sender, EventArgs e)
 	{

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" %>
 <%@ Register Assembly="DalteRia.Toolkit.V1" Namespace="DalteRia.Toolkit.Web" TagPrefix="dr" %>
 <script runat="server">
-	// W1, W3, W4, W6: the first customer read for each request; a posted name, VIP mark or date is
+	// The first customer read for each request; a posted name, VIP mark or date is
 	// written back to its field.
 	protected void Page_Init(object sender, EventArgs e)
 	{

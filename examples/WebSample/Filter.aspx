@@ -1,7 +1,7 @@
 <%@ Page Language="C#" %>
 <%@ Register Assembly="DalteRia.Toolkit.V1" Namespace="DalteRia.Toolkit.Web" TagPrefix="dr" %>
 <script runat="server">
-	// W12: a form over the customer filter's fields, an operator and a range bound for each;
+	// A form over the customer filter's fields, an operator and a range bound for each;
 	// Search reads the customers that match the posted values.
 	class FilterForm : DynamicFormTable
 	{

@@ -1,7 +1,7 @@
 <%@ Page Language="C#" %>
 <%@ Register Assembly="DalteRia.Toolkit.V1" Namespace="DalteRia.Toolkit.Web" TagPrefix="dr" %>
 <script runat="server">
-	// W10: the customers in a grid, two a page, sorted by a click on a column's title; a click on a row
+	// The customers in a grid, two a page, sorted by a click on a column's title; a click on a row
 	// tells its key below and opens the row in its edit templates, whose values Save writes.
 	DalteRia.CardInstance m_cinst;
 
@@ -16,7 +16,7 @@
 		BindList();
 	}
 
-	// W11: the same customers in a data list, with each row's key.
+	// The same customers in a data list, with each row's key.
 	void BindList()
 	{
 		dlCustomers.DataSource = new DalteRia.Toolkit.DataSourceGInst(dlCustomers, true) { GroupInstance = m_cinst.RootGroupInstance };
@@ -79,7 +79,7 @@
 		grdCustomers.DataBind();
 	}
 
-	// W8: the button column's command, with the row's key.
+	// The button column's command, with the row's key.
 	protected void Commanded(object sender, DataGridCommandEventArgs e)
 	{
 		if (e.CommandName == "Orders")

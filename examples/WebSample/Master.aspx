@@ -1,6 +1,6 @@
 <%@ Page Language="C#" MasterPageFile="~/Site.master" Inherits="DalteRia.Toolkit.Web.PagePreInit" %>
 <script runat="server">
-	// W14: controls found from the page by their IDs: the master's own, one of this page's content,
+	// Controls found from the page by their IDs: the master's own, one of this page's content,
 	// and an ID that nothing holds.
 	protected void Page_Load(object sender, EventArgs e)
 	{

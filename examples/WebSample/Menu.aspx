@@ -1,7 +1,7 @@
 <%@ Page Language="C#" %>
 <%@ Register Assembly="DalteRia.Toolkit.V1" Namespace="DalteRia.Toolkit.Web" TagPrefix="dr" %>
 <script runat="server">
-	// W13: a context menu opened from a link, and from a link beside each customer; Edit runs its
+	// A context menu opened from a link, and from a link beside each customer; Edit runs its
 	// script, Delete posts back and is told below.
 	protected void Page_Init(object sender, EventArgs e)
 	{
