@@ -152,6 +152,17 @@ namespace DalteRia.Tests
 			Assert.Contains("deleted", DataJobs.DeleteCustomer(app, "3"));
 			CardInstance cinst = Sample.Customers(app);
 			Assert.Equal(2, cinst.RootGroupInstance.LineCount);
+
+			// A key that is not a number is a value, not SQL text.
+			var other = new DeleteReference("CUSTOMER", new[] { "CUSTNO" }, new[] { "X1" });
+			other.AddTableReference("ORDERS", "CUSTOMER", "ORDERNO", null);
+			Assert.False(other.IsAnyReference(app.DataConnection));
+			// Built from the card instance, its key is the current customer's (Ada's) number alone.
+			cinst.RootGroupInstance.SelectLine(0, false, false);
+			var fromCard = new DeleteReference(cinst);
+			fromCard.AddTableReference("ORDERS", "CUSTOMER", "ORDERNO", null);
+			Assert.True(fromCard.IsAnyReference(app.DataConnection));
+			Assert.Contains("11", fromCard.ApplicationErrorMessage);
 		}
 
 		[Fact]

@@ -587,6 +587,17 @@ namespace DalteRia.Toolkit
 			m_tableToDelete = new SCTableToDelete(strTableName, arrPKColName, arrPKVal);
 			m_arrChildTableToDelete = new ArrayList();
 			m_arrReference = new ArrayList();
+
+			m_strPKVal = "";
+
+			for (int i = 0; i < arrPKColName.Length; i++)
+			{
+				if (m_strPKVal.Length != 0)
+				{
+					m_strPKVal += " AND ";
+				}
+				m_strPKVal += "B." + arrPKColName[i] + " = :PKVAL" + i;
+			}
 		}
 
 		public DeleteReference(CardInstance cinst)
@@ -603,11 +614,15 @@ namespace DalteRia.Toolkit
 
 			foreach (Field fld in cgrpRoot.Group.Fields)
 			{
+				if (!fld.IsPrimaryKey)
+				{
+					continue;
+				}
 				if (m_strPKVal.Length != 0)
 				{
 					m_strPKVal += " AND ";
 				}
-				m_strPKVal += "B." + fld.ColName + " = :" + fld.Group.Name + fld.Name;
+				m_strPKVal += "B." + fld.ColName + " = :" + fld.Group.Name + "." + fld.Name;
 			}
 		}
 
@@ -729,17 +744,12 @@ namespace DalteRia.Toolkit
 					strSQL += "A." + sc.m_arrRefCol[i] + " = B." + sc.m_tableReferenced.m_arrPKColName[i] + " AND ";
 				}
 
-				for (int i = 0, count = sc.m_tableReferenced.m_arrPKColName.Length; i < count; i++)
-				{
-					strSQL += "B." + sc.m_tableReferenced.m_arrPKColName[i] + " = " + sc.m_tableReferenced.m_arrPKVal[i];
-
-					if (i != count - 1)
-						strSQL += " AND ";
-				}
+				strSQL += m_strPKVal;
 				
 				cmd = connection.SqlCommands.Open(strSQL, SqlOptimization.Fastest);
 				using (cmd)
 				{
+					SetPKValues(cmd);
 					if (cmd.Execute() != 0)
 						throw new Exception(connection.ErrorMessage);
 				
@@ -780,11 +790,23 @@ namespace DalteRia.Toolkit
 			cmd = connection.SqlCommands.Open(strSQL, SqlOptimization.Fastest);
 			using (cmd)
 			{
+				SetPKValues(cmd);
 				if (cmd.Execute(ref cur) != 0)
 					throw new Exception(connection.ErrorMessage);
 				
 				if (cur != null)
 					cur.Close();
+			}
+		}
+
+		private void SetPKValues(SqlCommand cmd)
+		{
+			if (m_tableToDelete.m_arrPKVal != null)
+			{
+				for (int i = 0, count = m_tableToDelete.m_arrPKVal.Length; i < count; i++)
+				{
+					cmd.SetParameterValue("PKVAL" + i, m_tableToDelete.m_arrPKVal[i], FieldType.sdFTString);
+				}
 			}
 		}
 
