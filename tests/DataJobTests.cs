@@ -111,6 +111,32 @@ namespace DalteRia.Tests
 			Assert.Empty(Directory.GetFiles(dir));
 		}
 
+		/// <summary>Group base classes with a protected read-only and a public member named as the generated fldNAME.</summary>
+		public class ProtectedNameBase : TypedGroupInstanceBase
+		{
+			public ProtectedNameBase(int pobj) : base(pobj, null) { }
+			protected string fldNAME { get { return ""; } }
+		}
+
+		public class PublicNameBase : TypedGroupInstanceBase
+		{
+			public PublicNameBase(int pobj) : base(pobj, null) { }
+			public string fldNAME;
+		}
+
+		[Fact]
+		public void AFieldPropertyNamedAsABaseClassMemberIsAClash()
+		{
+			Application app = Sample.Start();
+			Assert.True(new TypedInstanceGenForCS().CheckForNameClash(new TextLog(), new Card[0], new[] { app.Groups["CUSTOMER"] }, typeof(TypedCardInstanceBase), typeof(TypedGroupInstanceBase), "CC", "GC", "gi", "fld"));
+			foreach (Type baseClass in new[] { typeof(ProtectedNameBase), typeof(PublicNameBase) })
+			{
+				var log = new TextLog();
+				Assert.False(new TypedInstanceGenForCS().CheckForNameClash(log, new Card[0], new[] { app.Groups["CUSTOMER"] }, typeof(TypedCardInstanceBase), baseClass, "CC", "GC", "gi", "fld"));
+				Assert.Contains("fldNAME: Field clashes", log.Text.ToString());
+			}
+		}
+
 		[Fact]
 		public void FilterReadsTheCustomersInTheRangeWhoseNameMatches()
 		{

@@ -124,12 +124,14 @@ namespace DalteRia.Toolkit
 
         void FillHashWithName(Hashtable hashName, Type type)
         {
-            MemberInfo[] arrMem = type.GetMembers(System.Reflection.BindingFlags.NonPublic |
+            MemberInfo[] arrMem = type.GetMembers(System.Reflection.BindingFlags.Public |
+                                                  System.Reflection.BindingFlags.NonPublic |
                                                   System.Reflection.BindingFlags.Instance |
                                                   System.Reflection.BindingFlags.Static);
             string           strName;
             ClashObjectType  eMemberType;
             bool             bPrivate;
+            MethodInfo       methGet, methSet;
             foreach (MemberInfo mem in arrMem)
             {
                 bPrivate = false;
@@ -152,8 +154,10 @@ namespace DalteRia.Toolkit
                         eMemberType = ClashObjectType.BaseMethod;
                         break;
                     case System.Reflection.MemberTypes.Property:
-                        bPrivate = ((PropertyInfo)mem).GetGetMethod().IsPrivate && 
-                                   ((PropertyInfo)mem).GetSetMethod().IsPrivate;
+                        methGet = ((PropertyInfo)mem).GetGetMethod(true);
+                        methSet = ((PropertyInfo)mem).GetSetMethod(true);
+                        bPrivate = (methGet == null || methGet.IsPrivate) && 
+                                   (methSet == null || methSet.IsPrivate);
                         eMemberType = ClashObjectType.BaseProperty;
                         break;
                     default:
@@ -180,6 +184,7 @@ namespace DalteRia.Toolkit
                 strPropName = DecorateFieldPropertyName(strFldPropPrefix, GetFieldName(fld));
                 if (hashField.ContainsKey(strPropName))
                 {
+                    bSuccess = false;
                     log.LogClashError(strPropName, 
                                       (ClashObjectType)hashField[strPropName], 
                                       ClashObjectType.Field);
