@@ -163,15 +163,15 @@ namespace DalteRia.Tests
 		[Fact]
 		public void GridSortsOnAClickedTitleAndItsButtonColumnRaisesTheColumnsCommand()
 		{
-			GetAndPost("Grid.aspx", page => Assert.Contains("grdCustomers$ctl01$ctl04&#39;,&#39;&#39;)\">VIP</a>", page),
-				(new[] { "__EVENTTARGET", "grdCustomers$ctl01$ctl04", "__EVENTARGUMENT", "" }, answer =>
+			GetAndPost("Grid.aspx", page => Assert.Contains("grdCustomers$ctl01$ctl03&#39;,&#39;&#39;)\">VIP</a>", page),
+				(new[] { "__EVENTTARGET", "grdCustomers$ctl01$ctl03", "__EVENTARGUMENT", "" }, answer =>
 				{
 					// Ada, the current customer, is last by VIP mark: the grid shows her page.
 					Assert.Contains("<tr RowKey=\"1\">", answer);
 					Assert.DoesNotContain("<tr RowKey=\"2\">", answer);
 				}),
 				// Sorted by name, Carl's name emptied: the refused post shows his own row, whose next post saves him.
-				(new[] { "__EVENTTARGET", "grdCustomers$ctl01$ctl02", "__EVENTARGUMENT", "" }, answer => Assert.Matches("<tr RowKey=\"1\">[\\s\\S]*<tr RowKey=\"2\">", answer)),
+				(new[] { "__EVENTTARGET", "grdCustomers$ctl01$ctl01", "__EVENTARGUMENT", "" }, answer => Assert.Matches("<tr RowKey=\"1\">[\\s\\S]*<tr RowKey=\"2\">", answer)),
 				// Ada opened, the next page ends the edit: no edit row over Carl.
 				(new[] { "__EVENTTARGET", "grdCustomers", "__EVENTARGUMENT", "_SELECTITEM=1" }, answer => Assert.Contains("name=\"grdCustomers$ctl02$fldNAME\"", answer)),
 				(new[] { "__EVENTTARGET", "grdCustomers$ctl05$ctl01", "__EVENTARGUMENT", "" }, answer =>
@@ -198,6 +198,22 @@ namespace DalteRia.Tests
 				(new[] { "grdCustomers$ctl03$fldNAME", "Adam G." }, answer => Assert.Contains("<span id=\"lblSelected\">Saved Adam G.</span>", answer)));
 			GetAndPost("Grid.aspx", page => { }, new[] { "__EVENTTARGET", "grdCustomers$ctl03$ctl00", "__EVENTARGUMENT", "" },
 				answer => Assert.Contains("<span id=\"lblSelected\">Command Orders 2</span>", answer));
+		}
+
+		[Fact]
+		public void ButtonColumnWithADataFieldShowsEachRowsValueAndItsHeaderTextOnlyWhereItsPositionsSay()
+		{
+			var table = new System.Data.DataTable();
+			table.Columns.Add("NAME");
+			table.Rows.Add("Ada Lovelace");
+			var grid = new System.Web.UI.WebControls.DataGrid { AutoGenerateColumns = false, ShowFooter = true, DataSource = table };
+			grid.Columns.Add(new DalteRia.Toolkit.Web.ButtonColumnNP { DataTextField = "NAME", HeaderText = "Customers", ButtonPosition = DalteRia.Toolkit.Web.ButtonPositionE.Item | DalteRia.Toolkit.Web.ButtonPositionE.Footer });
+			grid.DataBind();
+			var html = new StringWriter();
+			grid.RenderControl(new System.Web.UI.HtmlTextWriter(html));
+			Assert.Contains(">Ada Lovelace</a>", html.ToString());
+			Assert.Contains("<td>Customers</td>", html.ToString());
+			Assert.Equal(2, Regex.Matches(html.ToString(), "<a[ >]").Count);
 		}
 
 		[Fact]

@@ -158,9 +158,9 @@ namespace DalteRia.Toolkit.Web
 
 			if(ctlButton != null) 
 			{
-				// The handler is attached only when a data field is named; otherwise the button
-				// keeps the static Text.
-				if(DataTextField.Length != 0) 
+				// The handler is attached only to a data row's button when a data field is named;
+				// otherwise the button keeps the static Text (header and footer have no data item).
+				if(DataTextField.Length != 0 && eItemType != ListItemType.Header && eItemType != ListItemType.Footer) 
 				{
 					ctlButton.DataBinding += new EventHandler(OnDataBindColumn);
 				}

@@ -14,6 +14,7 @@ namespace DalteRia.Toolkit.Web
 	{
 	}
 
-	/// <summary>The rows of a grid that carry a button: header, items, footer.</summary>
-	public enum ButtonPositionE { Header, Item, Footer }
+	/// <summary>The rows of a grid that carry a button: header, items, footer, one flag each.</summary>
+	[System.Flags]
+	public enum ButtonPositionE { Header = 2, Item = 1, Footer = 4 }
 }
